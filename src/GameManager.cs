@@ -880,7 +880,7 @@ public class GameManager : MonoBehaviour {
 	/// is used. Dynamic texts match the element named by the object name plus translateID, and each
 	/// match needs a fontSize attribute or Parse throws.
 	/// </summary>
-	public Text Translate (Text textObj, int translateID, bool isDinamicText)
+	public Text Translate (Text textObj, int translateID, bool isDinamicText = false)
 	{
 
 		if (!SaveProgressManager._instance.ExistKey ("Language")) 

@@ -183,14 +183,14 @@ public class Goal : MonoBehaviour {
 			// Each disc is worth 1000 points on top of the timer score; with 2 discs and timer
 			// 1500 the score is 3500.
 			int newScore = currentTimmerScore + (obtainedDiscs * 1000);
-			// The score key uses currentLvl + 2, not the +1 of the disc key, and
+			// The score key uses currentLvl + 1, as the disc key does, and
 			// calculateChapterScore reads these same keys.
-			int previousScore = SaveProgressManager._instance.LoadInt("Score:" + (GameManager._instance.currentChapter + 1) + ":" + (GameManager._instance.currentLvl + 2));
+			int previousScore = SaveProgressManager._instance.LoadInt("Score:" + (GameManager._instance.currentChapter + 1) + ":" + (GameManager._instance.currentLvl + 1));
 			timmerObject.GetComponent<TimmerScene>().score = newScore;
 			if(previousScore < newScore)
 			{
 				timmerObject.GetComponent<TimmerScene>().topScore = true;
-				SaveProgressManager._instance.SaveInt ("Score:" + (GameManager._instance.currentChapter + 1) + ":" + (GameManager._instance.currentLvl + 2), 
+				SaveProgressManager._instance.SaveInt ("Score:" + (GameManager._instance.currentChapter + 1) + ":" + (GameManager._instance.currentLvl + 1), 
 				                                       newScore, false);
 
 				// Recomputed only on a new best, so the leaderboard gets the chapter total rather

@@ -276,9 +276,9 @@ public class Plataform : MonoBehaviour
 						case PlataformColor.blue:
 								anim.Play ("ActivatePlataform");
 								anim.Rewind ();
-								// With no unlocks, blue goes back to white; otherwise it goes on
+								// With only blue unlocked, blue goes back to white; otherwise it goes on
 								// to red.
-								if (LevelManager.GetPlatformsUnloqued == PlatformsUnloqued.None) {
+								if (LevelManager.GetPlatformsUnloqued == PlatformsUnloqued.Blue) {
 										currentColor = PlataformColor.white;
 										plataformFBX.GetComponent<SpriteRenderer> ().sprite = whiteMaterial1;
 								} else {

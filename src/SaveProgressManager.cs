@@ -206,7 +206,7 @@ public class SaveProgressManager : MonoBehaviour
     }
 
     //Save int on player pref to use on play
-    public void SaveInt(string playerPref, int value, bool saveInCould)
+    public void SaveInt(string playerPref, int value, bool saveInCould = false)
     {
         PlayerPrefs.SetInt(playerPref, value);
         // Flushes to disk on every write, so each value survives a crash right after it is set.

@@ -186,9 +186,8 @@ public class XmlLoader : MonoBehaviour {
 		{
 			instObj = Instantiate (spikePlataformPrefab) as GameObject;
 			instObj.name = "SpikePlataform";
-			// GetComponentInChildren returns the first SpikeScript on the root or any child. vel
-			// must be an integer string.
-			instObj.GetComponentInChildren<SpikeScript>().vel = int.Parse(spike.Attributes ["vel"].Value);
+			// GetComponentInChildren returns the first SpikeScript on the root or any child.
+			instObj.GetComponentInChildren<SpikeScript>().vel = float.Parse(spike.Attributes ["vel"].Value);
 
 			// Lee las caracteristicas de la plataforma de xml
 			position = new Vector3 (float.Parse(spike.Attributes ["position.x"].Value),float.Parse(spike.Attributes ["position.y"].Value),float.Parse(spike.Attributes ["position.z"].Value));
@@ -270,23 +269,25 @@ public class XmlLoader : MonoBehaviour {
                 // Recorre los puntos de la lista de posiciones
 
                 int countPoint = 0;
-                MoveObject moveObject = this.gameObject.GetComponent<MoveObject>();
+                MoveObject moveObject = instObj.transform.Find("PositionA").GetComponent<MoveObject>();
                 while (true)
                 {
                     // Point attributes must be numbered contiguously from pointList0. The count
                     // stops at the first missing index. With pointList0 and pointList2 only, one
                     // point is read.
                     string nameAtt = "pointList" + countPoint;
-					if(tele.Attributes[nameAtt] != null)
-					{
-						moveObject.pointLists.SetValue (tele.Attributes[nameAtt].Value,countPoint);
-					}
-					else
+					if(tele.Attributes[nameAtt] == null)
 					{
 						break;
 					}
                     countPoint++;
                 }
+				moveObject.pointLists = new Vector3[countPoint];
+				for(int i = 0; i< countPoint; i++)
+				{
+					string[] splitArr = tele.Attributes ["pointList" + i].Value.Split(new char[]{','});
+					moveObject.pointLists[i] = new Vector3 (float.Parse(splitArr [0].Replace ("(", string.Empty)), float.Parse (splitArr [1]), float.Parse (splitArr [2].Replace (")", string.Empty)));
+				}
 
 
             }
@@ -301,9 +302,7 @@ public class XmlLoader : MonoBehaviour {
                 // Cuenta el número de puntos que tienen la lista de posiciones
 
                 int countPoint = 0;
-                // The MoveObject is taken from the teleporter root, not from PositionB. The points
-                // are stored only when the root carries that component.
-                MoveObject moveObject = instObj.GetComponent<MoveObject>();
+                MoveObject moveObject = instObj.transform.Find("PositionB").GetComponent<MoveObject>();
                 while (true)
                 {
                     string nameAtt = "pointList" + countPoint;

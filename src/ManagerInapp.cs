@@ -41,6 +41,7 @@ public class ManagerInapp : MonoBehaviour, IStoreListener
         builder.AddProduct("com.discoparty.purchase250", ProductType.Consumable);
         builder.AddProduct("com.discoparty.purchase500", ProductType.Consumable);
         builder.AddProduct("com.discoparty.purchase1000", ProductType.Consumable);
+        builder.AddProduct("com.discoparty.unlockallchapters", ProductType.NonConsumable);
 
         UnityPurchasing.Initialize(this, builder);
     }
@@ -152,6 +153,12 @@ public class ManagerInapp : MonoBehaviour, IStoreListener
             GameObject.Find("HUD").GetComponent<HUD>().PlayBuyCoinSound();
             GameObject.Find("HUD").GetComponent<HUD>().particleCoins(1000);
             GameManager._instance.PurchaseCoins(1000);
+        }
+
+        if (args.purchasedProduct.definition.id == "com.discoparty.unlockallchapters")
+        {
+            SaveProgressManager._instance.SaveString("InappChapters", "unlocked", false);
+            GameManager._instance.inapChapters = true;
         }
 
         return PurchaseProcessingResult.Complete;

@@ -1,0 +1,201 @@
+// The start: sets the game up the way the engine does (Setup), then reads commands from standard
+// input, one a line, the way a player (and a level designer) acts. Debug.Log and the printouts go
+// to standard output; at the end of input it exits.
+//
+// Commands:
+//   frames N           run N frames (1/60 s each)
+//   click NAME         the active object NAME's Button: onClick, if interactable (then 1 frame)
+//   tap X Y            a tap at screen point (X, Y), pixels from the bottom left (2 frames)
+//   tapobj NAME        a tap where the object NAME is on screen (Camera.main) (2 frames)
+//   key Escape         presses a key (1 frame)
+//   export             attaches SceneToXML to the level: writes Scenes/XML/<scene>.xml (1 frame)
+//   print NAME         active, Text, Image sprite and colour, Button, Animator of object NAME
+//   prefs [PREFIX...]  the saved keys and their values (only those starting with a PREFIX)
+//   # ...              a comment
+// Application.Quit (Escape on the start menu) ends the program as it ends the game.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program {
+	public static int Main (string[] args) {
+		Setup.Start(Directory.GetCurrentDirectory());
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			Run(line);
+			if (Host.QuitCalled) {
+				Console.WriteLine("Application.Quit");
+				break;
+			}
+		}
+		// Quitting saves the keys, as the player does.
+		PlayerPrefs.Save();
+		return 0;
+	}
+
+	// Runs one command line; returns false for an unknown command.
+	public static bool Run (string line) {
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#"))
+			return true;
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp);
+		string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		try {
+			switch (cmd) {
+			case "frames":
+				Host.Frames(int.Parse(arg, CultureInfo.InvariantCulture));
+				return true;
+			case "click":
+				Click(arg);
+				return true;
+			case "tap": {
+				string[] p = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				Tap(new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture)));
+				return true;
+			}
+			case "tapobj":
+				TapObject(arg);
+				return true;
+			case "key":
+				Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				Host.Frame();
+				return true;
+			case "export":
+				Export();
+				return true;
+			case "print":
+				Console.WriteLine(Describe(arg));
+				return true;
+			case "prefs":
+				Console.WriteLine(Prefs(arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)));
+				return true;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				return false;
+			}
+		} catch (Exception e) {
+			Console.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
+			return false;
+		}
+	}
+
+	// The active object name's Button: onClick when interactable, then one frame.
+	public static void Click (string name) {
+		GameObject go = GameObject.Find(name);
+		if (go == null) {
+			Console.WriteLine("click: no active object " + name);
+			return;
+		}
+		Button b = go.GetComponent<Button>();
+		if (b == null) {
+			Console.WriteLine("click: " + name + " has no Button");
+			return;
+		}
+		try {
+			if (!Host.Click(b))
+				Console.WriteLine("click: " + name + " is not interactable");
+		} catch (Exception e) {
+			// The engine logs an exception thrown by a button's listener and goes on.
+			Console.WriteLine("Exception in " + name + ".onClick: " + e);
+		}
+		Host.Frame();
+	}
+
+	// A tap: pressed this frame, released the next.
+	public static void Tap (Vector2 p) {
+		Host.Tap(p);
+		Host.Frames(2);
+	}
+
+	public static void TapObject (string name) {
+		GameObject go = GameObject.Find(name);
+		if (go == null) {
+			Console.WriteLine("tapobj: no active object " + name);
+			return;
+		}
+		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
+		Tap(new Vector2(s.x, s.y));
+	}
+
+	// What a level designer does to export the open level: SceneToXML on an object of the level.
+	public static string Export () {
+		string folder = Path.Combine(Application.dataPath, "Scenes", "XML");
+		Directory.CreateDirectory(folder);
+		GameObject go = new GameObject("SceneExporter");
+		go.AddComponent<SceneToXML>();
+		Host.Frame();
+		string file = Application.dataPath + "/Scenes/XML/" + SceneManager.GetActiveScene().name + ".xml";
+		Console.WriteLine("exported " + file + (File.Exists(file) ? "" : " (not written)"));
+		return file;
+	}
+
+	// An object by name: the active one, else an inactive one.
+	public static GameObject FindAny (string name) {
+		GameObject go = GameObject.Find(name);
+		if (go != null)
+			return go;
+		foreach (GameObject g in Resources.FindObjectsOfTypeAll<GameObject>()) {
+			if (g.name == name && g.scene.IsValid())
+				return g;
+		}
+		return null;
+	}
+
+	public static string Describe (string name) {
+		GameObject go = FindAny(name);
+		if (go == null)
+			return name + ": not found";
+		StringBuilder sb = new StringBuilder();
+		sb.Append(name).Append(": active=").Append(go.activeInHierarchy ? "yes" : "no");
+		if (go.activeSelf != go.activeInHierarchy)
+			sb.Append(" (self active, parent inactive)");
+		if (go.transform.localScale != Vector3.one)
+			sb.Append(" scale=").Append(string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})",
+				go.transform.localScale.x, go.transform.localScale.y, go.transform.localScale.z));
+		Text t = go.GetComponent<Text>();
+		if (t != null)
+			sb.Append("\n  Text: \"").Append(t.text).Append("\"").Append(t.enabled ? "" : " (disabled)");
+		Image img = go.GetComponent<Image>();
+		if (img != null) {
+			sb.Append("\n  Image: sprite=").Append(img.sprite != null ? img.sprite.name : "none");
+			if (img.overrideSprite != img.sprite)
+				sb.Append(" shown=").Append(img.overrideSprite != null ? img.overrideSprite.name : "none");
+			sb.Append(" color=").Append(ColorText(img.color)).Append(img.enabled ? "" : " (disabled)");
+		}
+		Button b = go.GetComponent<Button>();
+		if (b != null)
+			sb.Append("\n  Button: interactable=").Append(b.interactable ? "yes" : "no");
+		Animator a = go.GetComponent<Animator>();
+		if (a != null) {
+			sb.Append("\n  Animator: enabled=").Append(a.enabled ? "yes" : "no");
+			string state = Host.AnimatorState(a);
+			sb.Append(" state=").Append(state ?? "none");
+			foreach (AnimatorControllerParameter p in a.parameters) {
+				if (p.type == AnimatorControllerParameterType.Bool)
+					sb.Append(" ").Append(p.name).Append("=").Append(a.GetBool(p.name) ? "true" : "false");
+			}
+		}
+		return sb.ToString();
+	}
+
+	static string ColorText (Color c) {
+		return string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", c.r, c.g, c.b, c.a);
+	}
+
+	// The saved keys (only those starting with one of the prefixes, when given).
+	public static string Prefs (params string[] prefixes) {
+		StringBuilder sb = new StringBuilder("saved keys:");
+		foreach (KeyValuePair<string, string> kv in Host.PlayerPrefsDump()) {
+			if (prefixes.Length == 0 || prefixes.Any(p => kv.Key.StartsWith(p, StringComparison.Ordinal)))
+				sb.Append("\n  ").Append(kv.Key).Append(" = ").Append(kv.Value);
+		}
+		return sb.ToString();
+	}
+}
