@@ -21,6 +21,10 @@ public static class MainMenuScene {
 			coinParticle = B.Prefab("CoinParticles");
 			B.Tag(coinParticle, "CoinParticle");
 			ParticleSystem ps = coinParticle.AddComponent<ParticleSystem>();
+			// One burst: the coins fly for at most two seconds, then the system stops.
+			ps.loop = false;
+			ps.duration = 1f;
+			ps.startLifetime = 2f;
 			ParticleAttractor2 attractor = coinParticle.AddComponent<ParticleAttractor2>();
 			attractor.pSys = ps;
 			attractor.worldSpaceParticles = true;
@@ -48,6 +52,9 @@ public static class MainMenuScene {
 		// Started by the first purchase (HUD.PurchaseItemInapp enables it).
 		inapp.enabled = false;
 		inapp.processBuyAfterInit = string.Empty;
+
+		// The start-menu canvas HUD.OnLevelWasLoaded(1) hides here once all chapters are bought.
+		B.Canvas("CanvasStartMenu");
 
 		BuildChapters(hud, inapp);
 		BuildStore(hud, inapp);
