@@ -24,7 +24,7 @@ public static class LevelPrefabs {
 	static GameObject plataform, moviblePlataform, slidePlataform, spikePlataform, flipSpikePlataform, teleport;
 	static GameObject flecha, tapOnce, tapTwice, tapThrice, hand, fastForward, handPM;
 	static GameObject[] backgrounds;
-	static GameObject touchGroundParticle, spawnParticle, discTakeEffect, discActiveParticle, smokeParticle;
+	static GameObject touchGroundParticle, spawnParticle, discTakeEffect, discActiveParticle, smokeParticle, rewardCoins;
 
 	// Forget the prefabs (Setup rebuilds everything after Host.Reset).
 	public static void Reset () {
@@ -72,6 +72,7 @@ public static class LevelPrefabs {
 		discTakeEffect = Particle("DiscTakeEffect");
 		discActiveParticle = Particle("DiscActiveParticle");
 		smokeParticle = Particle("SmokeParticle");
+		rewardCoins = Particle("RewardCoinParticles", null, false);
 
 		player = Player();
 		enemy = Enemy();
@@ -99,6 +100,12 @@ public static class LevelPrefabs {
 
 		levelManager = B.Prefab("LevelManager");
 		levelManager.AddComponent<LevelManager>();
+	}
+
+	// The coin burst HUD.particleCoins plays over the stage clear's adReward button.
+	public static ParticleSystem RewardCoins () {
+		Ensure();
+		return rewardCoins.GetComponent<ParticleSystem>();
 	}
 
 	// ---------------------------------------------------------------- helpers
@@ -172,7 +179,7 @@ public static class LevelPrefabs {
 		mesh.name = "PlayerCapsule";
 		mesh.bounds = new Bounds(Vector3.zero, new Vector3(1f, 2f, 1f));
 		mf.mesh = mesh;
-		SpriteObj("PlayerPointer", go.transform);
+		B.Obj("PlayerPointer", go.transform);
 		Particle("SpikePlataform", go.transform, false);
 		return go;
 	}
@@ -211,7 +218,7 @@ public static class LevelPrefabs {
 		cap.height = 2f;
 		cap.isTrigger = true;
 		go.layer = LayerIgnoreRaycast;
-		SpriteObj("GoalLight", go.transform);
+		B.Obj("GoalLight", go.transform);
 		return go;
 	}
 
@@ -221,7 +228,6 @@ public static class LevelPrefabs {
 		go.AddComponent<global::Key>();
 		Box(go, Vector3.one, true);
 		Clips(go, "KeyFloat");
-		go.AddComponent<SpriteRenderer>().sprite = B.Sprite("Key");
 		Particle("StarParticle", go.transform);
 		return go;
 	}
@@ -247,7 +253,6 @@ public static class LevelPrefabs {
 		go.AddComponent<global::Door>();
 		B.Animator(go, true, "DoorController");
 		Box(go, Vector3.one, true);
-		go.AddComponent<SpriteRenderer>().sprite = B.Sprite("Door");
 		return go;
 	}
 
@@ -323,12 +328,11 @@ public static class LevelPrefabs {
 		SlidingTouch s = go.AddComponent<SlidingTouch>();
 		go.AddComponent<BoxCollider>();
 		Transform t = go.transform;
-		GameObject endSprite = SpriteObj("EndSprite", t).gameObject;
+		GameObject endSprite = B.Obj("EndSprite", t);
 		PlataformSprite(t);
-		SpriteRenderer glow = SpriteObj("PlataformGlow", t);
-		Clips(glow.gameObject, "ActivatedSlidePlat");
+		Clips(B.Obj("PlataformGlow", t), "ActivatedSlidePlat");
 		B.Obj("End", t);
-		GameObject startSprite = SpriteObj("StartSprite", t).gameObject;
+		GameObject startSprite = B.Obj("StartSprite", t);
 		GameObject lines = B.Obj("Lines", t);
 		LineRenderer path = B.Obj<LineRenderer>("PathLine", lines.transform);
 		path.material = Mat("SlidePath");
@@ -347,8 +351,7 @@ public static class LevelPrefabs {
 		B.Tag(go, "Plataform");
 		go.layer = LayerPlataform;
 		GameObject pivot = B.Obj("Pivot", go.transform);
-		SpriteObj("Chain", pivot.transform);
-		GameObject ball = SpriteObj("SpikeBall", pivot.transform).gameObject;
+		GameObject ball = B.Obj("SpikeBall", pivot.transform);
 		ball.transform.localPosition = new Vector3(1.5f, 0f, 0f);
 		ball.AddComponent<SpikeScript>();
 		Box(ball, Vector3.one, true);
@@ -362,8 +365,7 @@ public static class LevelPrefabs {
 		B.Tag(go, "Plataform");
 		go.layer = LayerPlataform;
 		go.AddComponent<BoxCollider>();
-		SpriteObj("FlipSpikeSprite", go.transform);
-		GameObject spikes = SpriteObj("Spikes", go.transform).gameObject;
+		GameObject spikes = B.Obj("Spikes", go.transform);
 		spikes.transform.localPosition = new Vector3(0f, 1f, -0.1f);
 		Clips(spikes, "SpikeAnim", "SpikeAnimInv");
 		spikes.AddComponent<FlipSpikeScriptAux>().sideSpikeStart = 1;
@@ -405,7 +407,6 @@ public static class LevelPrefabs {
 	static GameObject TutorialSign (string name) {
 		GameObject go = B.Prefab(name);
 		B.Tag(go, "TutorialObjects");
-		go.AddComponent<SpriteRenderer>().sprite = B.Sprite(name);
 		return go;
 	}
 
@@ -415,8 +416,8 @@ public static class LevelPrefabs {
 		B.Tag(go, "TutorialObjects");
 		go.AddComponent<TutorialHand>();
 		B.Animator(go, true, "HandTutorialController");
-		SpriteRenderer pointing = SpriteObj("Hand_Pointing", go.transform);
-		SpriteObj("Mask", pointing.transform, "TutorialMask");
+		GameObject pointing = B.Obj("Hand_Pointing", go.transform);
+		B.Obj("Mask", pointing.transform);
 		return go;
 	}
 
@@ -454,9 +455,9 @@ public static class LevelPrefabs {
 		if (n == 4) {
 			B.Animator(go, true, "BackgroundLedController");
 			for (int i = 1; i <= 11; i++)
-				SpriteObj("Led" + i, go.transform);
+				B.Obj("Led" + i, go.transform);
 			for (int i = 1; i <= 3; i++)
-				SpriteObj("MirrorBall" + i, go.transform).gameObject.AddComponent<RotateMirrorBall>();
+				B.Obj("MirrorBall" + i, go.transform).AddComponent<RotateMirrorBall>();
 		}
 		return go;
 	}

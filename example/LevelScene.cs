@@ -30,6 +30,7 @@ public static class LevelScene {
 		cam.AddComponent<CameraFixRatio>();
 		cam.AddComponent<PinchZoom>();
 		LevelPrefabs.Particle("FinishParticle3", cam.transform, false);
+
 		GameObject bgCam = B.Obj("BackgroundCamera");
 		bgCam.transform.position = new Vector3(0f, 0f, -10f);
 		Camera bg = bgCam.AddComponent<Camera>();
@@ -42,6 +43,8 @@ public static class LevelScene {
 		// [0] shown while x2 is on, [1] at normal speed.
 		hud.fastForwardStatus = B.Sprites("SpeedX2On", "SpeedX2Off");
 		hud.discUI = B.Sprite("DiscUI");
+		// The rewarded video's coins burst from the stage clear's adReward button.
+		hud.pSys = LevelPrefabs.RewardCoins();
 
 		B.Obj<TimmerScene>("TimmerScene");
 
@@ -102,7 +105,8 @@ public static class LevelScene {
 		GameObject coins = B.Image("Coins", c, B.Sprite("CoinsIcon")).gameObject;
 		LevelPrefabs.Clips(coins, "CoinsStageClearAnim");
 		LevelPrefabs.Particle("CoinsParticle", coins.transform, false);
-		B.Text("CoinsText", coins.transform, "0");
+		// Tagged like every coin count, so HUD.updateCoinsText shows a rewarded video's coins.
+		B.Tag(B.Text("CoinsText", coins.transform, "0").gameObject, "CoinsText");
 
 		B.Text("SceneScore", c, "");
 		Text plus = B.Text("objectScore", c, "");
@@ -118,7 +122,9 @@ public static class LevelScene {
 		top.enabled = false;
 		LevelPrefabs.Clips(top.gameObject, "NewTopScore");
 
-		B.OnClick(B.Button("adReward", c, hud.adStageClearReward), hud.PlayButtonSound);
+		Button ad = B.Button("adReward", c, hud.adStageClearReward);
+		B.OnClick(ad, hud.PlayButtonSound);
+		hud.adReward = ad.gameObject;
 		B.OnClick(B.Button("NextLevelButton", c, hud.nextLevel), hud.PlayButtonSound);
 		B.OnClick(B.Button("ReplayButton", c, hud.prevLevel), hud.PlayButtonSound);
 		B.OnClick(B.Button("MainMenuButton", c, hud.GoToMainMenu), hud.PlayButtonSound);

@@ -136,13 +136,13 @@ public static class Program {
 		return file;
 	}
 
-	// An object by name: the active one, else an inactive one.
+	// An object by name: the active one, else an inactive one of a scene (not a prefab).
 	public static GameObject FindAny (string name) {
 		GameObject go = GameObject.Find(name);
 		if (go != null)
 			return go;
 		foreach (GameObject g in Resources.FindObjectsOfTypeAll<GameObject>()) {
-			if (g.name == name && g.scene.IsValid())
+			if (g.name == name && g.scene.IsValid() && g.transform.root.name != "~Prefabs")
 				return g;
 		}
 		return null;

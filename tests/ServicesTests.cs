@@ -1,96 +1,265 @@
 using System;
 using System.Linq;
+using System.Text;
+using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+// Jobs 18 to 21: in-app purchases, ads, Play Games and the cloud save, on the services' stand-ins.
 public class ServicesTests : GameTest {
-	readonly ITestOutputHelper o;
-	public ServicesTests (ITestOutputHelper o) { this.o = o; }
+	const string SaveName = "com.eldedor.discoPartySaveGame";
 
-	[Fact]
-	public void Scratch2 () {
+	void ToWheel () {
 		StartGame();
 		Click("StartButton");
 		Frames(200);
-		Click("ChapterGo");
-		Frames(30);
-		Click("LevelButton1");
-		Frames(300);
-		o.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " tap " + (GameObject.Find("TapToStart") != null));
-		Click("TapToStart");
-		for (int i = 0; i < 20; i++) {
-			Frames(30);
-			var pl = GameObject.FindGameObjectWithTag("Player");
-			o.WriteLine(i + " " + (pl == null ? "none" : pl.transform.position.ToString()) + " next " + (GameObject.Find("NextLevelButton") != null) + " deaths " + GameManager._instance.deathCount);
-		}
 	}
 
-	[Fact]
-	public void Scratch3 () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-		Click("ChapterGo");
-		Frames(30);
-		Click("LevelButton1");
-		Frames(300);
-		for (int d = 0; d < 4; d++) {
-			if (GameObject.Find("TapToStart") != null) Click("TapToStart"); else { Host.Tap(new Vector2(640, 100)); Frames(2); }
-			Frames(20);
-			Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(-6, 0, 0));
-			Host.Tap(new Vector2(s.x, s.y));
-			int f = 0;
-			int before = GameManager._instance.deathCount;
-			while (GameManager._instance.deathCount == before && f < 2000) { Frames(10); f += 10; }
-			var pl = GameObject.FindGameObjectWithTag("Player");
-			o.WriteLine(d + " frames " + f + " " + pl.transform.position + " deaths " + GameManager._instance.deathCount + " shown " + string.Join(",", UnityEngine.Advertisements.AdsTestControl.ShownPlacements) + " wait " + GameManager._instance.waitPhase);
-			Frames(100);
-		}
-	}
-
-	[Fact]
-	public void Scratch4 () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-		for (int c = 0; c < 4; c++) {
-			Click("ChapterGo");
-			Frames(30);
-			Click("LevelButton1");
-			Frames(300);
-			Click("TapToStart");
-			Frames(700);
-			Click("NextLevelButton");
-			Frames(300);
-			o.WriteLine(c + " cleared " + GameManager._instance.countLvlsCleared + " lvl " + GameManager._instance.currentLvl + " shown " + string.Join(",", UnityEngine.Advertisements.AdsTestControl.ShownPlacements));
-			Click("Pause");
-			Frames(10);
-			Click("MenuButton");
-			Frames(300);
-		}
-	}
-
-	[Fact]
-	public void Scratch () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-		o.WriteLine("InappChapters active: " + (GameObject.Find("InappChapters") != null));
-		o.WriteLine("coins " + SavedInt("COINS"));
+	void ToCoinPacks () {
 		Click("StoreButton");
 		Frames(60);
 		Click("BuyCoinsButton");
 		Frames(60);
-		Click("PurchaseSet2");
-		Frames(5);
-		o.WriteLine("purchases " + string.Join(",", BillingTestControl.Purchases) + " coins " + SavedInt("COINS"));
+	}
+
+	// Both stages of chapter 1 from the wheel, each left by the results screen's next button: the
+	// wheel then opens on chapter 2.
+	void PlayChapter1 () {
+		Click("ChapterGo");
+		Frames(30);
+		Click("LevelButton1");
+		Frames(300);
+		Click("TapToStart");
+		Frames(700);
+		Click("NextLevelButton");
+		Frames(300);
+		Click("TapToStart");
+		TapWorld(6, 0);   // the taught platform turns blue and the runner turns back to the goal
+		Frames(700);
+		Click("NextLevelButton");
+		Frames(300);
+	}
+
+	static void TapWorld (float x, float y) {
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+		Host.Tap(new Vector2(s.x, s.y));
+		Frames(2);
+	}
+
+	static bool Active (string name) {
+		return Find(name).activeInHierarchy;
+	}
+
+	static string CloudText () {
+		return Encoding.UTF8.GetString(PlayGamesTestControl.Saves[SaveName]);
+	}
+
+	[Fact]
+	public void Job18_CoinPacksAndUnlockChapters () {
+		ToWheel();
+		PlayChapter1();
+		Assert.True(Active("InappChapters"));   // offered on the locked chapter 2
+		BillingTestControl.PayNextPurchase();
+		Click("InappChapters");
+		Assert.Equal("unlocked", PlayerPrefs.GetString("InappChapters"));
+		Click("ChapterGo");
+		Assert.True(Active("LevelsPanel"));
+		Assert.True(Active("LevelButton1"));
+
+		Click("BackToChapters");
+		int coins = SavedInt("COINS");
+		ToCoinPacks();
 		BillingTestControl.PayNextPurchase();
 		Click("PurchaseSet2");
-		Frames(5);
-		o.WriteLine("purchases " + string.Join(",", BillingTestControl.Purchases) + " coins " + SavedInt("COINS") + " text " + Text("CoinsText"));
-		foreach (var g in Host.AllObjects().Where(g => g.name.Contains("Coin"))) o.WriteLine(g.name + " " + g.activeInHierarchy + " " + (g.GetComponent<ParticleSystem>()?.playCount));
-		o.WriteLine("adReward interactable " + Get<UnityEngine.UI.Button>("adReward").interactable + " " + Text("TimmerReward_t"));
+		Assert.Equal(coins + 250, SavedInt("COINS"));
+		Assert.Equal((coins + 250).ToString(), Text("CoinsText"));
+		Assert.False(Active("BlockInProgress"));
+		ParticleSystem burst = Find("CoinParticles(Clone)").GetComponent<ParticleSystem>();
+		Assert.Equal(250, burst.maxParticles);
+		Assert.True(burst.playCount > 0);
+		Click("CloseCoinsPanel");
+		Assert.False(Get<Animator>("CanvasStore").GetBool("BuyCoinsClicked"));
+	}
+
+	[Fact]
+	public void PurchasesAnsweredUnpaidGiveNothing () {
+		ToWheel();
+		PlayChapter1();
+		int coins = SavedInt("COINS");
+		Click("InappChapters");
+		Assert.False(PlayerPrefs.HasKey("InappChapters"));
+		Assert.False(Active("BlockPanelRocola"));
+		Click("ChapterGo");
+		Assert.False(Active("LevelsPanel"));
+
+		ToCoinPacks();
+		Click("PurchaseSet4");
+		Assert.Equal(new[] { "com.discoparty.unlockallchapters", "com.discoparty.purchase1000" }, BillingTestControl.Purchases);
+		Assert.Equal(coins, SavedInt("COINS"));
+		Assert.False(Active("BlockInProgress"));
+		Assert.Null(GameObject.Find("CoinParticles(Clone)"));
+	}
+
+	[Fact]
+	public void Job19_RewardedAndInterstitialAds () {
+		ToWheel();
+		ToCoinPacks();
+		Click("adReward");
+		Assert.Equal(new[] { "IAP_Store" }, AdsTestControl.ShownPlacements);
+		Assert.Equal(50, SavedInt("COINS"));
+		Assert.Equal("50", Text("CoinsText"));
+		Assert.True((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("RewardTimmer"))).TotalSeconds < 5);
+		Assert.False(Get<Button>("adReward").interactable);
+		Assert.StartsWith("0:59:", Text("TimmerReward_t"));
+
+		// Deaths: a tap on the first floor platform turns the runner off the left edge.
+		Click("ExitStore");
+		Click("ChapterGo");
+		Click("LevelButton1");
+		Frames(300);
+		Click("TapToStart");
+		for (int death = 1; death <= 4; death++) {
+			if (death > 1)
+				TapWorld(0, 5);   // ends the wait after the respawn
+			Frames(20);
+			TapWorld(-6, 0);
+			Frames(500);
+			Assert.Equal(death % 4, GameManager._instance.deathCount);
+			Assert.Equal(death == 4 ? 2 : 1, AdsTestControl.ShownPlacements.Count);
+		}
+		Assert.Equal("video", AdsTestControl.ShownPlacements[1]);
+	}
+
+	[Fact]
+	public void InterstitialAfterEveryFourthClearAndRewardOnlyForAFinishedAd () {
+		ToWheel();
+		PlayChapter1();
+		Click("BackRocola");
+		Frames(60);
+		PlayChapter1();
+		Assert.Equal(new[] { "video" }, AdsTestControl.ShownPlacements);
+
+		int coins = SavedInt("COINS");
+		AdsTestControl.Result = ShowResult.Skipped;
+		ToCoinPacks();
+		Click("adReward");
+		Assert.Equal(coins, SavedInt("COINS"));
+		Assert.True(Get<Button>("adReward").interactable);
+		AdsTestControl.Ready = false;
+		Click("adReward");
+		Assert.Equal(new[] { "video", "IAP_Store" }, AdsTestControl.ShownPlacements);
+	}
+
+	[Fact]
+	public void Job20_PlayGamesSignInAchievementsLeaderboards () {
+		ToWheel();
+		Assert.Equal(1, PlayGamesTestControl.SignInAttempts);
+		Assert.False(PlayerPrefs.HasKey("PlayServicesUnaviable"));
+		PlayChapter1();
+		// The chapter total counts both stages, the last one too (issue 7 item 5).
+		int first = SavedInt("Score:1:1"), last = SavedInt("Score:1:2");
+		Assert.True(first > 0 && last > 0);
+		Assert.Equal(first + last, PlayGamesTestControl.Leaderboards["LEADERBOARD_CHAPTER_1_ID"]);
+		Assert.Equal(100.0, PlayGamesTestControl.Achievements["ACHIEVEMENT_CHAPTER_1_ID"]);
+
+		Click("HomeButton");
+		Frames(300);
+		Click("AchievementsButton");
+		Click("LeaderboardsButton");
+		Click("PlayGamesButton");   // already signed in: no new attempt
+		Assert.Equal(1, PlayGamesTestControl.AchievementsUIShown);
+		Assert.Equal(1, PlayGamesTestControl.LeaderboardUIShown);
+		Assert.Equal(1, PlayGamesTestControl.SignInAttempts);
+	}
+
+	[Fact]
+	public void FailedAchievementReportIsKeptAndRetriedAfterSignIn () {
+		PlayerPrefs.SetInt("COINS", 500);
+		PlayerPrefs.SetInt("Score:1:2", 2500);
+		PlayGamesTestControl.SignInFails = true;
+		ToWheel();
+		Assert.Equal(1, SavedInt("PlayServicesUnaviable"));
+		Click("StoreButton");
+		Frames(60);
+		Click("Skin2");
+		Click("ConfirmPurchase");
+		Assert.True(PlayerPrefs.HasKey("FailedSkinA"));
+		Assert.Empty(PlayGamesTestControl.Achievements);
+
+		Click("ExitStore");
+		Click("HomeButton");
+		Frames(300);
+		Click("AchievementsButton");
+		Assert.True(PlayerPrefs.HasKey("FailedSkinA"));
+		Assert.Equal(0, PlayGamesTestControl.AchievementsUIShown);
+
+		PlayGamesTestControl.SignInFails = false;
+		Click("AchievementsButton");
+		Assert.False(PlayerPrefs.HasKey("FailedSkinA"));
+		Assert.False(PlayerPrefs.HasKey("PlayServicesUnaviable"));
+		Assert.Equal(100.0, PlayGamesTestControl.Achievements["ACHIEVEMENT_SKIN"]);
+		Assert.Equal(2500, PlayGamesTestControl.Leaderboards["LEADERBOARD_CHAPTER_1"]);
+		Assert.Equal(1, PlayGamesTestControl.AchievementsUIShown);
+	}
+
+	[Fact]
+	public void Job21_CloudSave () {
+		StartGame();
+		Click("OptionsButton");
+		Frames(60);
+		Click("CloudOption");
+		Assert.Equal(0, SavedInt("iCloudSave"));
+		Assert.Equal("ICloud off", Text("OptionsCloud_t"));
+		Click("CloudOption");
+		Assert.Equal(1, SavedInt("iCloudSave"));
+		Assert.True(GameManager._instance.saveOnCloud);
+		Click("CloseOptions");
+		Frames(60);
+
+		Click("CloudButton");
+		Assert.Equal("", Text("cloudData_t"));
+		Click("SaveCloudButton");
+		Assert.Equal("Game saved", Text("cloudData_t"));
+		Assert.StartsWith("Chapter:1Stage:1@0;Chapter:1Stage:2@-1;", CloudText());
+		Assert.EndsWith(";Score:4:15@0;COINS@0", CloudText());
+		Click("LoadCloudButton");
+		Assert.Equal("Data loaded", Text("cloudData_t"));
+		Click("CloseCloudButton");
+		Assert.False(Active("cloudDataPanel"));
+	}
+
+	[Fact]
+	public void CloudTextRoundTripAfterAReset () {
+		PlayerPrefs.SetInt("COINS", 120);
+		PlayerPrefs.SetInt("Chapter:2Stage:1", 3);
+		PlayerPrefs.SetInt("Price:CindyPettit", 0);
+		PlayerPrefs.SetInt("Gifted", 1);
+		PlayGamesTestControl.SignInFails = true;
+		StartGame();
+		Click("CloudButton");   // not signed in: the panel stays shut
+		Assert.False(Active("cloudDataPanel"));
+		PlayGamesTestControl.SignInFails = false;
+		Click("CloudButton");
+		Click("SaveCloudButton");
+		Assert.Contains(";Price:CindyPettit@0;Gifted@1;COINS@120", CloudText());
+
+		Click("CloseCloudButton");
+		Click("OptionsButton");
+		Frames(60);
+		Click("ResetGameButton");
+		Click("CloseOptions");
+		Frames(60);
+		Assert.False(PlayerPrefs.HasKey("COINS"));
+		Click("CloudButton");
+		Click("LoadCloudButton");
+		Assert.Equal("Data loaded", Text("cloudData_t"));
+		Assert.Equal(120, SavedInt("COINS"));
+		Assert.Equal(3, SavedInt("Chapter:2Stage:1"));
+		Assert.Equal(-1, SavedInt("Chapter:1Stage:2"));
+		Assert.Equal(0, SavedInt("Price:CindyPettit"));
+		Assert.Equal(1, SavedInt("Gifted"));
 	}
 }

@@ -125,7 +125,7 @@ namespace UnityEngine {
 			return d;
 		}
 
-		static Quaternion Normalize(Quaternion q) {
+		internal static Quaternion Normalize(Quaternion q) {
 			float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return m == 0f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}

@@ -16,7 +16,7 @@ namespace UnityEngine {
 		internal Transform() { }
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
+		public Quaternion localRotation { get { return lr; } set { lr = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
 		public Vector3 position {
@@ -25,7 +25,8 @@ namespace UnityEngine {
 		}
 		public Quaternion rotation {
 			get { return parentT == null ? lr : parentT.rotation * lr; }
-			set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			// Kept normalised, as the engine does (a zero quaternion becomes the identity).
+			set { value = Quaternion.Normalize(value); lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale {
