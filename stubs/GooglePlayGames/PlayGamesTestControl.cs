@@ -28,12 +28,6 @@ namespace GooglePlayGames
 
 		static readonly Dictionary<string, SavedGameMetadata> metadata = new Dictionary<string, SavedGameMetadata>();
 
-		// The metadata (description, played time) of a save, or null when there is no such save.
-		public static ISavedGameMetadata Metadata(string filename)
-		{
-			return Saves.ContainsKey(filename) ? MetadataOf(filename) : null;
-		}
-
 		internal static SavedGameMetadata MetadataOf(string filename)
 		{
 			SavedGameMetadata m;

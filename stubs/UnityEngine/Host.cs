@@ -23,7 +23,6 @@ namespace UnityEngine {
 
 		public static string ResourcesFolder = DefaultResources();
 		public static string DataPath = AppContext.BaseDirectory;
-		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-persistent");
 		// Where PlayerPrefs.Save writes and from where the keys are read on first use; null: memory only.
 		public static string PlayerPrefsFile {
 			get { return prefsFile; }

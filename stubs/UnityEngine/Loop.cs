@@ -57,16 +57,10 @@ namespace UnityEngine {
 			IEnumerator e = Messages.Call(this, methodName, value) as IEnumerator;
 			return e == null ? null : Loop.StartCoroutine(this, e, methodName);
 		}
-		public void StopCoroutine(string methodName) { Loop.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Loop.StopCoroutines(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Loop.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Loop.StopCoroutines(this, c => true); }
 
 		// In game time: at the first frame whose time reaches it, then every repeatRate seconds.
 		public void Invoke(string methodName, float time) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = repeatRate }); }
-		public void CancelInvoke() { Loop.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { Loop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
 	}
 
 	// Finds messages by name on the game's classes, whatever their access, and calls them.

@@ -51,8 +51,6 @@ namespace UnityEngine {
 			scales = new Dictionary<string, Vector2>(source.scales);
 		}
 		public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
-		// The scales set so far, by property name (for tests).
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f); }
 		internal override Object CloneAsset() { return new Material(this) { name = name + "(Clone)" }; }
 	}
 
@@ -60,7 +58,6 @@ namespace UnityEngine {
 		public Bounds bounds;
 	}
 
-	public class Font : Object { }
 
 	public class TextAsset : Object {
 		string content;

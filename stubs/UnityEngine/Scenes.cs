@@ -204,7 +204,6 @@ namespace UnityEngine {
 		public static SystemLanguage systemLanguage { get { return Host.Language; } }
 		public static bool isShowingSplashScreen { get { return Host.ShowingSplashScreen; } }
 		public static string dataPath { get { return Host.DataPath; } }
-		public static string persistentDataPath { get { return Host.PersistentDataPath; } }
 		public static void Quit() { Host.QuitCalled = true; }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 	}

@@ -54,7 +54,6 @@ namespace UnityEngine.UI {
 	public class Text : MaskableGraphic {
 		public string text = "";
 		public int fontSize = 14;
-		public Font font;
 	}
 
 	public class Image : MaskableGraphic {
