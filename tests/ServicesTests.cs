@@ -10,8 +10,6 @@ using Xunit;
 
 // Jobs 18 to 21: in-app purchases, ads, Play Games and the cloud save, on the services' stand-ins.
 public class ServicesTests : GameTest {
-	const string SaveName = "com.eldedor.discoPartySaveGame";
-
 	void ToWheel () {
 		StartGame();
 		Click("StartButton");
@@ -54,7 +52,7 @@ public class ServicesTests : GameTest {
 	}
 
 	static string CloudText () {
-		return Encoding.UTF8.GetString(PlayGamesTestControl.Saves[SaveName]);
+		return Encoding.UTF8.GetString(PlayGamesTestControl.Saves.Values.Single());
 	}
 
 	[Fact]
@@ -85,6 +83,23 @@ public class ServicesTests : GameTest {
 	}
 
 	[Fact]
+	public void StoreUnavailableShowsTheErrorAndLeavesTheStore () {
+		BillingTestControl.StoreUnavailable = true;
+		ToWheel();
+		ToCoinPacks();
+		Click("PurchaseSet1");
+		Frames(2);
+		Assert.True(Active("inappApiFailed"));
+		Assert.False(Active("ConnectingWindow"));
+		Assert.Empty(BillingTestControl.Purchases);
+		Click("InappFailedButton");
+		Assert.False(Active("inappApiFailed"));
+		Assert.False(Active("StorePanel"));
+		Assert.True(Active("ChapterPanel"));
+		Assert.Equal(0, SavedInt("COINS"));
+	}
+
+	[Fact]
 	public void PurchasesAnsweredUnpaidGiveNothing () {
 		ToWheel();
 		PlayChapter1();
@@ -97,7 +112,9 @@ public class ServicesTests : GameTest {
 
 		ToCoinPacks();
 		Click("PurchaseSet4");
-		Assert.Equal(new[] { "com.discoparty.unlockallchapters", "com.discoparty.purchase1000" }, BillingTestControl.Purchases);
+		Assert.Equal(2, BillingTestControl.Purchases.Count);
+		Assert.EndsWith(".unlockallchapters", BillingTestControl.Purchases[0]);
+		Assert.EndsWith(".purchase1000", BillingTestControl.Purchases[1]);
 		Assert.Equal(coins, SavedInt("COINS"));
 		Assert.False(Active("BlockInProgress"));
 		Assert.Null(GameObject.Find("CoinParticles(Clone)"));

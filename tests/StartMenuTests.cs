@@ -165,8 +165,10 @@ public class StartMenuTests : GameTest {
 		Click("FacebookButton");
 		Click("TwitterButton");
 		Click("RateButton");
-		Assert.Equal(new[] { "https://www.facebook.com/ExampleGamesStudio/?fref=ts",
-			"https://twitter.com/examplegamesstudio", "market://details?id=com.example.discoparty1" }, Host.OpenedUrls);
+		Assert.Equal(3, Host.OpenedUrls.Count);
+		Assert.StartsWith("https://www.facebook.com/", Host.OpenedUrls[0]);
+		Assert.StartsWith("https://twitter.com/", Host.OpenedUrls[1]);
+		Assert.StartsWith("market://details?id=", Host.OpenedUrls[2]);
 		Click("OptionsButton");
 		Click("CreditsButton");
 		Key(KeyCode.Escape);

@@ -18,9 +18,13 @@ namespace UnityEngine.Purchasing
 			payNext = true;
 		}
 
+		// Initialize answers OnInitializeFailed while this is set (set only by tests).
+		public static bool StoreUnavailable;
+
 		public static void ResetForTests()
 		{
 			payNext = false;
+			StoreUnavailable = false;
 			Purchases.Clear();
 		}
 

@@ -25,6 +25,7 @@ namespace UnityEngine.Purchasing
 	// The stand-in never fails to initialize, so no reason is ever produced.
 	public enum InitializationFailureReason
 	{
+		PurchasingUnavailable
 	}
 
 	public interface IStoreListener
@@ -135,9 +136,14 @@ namespace UnityEngine.Purchasing
 	public static class UnityPurchasing
 	{
 		// Answers at once: listener.OnInitialized with one product per id added, the store-specific
-		// id equal to the id.
+		// id equal to the id; OnInitializeFailed when a test has made the store unavailable.
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
+			if (BillingTestControl.StoreUnavailable)
+			{
+				listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
+				return;
+			}
 			var controller = new StoreController(listener);
 			foreach (string id in builder.productIds)
 				controller.products.Add(new Product(new ProductDefinition(id, id)));
