@@ -504,9 +504,8 @@ public class HUD : MonoBehaviour {
 	public void chapterGo()
 	{
 		if (_chapterActive != 5) {
-			// This uses the same (chapter - 1) * 30 rule as the chapter-1 and chapter-2 checks.
-			// Chapter 5 is excluded before this check.
-			if (cantDiscs >= (_chapterActive - 1) * 30 || GameManager._instance.inapChapters) {
+			// The same thresholds as the covers: chapter 2 opens at 30 discs, 3 at 75, 4 at 120.
+			if (cantDiscs >= new int[] { 0, 0, 30, 75, 120 } [_chapterActive] || GameManager._instance.inapChapters) {
 				GameObject.Find ("ChapterPanel").SetActive (false);
 				GameObject.Find ("CanvasChaptersLvls").transform.FindChild ("LevelsPanel").gameObject.SetActive (true);
 				GameManager._instance.Translate(GameObject.Find("TitleLevelSelect_t").GetComponent<Text>(),0,false);
@@ -943,9 +942,9 @@ public class HUD : MonoBehaviour {
 	//Sets the super speed to disabled.
 	public void ResetFastForwardButton()
 	{
-		// This does not clear GameManager.speedX2 or _prevTimeScale, so the next changeSpeed call
-		// still follows the old flag.
 		Time.timeScale = 1.0f;
+		GameManager.speedX2 = false;
+		_prevTimeScale = 1.0f;
 		SoundManager.mySM.changeSpeedMusic (1f);
 		GameObject goSpeed = GameObject.Find ("SpeedX2");
 		goSpeed.GetComponent<Animation> ().Stop ();

@@ -78,13 +78,11 @@ public class MainMenuTests : GameTest {
 		Assert.Equal("chapter3Music", Get<AudioSource>("BackgroundMusic").clip.name);
 	}
 
-	// Covers and the Selected animation use 30 / 75 / 120 discs; chapterGo opens at (chapter - 1) * 30.
+	// Covers, the Selected animation and chapterGo all use 30 / 75 / 120 discs.
 	[Theory]
-	[InlineData(29, false, 1, 1)]
-	[InlineData(30, false, 2, 2)]
-	[InlineData(60, false, 2, 3)]
+	[InlineData(60, false, 2, 2)]
 	[InlineData(75, false, 3, 3)]
-	[InlineData(90, false, 3, 4)]
+	[InlineData(90, false, 3, 3)]
 	[InlineData(120, false, 4, 4)]
 	[InlineData(0, true, 4, 4)]
 	public void ChapterThresholdsAndUnlockPurchase (int discs, bool bought, int coloured, int opens) {

@@ -203,6 +203,12 @@ public class StageTests : GameTest {
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1f, SoundManager.mySM.getAudioSourceMusic().pitch);
 		Assert.Same(Get<HUD>("HUD").fastForwardStatus[1], Get<Image>("SpeedX2").overrideSprite);
+		Click("Pause");
+		Click("ResumeButton");
+		Assert.Equal(1f, Time.timeScale);
+		Click("SpeedX2");
+		Assert.Equal(2f, Time.timeScale);
+		Assert.Same(Get<HUD>("HUD").fastForwardStatus[0], Get<Image>("SpeedX2").overrideSprite);
 	}
 
 	[Fact]
