@@ -158,8 +158,8 @@ public static class LevelPrefabs {
 	// ---------------------------------------------------------------- runner and others
 
 	// Player (5.2): Character, CharacterController, a capsule MeshFilter (half height 1, so the
-	// ground probe reaches 1.3 / 1.5 and the runner sits 1.1 over the ground), PlayerPointer and
-	// the SpikePlataform particle. The model is added by Character.Start.
+	// ground probe reaches 1.3 / 1.5 and the runner sits 1.1 over the ground), PlayerPointer, the
+	// SpikePlataform particle and the LightBeam (PlayerLight). The model is added by Character.Start.
 	static GameObject Player () {
 		GameObject go = B.Prefab("Player");
 		B.Tag(go, "Player");
@@ -181,6 +181,11 @@ public static class LevelPrefabs {
 		mf.mesh = mesh;
 		B.Obj("PlayerPointer", go.transform);
 		Particle("SpikePlataform", go.transform, false);
+		// A beam from a lamp over the runner down to the runner.
+		GameObject beam = B.Obj("LightBeam", go.transform);
+		beam.transform.localPosition = new Vector3(0f, 4f, 0f);
+		beam.AddComponent<LineRenderer>();
+		beam.AddComponent<PlayerLight>().target = go.transform;
 		return go;
 	}
 

@@ -72,6 +72,7 @@ public static class LevelScene {
 		// The full-screen sign: a tap on it starts the run (and the tutorials).
 		Button tap = B.Button("TapToStart", c, hud.TapToStartScene, sprite: B.Sprite("TapToStartShade"));
 		tap.gameObject.AddComponent<CTapToStart>();
+		Host.CoverScreen(tap);
 		B.Text("tapToStart_t", tap.transform, "Tap to start");
 
 		GameObject pausePanel = B.UI("PausePanel", c);

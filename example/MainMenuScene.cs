@@ -109,11 +109,6 @@ public static class MainMenuScene {
 		line._colorCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		line._lineVolume = 0.75f;
 
-		// A light beam from the stage lamp to the wheel.
-		GameObject beam = B.Obj("LightBeam", p);
-		beam.AddComponent<LineRenderer>();
-		beam.AddComponent<PlayerLight>().target = rotor.transform;
-
 		GameObject needDiscs = B.UI("NeedDiscsWindow", p);
 		B.Button("CloseNeedDiscs", needDiscs.transform, hud.closeNeedMoreDiscsWindow);
 		B.Inactive(needDiscs);

@@ -5,11 +5,16 @@
 // Commands:
 //   frames N           run N frames (1/60 s each)
 //   click NAME         the active object NAME's Button: onClick, if interactable (then 1 frame)
-//   tap X Y            a tap at screen point (X, Y), pixels from the bottom left (2 frames)
+//   tap X Y            a tap at screen point (X, Y), pixels from the bottom left (2 frames); on
+//                      a button that covers the screen (TapToStart) it clicks that button
 //   tapobj NAME        a tap where the object NAME is on screen (Camera.main) (2 frames)
+//   drag X1 Y1 X2 Y2   a finger held at (X1, Y1), moved to (X2, Y2), lifted (27 frames)
+//   pinch X Y FROM TO  two fingers around (X, Y), their gap going from FROM to TO px (12 frames)
+//   network on|off     the device reaches the network or not
 //   key Escape         presses a key (1 frame)
 //   export             attaches SceneToXML to the level: writes Scenes/XML/<scene>.xml (1 frame)
-//   print NAME         active, Text, Image sprite and colour, Button, Animator of object NAME
+//   print NAME         active, position, rotation, Text, Image sprite and colour, Button,
+//                      Animator, camera size and line ends of object NAME
 //   prefs [PREFIX...]  the saved keys and their values (only those starting with a PREFIX)
 //   # ...              a comment
 // Application.Quit (Escape on the start menu) ends the program as it ends the game.
@@ -56,12 +61,25 @@ public static class Program {
 				Click(arg);
 				return true;
 			case "tap": {
-				string[] p = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-				Tap(new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture)));
+				float[] p = Numbers(arg);
+				Tap(new Vector2(p[0], p[1]));
 				return true;
 			}
 			case "tapobj":
 				TapObject(arg);
+				return true;
+			case "drag": {
+				float[] p = Numbers(arg);
+				Host.Frames(Host.Drag(new Vector2(p[0], p[1]), new Vector2(p[2], p[3])));
+				return true;
+			}
+			case "pinch": {
+				float[] p = Numbers(arg);
+				Host.Frames(Host.Pinch(new Vector2(p[0], p[1]), p[2], p[3]));
+				return true;
+			}
+			case "network":
+				Host.InternetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 				return true;
 			case "key":
 				Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -84,6 +102,10 @@ public static class Program {
 			Console.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
 			return false;
 		}
+	}
+
+	static float[] Numbers (string arg) {
+		return arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	// The active object name's Button: onClick when interactable, then one frame.
@@ -156,9 +178,17 @@ public static class Program {
 		sb.Append(name).Append(": active=").Append(go.activeInHierarchy ? "yes" : "no");
 		if (go.activeSelf != go.activeInHierarchy)
 			sb.Append(" (self active, parent inactive)");
+		sb.Append(" position=").Append(VectorText(go.transform.position));
+		if (go.transform.eulerAngles != Vector3.zero)
+			sb.Append(" rotation=").Append(VectorText(go.transform.eulerAngles));
 		if (go.transform.localScale != Vector3.one)
-			sb.Append(" scale=").Append(string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})",
-				go.transform.localScale.x, go.transform.localScale.y, go.transform.localScale.z));
+			sb.Append(" scale=").Append(VectorText(go.transform.localScale));
+		Camera cam = go.GetComponent<Camera>();
+		if (cam != null)
+			sb.Append("\n  Camera: orthographicSize=").Append(cam.orthographicSize.ToString("0.###", CultureInfo.InvariantCulture));
+		LineRenderer line = go.GetComponent<LineRenderer>();
+		if (line != null)
+			sb.Append("\n  LineRenderer: ").Append(string.Join(" - ", line.positions.Select(VectorText)));
 		Text t = go.GetComponent<Text>();
 		if (t != null)
 			sb.Append("\n  Text: \"").Append(t.text).Append("\"").Append(t.enabled ? "" : " (disabled)");
@@ -183,6 +213,10 @@ public static class Program {
 			}
 		}
 		return sb.ToString();
+	}
+
+	static string VectorText (Vector3 v) {
+		return string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", v.x, v.y, v.z);
 	}
 
 	static string ColorText (Color c) {

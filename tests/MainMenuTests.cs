@@ -292,8 +292,11 @@ public class MainMenuTests : GameTest {
 		}
 		// The unlock offer is hidden while chapter 1 is in focus: disabled, its colour left as it is.
 		Assert.False(Get<Button>("InappChapters").interactable);
-		// The ad button's image is hidden (adTimmer sets its interactable back every frame).
+		// The ad button's image is hidden (adTimmer sets its interactable back every frame), and
+		// no ad is ready offline: a click pays nothing.
 		Assert.False(Get<Image>("adReward").enabled);
+		Click("adReward");
+		Assert.Equal(0, SavedInt("COINS"));
 
 		Host.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Frames(2);

@@ -35,18 +35,6 @@ public class StageTests : GameTest {
 		return new Vector2(s.x, s.y);
 	}
 
-	// A touch held 0.2 s, moved and lifted (a slide platform drag).
-	static void Drag (Vector2 a, Vector2 b) {
-		Host.MouseDown(a);
-		Host.Touch(a, TouchPhase.Began);
-		Frames(1);
-		for (int i = 0; i < 20; i++) { Host.Touch(a, TouchPhase.Stationary); Frames(1); }
-		for (int i = 0; i < 5; i++) { Host.Touch(b, TouchPhase.Moved, b - a); Frames(1); }
-		Host.MouseUp(b);
-		Host.Touch(b, TouchPhase.Ended);
-		Frames(1);
-	}
-
 	static void TapAt (float x, float y) {
 		Host.Tap(OnScreen(x, y));
 		Frames(2);
@@ -215,7 +203,9 @@ public class StageTests : GameTest {
 	public void Job15_Tutorials () {
 		OpenStage(1, 2);
 		Assert.False(Find("tapToStart_t").activeSelf);
-		Click("TapToStart");
+		// A tap anywhere lands on the full-screen sign.
+		TapAt(-2, 2);
+		Assert.Null(GameObject.Find("TapToStart"));
 		Frames(60);
 		Assert.Equal(1f, Time.timeScale);
 		// 1.5 s in, the hand freezes play and locks the buttons, then points at the platform.
@@ -291,7 +281,7 @@ public class StageTests : GameTest {
 		Assert.Equal(at, Runner.transform.position);
 		Assert.Equal(turn, ball.eulerAngles.z);
 
-		Drag(OnScreen(-9, -4), OnScreen(-9, 2));
+		Frames(Host.Drag(OnScreen(-9, -4), OnScreen(-9, 2)));
 		Assert.Equal(new Vector3(-9f, 0f, 0f), Find("SlidePlataform").transform.position);
 		Frames(10);
 		Assert.True(Runner.enabled);

@@ -276,7 +276,7 @@ public class StartMenuTests : GameTest {
 		Assert.InRange(background.color.g, 0.082f, 0.6f);
 
 		// Wheel: lights -45 and disc +90 degrees a second; the audio meter's four tiles run red,
-		// yellow, green, lit to 3/4; the beam runs from the lamp to the rotor.
+		// yellow, green, lit to 3/4.
 		Click("StartButton");
 		Frames(120);
 		Transform lights = Find("RocolaLights").transform, disc = Find("RocolaDisc").transform;
@@ -291,9 +291,6 @@ public class StartMenuTests : GameTest {
 		Assert.Equal(Color.red, tiles[0].GetComponent<Image>().color);
 		Assert.Equal(Color.green, tiles[3].GetComponent<Image>().color);
 		Assert.Equal(new[] { true, true, true, false }, tiles.Select(t => t.gameObject.activeSelf));
-		LineRenderer beam = Get<LineRenderer>("LightBeam");
-		Assert.Equal(beam.transform.position, beam.positions[0]);
-		Assert.Equal(Find("RotationRocola").transform.position, beam.positions[1]);
 
 		// Chapter 4: the mirror balls turn; at 4:3 the camera shows 0.5 more and the confetti sits
 		// at the top centre, 8 in front; a pinch zooms within (size - 2, 10).
@@ -313,18 +310,26 @@ public class StartMenuTests : GameTest {
 		Camera cam = Camera.main;
 		Assert.Equal(size, cam.orthographicSize);
 		Assert.Equal(new Vector3(0f, size, 8f), Find("FinishParticle3").transform.localPosition);
-		Pinch(100f);
+		Pinch(200f, 300f);
 		Assert.Equal(size - 2f, cam.orthographicSize);
-		Pinch(-1f);
-		Assert.Equal(size - 1.5f, cam.orthographicSize);
-		Pinch(-100f);
+		Pinch(300f, 299f);
+		Assert.Equal(size - 1.5f, cam.orthographicSize, 3);
+		Pinch(300f, 200f);
 		Assert.Equal(10f, cam.orthographicSize);
+
+		// The beam runs from the lamp over the runner down to the runner, and follows it.
+		LineRenderer beam = Get<LineRenderer>("LightBeam");
+		Vector3 from = beam.positions[1];
+		Host.Tap(new Vector2(512, 384));
+		Frames(30);
+		Assert.NotEqual(from, beam.positions[1]);
+		Assert.Equal(Find("Player").transform.position, beam.positions[1]);
+		Assert.Equal(beam.transform.position, beam.positions[0]);
+		Assert.NotEqual(beam.positions[0], beam.positions[1]);
 	}
 
-	// Two fingers moving apart by `spread` pixels in one frame.
-	static void Pinch (float spread) {
-		Host.Touch(new Vector2(400, 300), TouchPhase.Moved, new Vector2(-spread / 2, 0));
-		Host.Touch(new Vector2(600, 300), TouchPhase.Moved, new Vector2(spread / 2, 0));
-		Frames(1);
+	// Two fingers around the screen's centre, their gap going from `from` to `to` pixels.
+	static void Pinch (float from, float to) {
+		Frames(Host.Pinch(new Vector2(512, 384), from, to));
 	}
 }

@@ -2,7 +2,7 @@
 // replacement so the game's scripts run without the engine or Play services. Sign-in succeeds
 // unless a test sets PlayGamesTestControl.SignInFails; reports succeed only while signed in and
 // are kept in PlayGamesTestControl for tests to read. Everything answers at once, through the
-// callbacks.
+// callbacks, and is logged as the player would see it.
 using System;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -74,6 +74,7 @@ namespace GooglePlayGames
 		{
 			PlayGamesTestControl.SignInAttempts++;
 			signedIn = !PlayGamesTestControl.SignInFails;
+			Debug.Log("Play Games sign-in: " + (signedIn ? "signed in" : "failed"));
 			if (callback != null)
 				callback(signedIn);
 		}
@@ -87,6 +88,7 @@ namespace GooglePlayGames
 				if (!PlayGamesTestControl.Achievements.TryGetValue(achievementID, out old) || progress > old)
 					PlayGamesTestControl.Achievements[achievementID] = progress;
 			}
+			Debug.Log("Play Games achievement " + achievementID + " progress " + progress + (signedIn ? "" : ": failed, not signed in"));
 			if (callback != null)
 				callback(signedIn);
 		}
@@ -100,6 +102,7 @@ namespace GooglePlayGames
 				if (!PlayGamesTestControl.Leaderboards.TryGetValue(board, out old) || score > old)
 					PlayGamesTestControl.Leaderboards[board] = score;
 			}
+			Debug.Log("Play Games score " + score + " to leaderboard " + board + (signedIn ? "" : ": failed, not signed in"));
 			if (callback != null)
 				callback(signedIn);
 		}
@@ -107,11 +110,13 @@ namespace GooglePlayGames
 		public void ShowAchievementsUI()
 		{
 			PlayGamesTestControl.AchievementsUIShown++;
+			Debug.Log("Play Games achievements screen shown");
 		}
 
 		public void ShowLeaderboardUI()
 		{
 			PlayGamesTestControl.LeaderboardUIShown++;
+			Debug.Log("Play Games leaderboards screen shown");
 		}
 	}
 

@@ -1,7 +1,8 @@
 // The host side of the engine stand-in (not a Unity type): what a program or a test uses to drive
 // the game's scripts without Unity. It registers scenes and Resources assets, runs frames, feeds
 // input for the next frame, sets the device facts (screen, language, network) and reads back what
-// the scripts asked of the device (opened URLs, Quit).
+// the scripts asked of the device (opened URLs, Quit). A tap lands on the buttons marked with
+// CoverScreen first.
 // For the physics stand-in: Object.AllGameObjects() (internal) lists the live GameObjects in
 // creation order, and the loop calls PhysicsWorld.Step() after each FixedUpdate step and
 // PhysicsWorld.Clear() on Reset.
@@ -15,6 +16,7 @@ namespace UnityEngine {
 	public static class Host {
 		static readonly Dictionary<string, float> clipLengths = new Dictionary<string, float>();
 		static string prefsFile;
+		static readonly List<Button> screenButtons = new List<Button>();
 
 		// Exceptions thrown by the scripts inside the loop (reported, then the loop goes on, as in Unity).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -66,6 +68,7 @@ namespace UnityEngine {
 			Language = SystemLanguage.English;
 			ShowingSplashScreen = false;
 			OpenedUrls.Clear();
+			screenButtons.Clear();
 			QuitCalled = false;
 			UnityEngine.Purchasing.BillingTestControl.ResetForTests();
 			UnityEngine.Advertisements.AdsTestControl.ResetForTests();
@@ -148,14 +151,49 @@ namespace UnityEngine {
 
 		public static void KeyDown(KeyCode k) { Input.Next(0).keys.Add(k); }
 
+		// The button covers the whole screen: a tap lands on it while it is active and interactable.
+		public static void CoverScreen(Button b) { screenButtons.Add(b); }
+
 		// Mouse down and a touch beginning next frame; mouse up and the touch ending the frame after.
+		// A tap on a button (the last marked by CoverScreen that can be clicked) is over UI for both
+		// frames and clicks it on release; elsewhere it reaches the game alone.
 		public static void Tap(Vector2 p) {
+			Button cover = screenButtons.FindLast(b => !Object.Dead(b) && b.isActiveAndEnabled && b.interactable);
 			for (int i = 0; i < 2; i++) {
 				Input.FrameInput f = Input.Next(i);
 				if (i == 0) f.down[0] = true; else f.up[0] = true;
 				f.mouse = p;
 				f.touches.Add(new UnityEngine.Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Ended });
+				f.overUI = cover != null;
 			}
+			Input.Next(1).click = cover;
+		}
+
+		// One finger pressed at a, held still 20 frames, moved to b over 5, then lifted; returns the
+		// frames it takes.
+		public static int Drag(Vector2 a, Vector2 b) {
+			for (int i = 0; i <= 26; i++) {
+				Input.FrameInput f = Input.Next(i);
+				f.mouse = Vector2.Lerp(a, b, (i - 20) / 5f);
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i <= 20 ? TouchPhase.Stationary : i <= 25 ? TouchPhase.Moved : TouchPhase.Ended;
+				f.touches.Add(new UnityEngine.Touch { position = f.mouse.Value, deltaPosition = phase == TouchPhase.Moved ? (b - a) / 5f : default(Vector2), phase = phase });
+			}
+			Input.Next(0).down[0] = true;
+			Input.Next(26).up[0] = true;
+			return 27;
+		}
+
+		// Two fingers either side of centre, their gap going from `from` to `to` pixels over 10
+		// frames, then lifted; returns the frames it takes.
+		public static int Pinch(Vector2 centre, float from, float to) {
+			for (int i = 0; i <= 11; i++) {
+				float gap = from + (to - from) * Mathf.Min(i, 10) / 10f;
+				float step = i == 0 || i == 11 ? 0f : (to - from) / 10f;
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
+				for (int side = -1; side <= 1; side += 2)
+					Input.Next(i).touches.Add(new UnityEngine.Touch { position = centre + new Vector2(side * gap / 2f, 0f), deltaPosition = new Vector2(side * step / 2f, 0f), phase = phase });
+			}
+			return 12;
 		}
 
 		// Clicks the button as the UI would: only an interactable, enabled button of an active object.

@@ -1,8 +1,10 @@
 // Stand-in for Unity's Input and Screen: a plain replacement so the game's scripts run without
 // the engine. The host feeds touches, mouse buttons and keys for the next frame (Host.Touch,
-// Host.MouseDown, ...); they hold for that frame only. Screen size is set by the host.
+// Host.MouseDown, ...); they hold for that frame only. A tap the host lands on a button is over UI
+// and clicks it on release, as the EventSystem does. Screen size is set by the host.
 using System;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 namespace UnityEngine {
 
@@ -22,6 +24,8 @@ namespace UnityEngine {
 			internal bool[] down = new bool[3], up = new bool[3];
 			internal List<KeyCode> keys = new List<KeyCode>();
 			internal Vector3? mouse;
+			internal bool overUI;
+			internal Button click;
 		}
 
 		// queue[0] is the next frame's input, queue[1] the one after.
@@ -44,6 +48,17 @@ namespace UnityEngine {
 			now = queue.Count > 0 ? queue[0] : new FrameInput();
 			if (queue.Count > 0) queue.RemoveAt(0);
 			if (now.mouse.HasValue) mouse = now.mouse.Value;
+			Host.PointerOverUI = now.overUI;
+		}
+
+		// The EventSystem's part of the frame, before Update: the button released on is clicked.
+		internal static void RunClick() {
+			if (now.click == null) return;
+			try {
+				Host.Click(now.click);
+			} catch (Exception e) {
+				Loop.Report(e);
+			}
 		}
 
 		public static int touchCount { get { return now.touches.Count; } }

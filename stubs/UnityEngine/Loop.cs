@@ -1,7 +1,8 @@
 // Stand-in for Unity's player loop, Time, coroutines and Invoke: a plain replacement so the game's
 // scripts run without the engine. Host.Frame runs one frame in Unity's order: scene loads asked
-// for before the frame, Start, FixedUpdate steps (each followed by the physics pass), Update,
-// Invokes, coroutines, LateUpdate, then destroys and the scene loads asked for during the frame.
+// for before the frame, Start, FixedUpdate steps (each followed by the physics pass), a button
+// click, Update, Invokes, coroutines, LateUpdate, then destroys and the scene loads asked for
+// during the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -251,6 +252,7 @@ namespace UnityEngine {
 					} finally { Time.inFixed = false; }
 				}
 				RunStarts();
+				Input.RunClick();
 				Each("Update");
 				RunInvokes();
 				RunCoroutines();

@@ -205,6 +205,9 @@ namespace UnityEngine {
 		public static bool isShowingSplashScreen { get { return Host.ShowingSplashScreen; } }
 		public static string dataPath { get { return Host.DataPath; } }
 		public static void Quit() { Host.QuitCalled = true; }
-		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
+		public static void OpenURL(string url) {
+			Host.OpenedUrls.Add(url);
+			Debug.Log("Application.OpenURL: " + url);
+		}
 	}
 }
