@@ -35,7 +35,6 @@ public static class LevelScene {
 		bgCam.transform.position = new Vector3(0f, 0f, -10f);
 		Camera bg = bgCam.AddComponent<Camera>();
 		bg.orthographic = true;
-		bg.depth = -1f;
 
 		B.Obj<EventSystem>("EventSystem");
 

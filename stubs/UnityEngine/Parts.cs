@@ -15,20 +15,15 @@ namespace UnityEngine {
 
 	// ---- assets ----
 
-	public class Texture : Object {
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+			return new Sprite { name = texture == null ? "" : texture.name };
 		}
 	}
 
@@ -61,7 +56,6 @@ namespace UnityEngine {
 
 	public class TextAsset : Object {
 		string content;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text; }
 		public string text { get { return content; } }
 		public override string ToString() { return content; }
@@ -76,10 +70,7 @@ namespace UnityEngine {
 
 	public class RuntimeAnimatorController : Object { }
 
-	// Its length is the one given to Host.SetClipLength for its name.
-	public class AnimationClip : Object {
-		public float length { get { return Host.ClipLength(name); } }
-	}
+	public class AnimationClip : Object { }
 
 	internal struct Keyframe {
 		public float time, value;
@@ -114,7 +105,6 @@ namespace UnityEngine {
 			get { if (sharedMaterial == null) sharedMaterial = new Material { name = "Default-Material" }; return sharedMaterial; }
 			set { sharedMaterial = value; }
 		}
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -130,26 +120,23 @@ namespace UnityEngine {
 
 	public class LineRenderer : Renderer {
 		public Vector3[] positions = new Vector3[2];
-		public float startWidth = 1f, endWidth = 1f;
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public class GUITexture : Behaviour {
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
 	}
 
 	// ---- animation ----
 
 	public struct AnimatorStateInfo {
-		internal string stateName;
-		internal float len, elapsed;
+		internal float len;
 		public float length { get { return len; } }
 	}
 
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4 }
 
 	public class AnimatorControllerParameter {
 		public string name;
@@ -162,16 +149,12 @@ namespace UnityEngine {
 		public float speed = 1f;
 		[NonSerialized] Dictionary<int, KeyValuePair<string, double>> states = new Dictionary<int, KeyValuePair<string, double>>();
 		Dictionary<string, object> values = new Dictionary<string, object>();
-		// Every state entered by Play or CrossFade, in order (for tests).
-		[NonSerialized] public List<string> played = new List<string>();
 
 		public void Play(string stateName) { Play(stateName, 0, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime) {
 			if (layer < 0) layer = 0;
 			float len = Host.ClipLength(stateName);
 			states[layer] = new KeyValuePair<string, double>(stateName, Time.timeD - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * len);
-			played.Add(stateName);
 		}
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, 0, 0f); }
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
@@ -186,7 +169,7 @@ namespace UnityEngine {
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			KeyValuePair<string, double> s;
 			if (!states.TryGetValue(layerIndex, out s)) return new AnimatorStateInfo();
-			return new AnimatorStateInfo { stateName = s.Key, len = Host.ClipLength(s.Key), elapsed = (float)(Time.timeD - s.Value) * speed };
+			return new AnimatorStateInfo { len = Host.ClipLength(s.Key) };
 		}
 
 		// The parameters set so far (there is no controller asset to list them from).
@@ -201,7 +184,6 @@ namespace UnityEngine {
 
 		public void SetBool(string name, bool value) { values[name] = value; }
 		public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && v is bool && (bool)v; }
-		public void SetFloat(string name, float value) { values[name] = value; }
 	}
 
 	public class AnimationState {
@@ -209,7 +191,6 @@ namespace UnityEngine {
 		internal bool playing;
 		internal double start;
 		public float speed = 1f;
-		public string name { get { return clipName; } }
 		public float length { get { return Host.ClipLength(clipName); } }
 		public float time {
 			get { return playing ? (float)(Time.timeD - start) * speed : 0f; }
@@ -220,8 +201,6 @@ namespace UnityEngine {
 	// A clip plays for its length (Host.SetClipLength), then stops.
 	public class Animation : Behaviour {
 		[NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		// Every clip started by Play or CrossFade, in order (for tests).
-		[NonSerialized] public List<string> played = new List<string>();
 
 		public AnimationState this[string name] {
 			get {
@@ -235,21 +214,16 @@ namespace UnityEngine {
 			AnimationState st = this[animation];
 			st.playing = true;
 			st.start = Time.timeD;
-			played.Add(animation);
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void AddClip(AnimationClip clip, string newName) { AnimationState s = this[newName]; }
 		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }
-		public void Rewind(string name) { this[name].time = 0f; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
-		public void Stop(string name) { this[name].playing = false; }
 		public bool IsPlaying(string name) {
 			AnimationState s;
 			return states.TryGetValue(name, out s) && s.playing && s.time < s.length;
 		}
-		public bool isPlaying { get { foreach (string n in states.Keys) if (IsPlaying(n)) return true; return false; } }
 	}
 
 	// ---- particles ----
@@ -257,9 +231,7 @@ namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public struct Particle {
 			public Vector3 position;
-			public Vector3 velocity;
 			public float lifetime;
-			public Color startColor;
 		}
 
 		public float duration = 5f;
@@ -285,10 +257,9 @@ namespace UnityEngine {
 			live.Clear();
 			int n = Math.Min(maxParticles, (int)Math.Ceiling(emissionRate * duration));
 			for (int i = 0; i < n; i++)
-				live.Add(new Particle { position = transform.position, lifetime = startLifetime, startColor = startColor });
+				live.Add(new Particle { position = transform.position, lifetime = startLifetime });
 		}
 		public void Stop() { playing = false; }
-		public void Clear() { live.Clear(); }
 
 		void Age() {
 			float dt = (float)(Time.timeD - agedAt);
@@ -340,8 +311,6 @@ namespace UnityEngine {
 			played.Add(clip);
 		}
 		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
-		public void Stop() { playing = false; }
 		// A clip plays for its length (forever when it loops).
 		public bool isPlaying { get { return playing && clip != null && (loop || Time.realD - startedAt < clip.length); } }
 	}
@@ -356,7 +325,6 @@ namespace UnityEngine {
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public float depth;
 		float aspectSet = -1f;
 
 		public static Camera main {
