@@ -175,7 +175,7 @@ public static class Program {
 		Animator a = go.GetComponent<Animator>();
 		if (a != null) {
 			sb.Append("\n  Animator: enabled=").Append(a.enabled ? "yes" : "no");
-			string state = Host.AnimatorState(a);
+			string state = a.CurrentState();
 			sb.Append(" state=").Append(state ?? "none");
 			foreach (AnimatorControllerParameter p in a.parameters) {
 				if (p.type == AnimatorControllerParameterType.Bool)

@@ -207,8 +207,8 @@ public class LevelTests : GameTest {
 			TapAt(-6, 0);
 		var anims = new HashSet<string>();
 		RunUntil(() => runner.acutualState == Character.states.Dead, () => {
-			anims.Add(Host.AnimatorState(Find("playerFBX").GetComponent<Animator>()));
-			anims.Add(hazard == "enemy" ? Host.AnimatorState(Find("enemyFBX").GetComponent<Animator>()) : "");
+			anims.Add(Find("playerFBX").GetComponent<Animator>().CurrentState());
+			anims.Add(hazard == "enemy" ? Find("enemyFBX").GetComponent<Animator>().CurrentState() : "");
 			if (runner.acutualState != Character.states.Dead)
 				last = runner.transform.position;
 		});

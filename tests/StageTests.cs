@@ -230,7 +230,7 @@ public class StageTests : GameTest {
 		Assert.Equal(at, Runner.transform.position);
 		Assert.Equal(new Vector3(6f, 3.5f, 0f), Find("Hand_Tutorial").transform.position);
 		Assert.Equal(new Vector3(6f, 0f, -3f), Find("Mask").transform.position);
-		Assert.Equal("hand_tap1", Host.AnimatorState(Get<Animator>("Hand_Tutorial")));
+		Assert.Equal("hand_tap1", Get<Animator>("Hand_Tutorial").CurrentState());
 
 		TapAt(6, 0);
 		Frames(2);

@@ -116,8 +116,6 @@ namespace UnityEngine {
 
 		// Animator states and Animation clips of this name last this long (else 0).
 		public static void SetClipLength(string name, float seconds) { clipLengths[name] = seconds; }
-		// The state an Animator's layer is in (null before any Play or CrossFade).
-		public static string AnimatorState(Animator a, int layer = 0) { return a.CurrentState(layer); }
 
 		// Every saved key with its value as text, sorted by key.
 		public static IEnumerable<KeyValuePair<string, string>> PlayerPrefsDump() { return PlayerPrefs.Dump(); }

@@ -161,7 +161,7 @@ namespace UnityEngine {
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
 		public void Stop() { states.Clear(); }
 
-		// The state the layer is in (null before any Play), for tests.
+		// The state the layer is in (null before any Play), for tests and the example's print.
 		public string CurrentState(int layer = 0) {
 			KeyValuePair<string, double> s;
 			return states.TryGetValue(layer, out s) ? s.Key : null;
