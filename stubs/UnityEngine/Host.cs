@@ -18,8 +18,6 @@ namespace UnityEngine {
 
 		// Exceptions thrown by the scripts inside the loop (reported, then the loop goes on, as in Unity).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		// Run by Reset, after the engine's own state is cleared (other stand-ins add theirs).
-		public static readonly List<Action> ResetHooks = new List<Action>();
 
 		public static string ResourcesFolder = DefaultResources();
 		public static string DataPath = AppContext.BaseDirectory;
@@ -70,7 +68,6 @@ namespace UnityEngine {
 			UnityEngine.Purchasing.BillingTestControl.ResetForTests();
 			UnityEngine.Advertisements.AdsTestControl.ResetForTests();
 			GooglePlayGames.PlayGamesTestControl.ResetForTests();
-			foreach (Action a in ResetHooks.ToArray()) a();
 		}
 
 		// ---- scenes and assets ----
@@ -79,12 +76,6 @@ namespace UnityEngine {
 			Scenes.registered.RemoveAll(s => s.name == name);
 			Scenes.registered.Add(new Scenes.Entry { name = name, index = buildIndex, build = build });
 		}
-
-		// Loads the scene now (SceneManager.LoadScene waits for the frame's end).
-		public static void LoadScene(string name) { Scenes.Load(Scenes.Get(name)); }
-
-		// Objects made inside build wake (Awake, OnEnable) once it returns, as a scene's objects do.
-		public static void Build(Action build) { Loop.Build(build); }
 
 		// Resources.Load(path) gives this asset.
 		public static void RegisterResource(string path, Object asset) { Resources.assets[path] = asset; }

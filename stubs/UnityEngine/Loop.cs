@@ -12,9 +12,8 @@ namespace UnityEngine {
 
 	public static class Time {
 		internal static double timeD, realD, levelLoadD, fixedAcc;
-		internal static float delta, unscaledDelta;
+		internal static float delta;
 		internal static bool inFixed;
-		internal static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -24,7 +23,7 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			timeD = realD = levelLoadD = fixedAcc = 0;
-			delta = unscaledDelta = 0f;
+			delta = 0f;
 			inFixed = false;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -41,8 +40,6 @@ namespace UnityEngine {
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int waitFrame;
@@ -51,15 +48,14 @@ namespace UnityEngine {
 	}
 
 	public partial class MonoBehaviour {
-		public Coroutine StartCoroutine(IEnumerator routine) { return Loop.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Loop.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) {
 			IEnumerator e = Messages.Call(this, methodName, value) as IEnumerator;
-			return e == null ? null : Loop.StartCoroutine(this, e, methodName);
+			return e == null ? null : Loop.StartCoroutine(this, e);
 		}
 
 		// In game time: at the first frame whose time reaches it, then every repeatRate seconds.
-		public void Invoke(string methodName, float time) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = repeatRate }); }
 	}
 
@@ -83,7 +79,7 @@ namespace UnityEngine {
 			MethodInfo m = Find(c.GetType(), name);
 			if (m == null) return false;
 			object r = Invoke(c, m, value);
-			if (r is IEnumerator && c is MonoBehaviour) Loop.StartCoroutine((MonoBehaviour)c, (IEnumerator)r, name);
+			if (r is IEnumerator && c is MonoBehaviour) Loop.StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
 			return true;
 		}
 
@@ -166,7 +162,7 @@ namespace UnityEngine {
 		internal static void Sleep(GameObject g) {
 			foreach (Component c in g.components.ToArray()) {
 				if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Messages.Send(c, "OnDisable");
-				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, co => true);
+				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 			}
 		}
 
@@ -214,9 +210,8 @@ namespace UnityEngine {
 
 		static void Gone(Component c) {
 			if (c.awoken) Messages.Send(c, "OnDestroy");
-			c.EngineDestroy();
 			if (c is MonoBehaviour) {
-				StopCoroutines((MonoBehaviour)c, co => true);
+				StopCoroutines((MonoBehaviour)c);
 				invokes.RemoveAll(i => i.owner == (object)c);
 			}
 		}
@@ -233,7 +228,6 @@ namespace UnityEngine {
 			inFrame = true;
 			try {
 				Time.frameCount++;
-				Time.unscaledDelta = dt;
 				Time.realD += dt;
 				Time.delta = dt * Time.timeScale;
 				Time.timeD += Time.delta;
@@ -278,29 +272,28 @@ namespace UnityEngine {
 			foreach (Invocation i in invokes.ToArray()) {
 				if (!invokes.Contains(i) || i.due > Time.timeD) continue;
 				if (Object.Dead(i.owner)) { invokes.Remove(i); continue; }
-				if (i.rate < 0) invokes.Remove(i);
-				else i.due += Math.Max(i.rate, 1e-4);
+				i.due += Math.Max(i.rate, 1e-4);
 				Messages.Call(i.owner, i.method, null);
 			}
 		}
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
 			if (!owner.go.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = name };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which) {
+		internal static void StopCoroutines(MonoBehaviour owner) {
 			foreach (Coroutine co in coroutines.ToArray())
-				if (co.owner == (object)owner && which(co)) { co.done = true; coroutines.Remove(co); }
+				if (co.owner == (object)owner) { co.done = true; coroutines.Remove(co); }
 		}
 
 		// Runs the coroutine up to its next yield; a yielded IEnumerator runs nested at once.

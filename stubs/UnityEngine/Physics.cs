@@ -10,15 +10,6 @@ namespace UnityEngine {
 		public bool enabled = true;
 		public bool isTrigger;
 
-		// World-space axis-aligned box of the shape.
-		public Bounds bounds {
-			get {
-				Vector3 min, max;
-				GetWorldBox(out min, out max);
-				return new Bounds((min + max) * 0.5f, max - min);
-			}
-		}
-
 		// Local box (center and size in the transform's space) for the shapes that turn with the
 		// transform.
 		internal virtual void GetLocalBox(out Vector3 center, out Vector3 size) {

@@ -83,7 +83,6 @@ namespace UnityEngine {
 			public static Scene GetActiveScene() {
 				return Scenes.active == null ? new Scene { sceneName = "", index = -1 } : new Scene { sceneName = Scenes.active.name, index = Scenes.active.index };
 			}
-			public static void LoadScene(string sceneName) { Scenes.Ask(Scenes.Get(sceneName), false); }
 			public static void LoadScene(int sceneBuildIndex) { Scenes.Ask(Scenes.Get(sceneBuildIndex), false); }
 			public static AsyncOperation LoadSceneAsync(string sceneName) { return Scenes.Ask(Scenes.Get(sceneName), true); }
 		}
@@ -97,7 +96,6 @@ namespace UnityEngine {
 
 		// A registered asset, else a file of the Resources folder named path plus any extension.
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance) {
 			Object o;
 			if (assets.TryGetValue(path, out o) && !Object.Dead(o) && systemTypeInstance.IsInstanceOfType(o)) return o;
@@ -189,15 +187,9 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum SystemLanguage {
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian,
-		SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-		ChineseSimplified, ChineseTraditional, Unknown
-	}
+	public enum SystemLanguage { Dutch, English, Japanese }
 
 	public static class Application {
 		public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }

@@ -96,7 +96,6 @@ namespace UnityEngine {
 			get { return new Vector2(lp.x, lp.y); }
 			set { lp = new Vector3(value.x, value.y, lp.z); }
 		}
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 
 		internal override void CopyFrom(Transform o) {
 			base.CopyFrom(o);

@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems {
 			}
 		}
 		public bool IsPointerOverGameObject() { return Host.PointerOverUI; }
-		public bool IsPointerOverGameObject(int pointerId) { return Host.PointerOverUI; }
 	}
 }
 
@@ -46,7 +45,6 @@ namespace UnityEngine.UI {
 
 	public class Graphic : UIBehaviour {
 		public Color color = Color.white;
-		public Material material;
 	}
 
 	public class MaskableGraphic : Graphic { }
