@@ -1,29 +1,24 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames.BasicApi.PlayGamesClientConfiguration):
-// a plain replacement so the game's scripts run without Play services.
+// a plain replacement so the game's scripts run without Play services. The stand-in's saved games
+// are always on, so the configuration holds nothing.
 namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		internal readonly bool savedGamesEnabled;
-
-		PlayGamesClientConfiguration(bool savedGamesEnabled)
+		PlayGamesClientConfiguration()
 		{
-			this.savedGamesEnabled = savedGamesEnabled;
 		}
 
 		public class Builder
 		{
-			bool savedGames;
-
 			public Builder EnableSavedGames()
 			{
-				savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration(savedGames);
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}

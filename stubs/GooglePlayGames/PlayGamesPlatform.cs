@@ -15,14 +15,12 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform instance;
 
-		internal PlayGamesClientConfiguration configuration;
 		internal bool signedIn;
 		readonly PlayGamesLocalUser user;
 		readonly SavedGameClient savedGames;
 
 		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
 		{
-			this.configuration = configuration;
 			user = new PlayGamesLocalUser(this);
 			savedGames = new SavedGameClient(this);
 		}
@@ -38,14 +36,11 @@ namespace GooglePlayGames
 			}
 		}
 
-		// The first call creates the instance; later calls keep it (and its sign-in) and take the
-		// new configuration.
+		// The first call creates the instance; later calls keep it (and its sign-in).
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			if (instance == null)
 				instance = new PlayGamesPlatform(configuration);
-			else
-				instance.configuration = configuration;
 		}
 
 		// Makes Instance the platform behind UnityEngine.Social.

@@ -18,10 +18,9 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 		public static readonly Dictionary<string, long> Leaderboards = new Dictionary<string, long>();
 
-		// Calls of ShowAchievementsUI, ShowLeaderboardUI (Play Games platform) and ShowSelectSavedGameUI.
+		// Calls of ShowAchievementsUI and ShowLeaderboardUI (Play Games platform).
 		public static int AchievementsUIShown;
 		public static int LeaderboardUIShown;
-		public static int SelectSavedGameUIShown;
 
 		// The saved games: name -> bytes. A test may put a save here before loading it.
 		public static readonly Dictionary<string, byte[]> Saves = new Dictionary<string, byte[]>();
@@ -51,7 +50,6 @@ namespace GooglePlayGames
 			Leaderboards.Clear();
 			AchievementsUIShown = 0;
 			LeaderboardUIShown = 0;
-			SelectSavedGameUIShown = 0;
 			Saves.Clear();
 			metadata.Clear();
 		}

@@ -27,38 +27,26 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public interface ISavedGameMetadata
 	{
 		string Filename { get; }
-		string Description { get; }
-		TimeSpan TotalTimePlayed { get; }
 	}
 
+	// Nothing reads a save's description or played time, so the update keeps neither.
 	public class SavedGameMetadataUpdate
 	{
-		internal string description;
-		internal TimeSpan? playedTime;
-
 		public class Builder
 		{
-			string description;
-			TimeSpan? playedTime;
-
 			public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime)
 			{
-				playedTime = newPlayedTime;
 				return this;
 			}
 
 			public Builder WithUpdatedDescription(string newDescription)
 			{
-				description = newDescription;
 				return this;
 			}
 
 			public SavedGameMetadataUpdate Build()
 			{
-				var update = new SavedGameMetadataUpdate();
-				update.description = description;
-				update.playedTime = playedTime;
-				return update;
+				return new SavedGameMetadataUpdate();
 			}
 		}
 	}
@@ -83,13 +71,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	class SavedGameMetadata : ISavedGameMetadata
 	{
 		public string Filename { get; private set; }
-		public string Description { get; internal set; }
-		public TimeSpan TotalTimePlayed { get; internal set; }
 
 		internal SavedGameMetadata(string filename)
 		{
 			Filename = filename;
-			Description = string.Empty;
 		}
 	}
 }
@@ -122,8 +107,7 @@ namespace GooglePlayGames
 			callback(SavedGameRequestStatus.Success, PlayGamesTestControl.MetadataOf(filename));
 		}
 
-		// Stores a copy of the bytes under the save's name, with the updated description and
-		// played time.
+		// Stores a copy of the bytes under the save's name.
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
 			byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
@@ -133,12 +117,7 @@ namespace GooglePlayGames
 				return;
 			}
 			PlayGamesTestControl.Saves[metadata.Filename] = (byte[])updatedBinaryData.Clone();
-			SavedGameMetadata stored = PlayGamesTestControl.MetadataOf(metadata.Filename);
-			if (updateForMetadata.description != null)
-				stored.Description = updateForMetadata.description;
-			if (updateForMetadata.playedTime.HasValue)
-				stored.TotalTimePlayed = updateForMetadata.playedTime.Value;
-			callback(SavedGameRequestStatus.Success, stored);
+			callback(SavedGameRequestStatus.Success, PlayGamesTestControl.MetadataOf(metadata.Filename));
 		}
 
 		// Answers a copy of the stored bytes (empty for a save never written).
@@ -160,7 +139,6 @@ namespace GooglePlayGames
 		public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI,
 			bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
 		{
-			PlayGamesTestControl.SelectSavedGameUIShown++;
 			if (platform.signedIn)
 			{
 				foreach (string name in PlayGamesTestControl.Saves.Keys)

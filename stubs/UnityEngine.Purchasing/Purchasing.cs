@@ -22,7 +22,8 @@ namespace UnityEngine.Purchasing
 		PaymentDeclined
 	}
 
-	// The stand-in never fails to initialize, so no reason is ever produced.
+	// The reason Initialize gives while a test has made the store unavailable
+	// (BillingTestControl.StoreUnavailable).
 	public enum InitializationFailureReason
 	{
 		PurchasingUnavailable

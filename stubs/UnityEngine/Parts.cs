@@ -146,7 +146,6 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public bool applyRootMotion;
-		public float speed = 1f;
 		[NonSerialized] Dictionary<int, KeyValuePair<string, double>> states = new Dictionary<int, KeyValuePair<string, double>>();
 		Dictionary<string, object> values = new Dictionary<string, object>();
 
