@@ -9,14 +9,12 @@ using UnityEngine.UI;
 public static class Build {
 	static GameObject prefabHolder;
 
-	// A new object named name under parent (null: scene root). Pass active: false for an object
-	// that starts inactive; prefer calling Inactive() after its children are built.
-	public static GameObject Obj (string name, Transform parent = null, bool active = true) {
+	// A new object named name under parent (null: scene root). For an object that starts
+	// inactive, call Inactive() after its children are built.
+	public static GameObject Obj (string name, Transform parent = null) {
 		GameObject go = new GameObject(name);
 		if (parent != null)
 			go.transform.SetParent(parent, false);
-		if (!active)
-			go.SetActive(false);
 		return go;
 	}
 
@@ -31,21 +29,12 @@ public static class Build {
 	}
 
 	// An object with one component added; returns the component.
-	public static T Obj<T> (string name, Transform parent = null, bool active = true) where T : Component {
-		return Obj(name, parent, active).AddComponent<T>();
-	}
-
-	public static T Add<T> (GameObject go) where T : Component {
-		return go.AddComponent<T>();
+	public static T Obj<T> (string name, Transform parent = null) where T : Component {
+		return Obj(name, parent).AddComponent<T>();
 	}
 
 	public static GameObject Tag (GameObject go, string tag) {
 		go.tag = tag;
-		return go;
-	}
-
-	public static GameObject Layer (GameObject go, int layer) {
-		go.layer = layer;
 		return go;
 	}
 
@@ -55,15 +44,15 @@ public static class Build {
 	}
 
 	// A Canvas root (Canvas + CanvasScaler-free GraphicRaycaster) for UI objects.
-	public static GameObject Canvas (string name, Transform parent = null, bool active = true) {
-		GameObject go = UI(name, parent, active);
+	public static GameObject Canvas (string name, Transform parent = null) {
+		GameObject go = UI(name, parent);
 		go.AddComponent<Canvas>();
 		go.AddComponent<GraphicRaycaster>();
 		return go;
 	}
 
-	public static Text Text (string name, Transform parent, string text = "", bool active = true) {
-		GameObject go = UI(name, parent, active);
+	public static Text Text (string name, Transform parent, string text = "") {
+		GameObject go = UI(name, parent);
 		Text t = go.AddComponent<Text>();
 		t.text = text;
 		return t;
@@ -79,8 +68,8 @@ public static class Build {
 	// A Button with its Image (button.image) and onClick wired to the given method.
 	// label: when given, a child Text named labelName (default name + "_t") with that text.
 	public static Button Button (string name, Transform parent, UnityAction onClick = null,
-			bool active = true, string label = null, string labelName = null, Sprite sprite = null) {
-		GameObject go = UI(name, parent, active);
+			string label = null, string labelName = null, Sprite sprite = null) {
+		GameObject go = UI(name, parent);
 		Image img = go.AddComponent<Image>();
 		img.sprite = sprite != null ? sprite : Sprite(name);
 		Button b = go.AddComponent<Button>();
@@ -163,22 +152,6 @@ public static class Build {
 		prefabHolder = null;
 	}
 
-	// Finds a child by name anywhere below t (active or not), or null.
-	public static Transform Child (Transform t, string name) {
-		for (int i = 0; i < t.childCount; i++) {
-			Transform c = t.GetChild(i);
-			if (c.name == name)
-				return c;
-			Transform d = Child(c, name);
-			if (d != null)
-				return d;
-		}
-		return null;
-	}
-
-	public static Vector3 V (float x, float y, float z = 0) {
-		return new Vector3(x, y, z);
-	}
 }
 
 // Stands in for an Animator controller's clips (assets the example builds in code): while the
