@@ -463,23 +463,25 @@ public static class LevelPrefabs {
 	}
 }
 
-// Stands in for the SpikeAnim / SpikeAnimInv clips of the flip spikes: each clip moves the
-// spikes to the other side of the platform. The side follows FlipSpikeScriptAux.sideSpike (its
-// start side where the spikes start, the mirrored place otherwise).
+// Stands in for the SpikeAnim / SpikeAnimInv clips of the flip spikes: while the spikes' Animation
+// plays one, the spikes take that clip's pose. The two places are the start place and its mirror;
+// SpikeAnim's is the one at z > 0, SpikeAnimInv's the one at z < 0.
 public class SpikesClipPose : MonoBehaviour {
-	FlipSpikeScriptAux aux;
+	Animation anim;
 	Vector3 startPlace;
 	bool known;
 
 	void LateUpdate () {
-		if (aux == null)
-			aux = GetComponent<FlipSpikeScriptAux>();
+		if (anim == null)
+			anim = GetComponent<Animation>();
 		if (!known) {
 			startPlace = transform.localPosition;
 			known = true;
 		}
-		Vector3 want = aux.sideSpike == aux.sideSpikeStart ? startPlace : -startPlace;
-		if (transform.localPosition != want)
-			transform.localPosition = want;
+		Vector3 back = startPlace.z > 0 ? startPlace : -startPlace;
+		if (anim.IsPlaying("SpikeAnim"))
+			transform.localPosition = back;
+		else if (anim.IsPlaying("SpikeAnimInv"))
+			transform.localPosition = -back;
 	}
 }

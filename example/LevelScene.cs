@@ -13,6 +13,8 @@ public static class LevelScene {
 	static void ClipLengths () {
 		Host.SetClipLength("FastForwardAnim", 0.5f);
 		Host.SetClipLength("FastForwardAnimAdvice", 1f);
+		Host.SetClipLength("SpikeAnim", 0.25f);
+		Host.SetClipLength("SpikeAnimInv", 0.25f);
 	}
 
 	public static void Build () {
