@@ -3,7 +3,6 @@
 // the run (PlayGamesTestControl.Saves); every call answers at once through its callback, and
 // fails while the player is not signed in.
 using System;
-using System.Collections.Generic;
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {

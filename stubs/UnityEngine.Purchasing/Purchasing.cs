@@ -1,7 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a plain replacement so the game's scripts run
 // without the engine or a store. It answers unpaid: every purchase fails with a declined reason,
 // unless a test's own call to BillingTestControl.PayNextPurchase makes the next one paid.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
