@@ -32,9 +32,17 @@ public abstract class GameTest : IDisposable {
 	}
 
 	// The game from its first scene, run until the start menu shows.
-	protected void StartGame (int frames = 400) {
+	protected static void StartGame () {
 		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-		Frames(frames);
+		Frames(400);
+	}
+
+	// The game started and Start clicked: the chapter wheel of MainMenuNew (its first showing loads
+	// the character models).
+	protected static void ToWheel () {
+		StartGame();
+		Click("StartButton");
+		Frames(200);
 	}
 
 	protected static void Frames (int n) {
@@ -64,12 +72,43 @@ public abstract class GameTest : IDisposable {
 		Frames(1);
 	}
 
-	protected static void TapObject (string name) {
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, "no active object " + name);
-		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
-		Host.Tap(new Vector2(s.x, s.y));
+	// Frames until done, pressing x2 when the x2 tutorial holds play for it; each runs after every
+	// frame.
+	protected static void RunUntil (Func<bool> done, Action each = null, int limit = 3000) {
+		for (int f = 0; f < limit && !done(); f++) {
+			GameObject x2 = GameObject.Find("SpeedX2");
+			if (Time.timeScale == 0 && x2 != null && x2.GetComponent<FastForwardTutorial>() != null && x2.GetComponent<Button>().enabled)
+				Click("SpeedX2");
+			else
+				Frames(1);
+			if (each != null)
+				each();
+		}
+		Assert.True(done(), "not reached in " + limit + " frames");
+	}
+
+	// The screen point where the world point (x, y) is.
+	protected static Vector2 OnScreen (float x, float y) {
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+		return new Vector2(s.x, s.y);
+	}
+
+	// A tap on the screen where the world point (x, y) is.
+	protected static void TapAt (float x, float y) {
+		Host.Tap(OnScreen(x, y));
 		Frames(2);
+	}
+
+	// A touch held 0.2 s, moved and lifted (a slide platform drag).
+	protected static void Drag (Vector2 a, Vector2 b) {
+		Host.MouseDown(a);
+		Host.Touch(a, TouchPhase.Began);
+		Frames(1);
+		for (int i = 0; i < 20; i++) { Host.Touch(a, TouchPhase.Stationary); Frames(1); }
+		for (int i = 0; i < 5; i++) { Host.Touch(b, TouchPhase.Moved, b - a); Frames(1); }
+		Host.MouseUp(b);
+		Host.Touch(b, TouchPhase.Ended);
+		Frames(1);
 	}
 
 	protected static string Text (string name) {

@@ -13,49 +13,22 @@ using Xunit;
 public class LevelTests : GameTest {
 	// The main menu shown once (GameManager.OnLevelWasLoaded(1) loads the character models), then
 	// stage S of chapter C opened as HUD.OpenScene does.
-	protected void OpenStage (int chapter, int stage) {
-		OpenMenu();
+	static void OpenStage (int chapter, int stage) {
+		ToWheel();
 		LoadStage(chapter, stage);
 	}
 
-	protected void OpenMenu () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-	}
-
 	// Through the loading curtain; open: until the curtain has gone too (taps count again).
-	protected static void LoadStage (int chapter, int stage, bool open = true) {
+	static void LoadStage (int chapter, int stage, bool open = true) {
 		GameManager._instance.currentChapter = chapter - 1;
 		GameManager._instance.currentLvl = stage - 1;
 		Get<LoadingProgress>("CanvasLoading").LoadScene("SceneLoader");
 		RunUntil(() => GameObject.Find("XmlLoader") != null && !(open && GameObject.Find("LoadingPanelLeft") != null));
 	}
 
-	// Frames until done, pressing x2 when the x2 tutorial holds play for it.
-	protected static void RunUntil (Func<bool> done, Action each = null, int limit = 3000) {
-		for (int f = 0; f < limit && !done(); f++) {
-			GameObject x2 = GameObject.Find("SpeedX2");
-			if (Time.timeScale == 0 && x2 != null && x2.GetComponent<FastForwardTutorial>() != null && x2.GetComponent<Button>().enabled)
-				Click("SpeedX2");
-			else
-				Frames(1);
-			if (each != null)
-				each();
-		}
-		Assert.True(done(), "not reached in " + limit + " frames");
-	}
-
-	protected static void TapToStart () {
+	static void TapToStart () {
 		Click("TapToStart");
 		Frames(5);
-	}
-
-	// A tap on the screen where the world point (x, y) is.
-	protected static void TapAt (float x, float y) {
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		Host.Tap(new Vector2(s.x, s.y));
-		Frames(2);
 	}
 
 	// The active object of that name at p.
@@ -125,7 +98,7 @@ public class LevelTests : GameTest {
 	[InlineData(3, 1)]
 	[InlineData(4, 1)]
 	public void Job08_BuildLevelFromXml (int chapter, int stage) {
-		OpenMenu();
+		ToWheel();
 		LoadStage(chapter, stage, false);
 		AssertBuiltFrom(Stages(chapter)[stage - 1].text);
 		Assert.Equal(new[] { "BackgroundLed0" + chapter + "(Clone)" },
@@ -195,7 +168,7 @@ public class LevelTests : GameTest {
 	[InlineData(3, "spikes")]
 	[InlineData(2, "enemy")]
 	public void Job11_HazardsDeathRespawn (int chapter, string hazard) {
-		OpenMenu();
+		ToWheel();
 		if (hazard == "enemy")
 			Stages(2)[0] = new TextAsset(Stages(2)[0].text.Replace("direction=\"1\" position.x=\"20\" position.y=\"9.6\"", "direction=\"-1\" position.x=\"-4\" position.y=\"1.6\""));
 		LoadStage(chapter, 1);
@@ -254,11 +227,7 @@ public class LevelTests : GameTest {
 		Transform endA = Find("PositionA").transform, slide = Find("SlidePlataform").transform;
 		SpriteRenderer upperDisc = At("Disco", new Vector3(-20, 9.6f, 0)).GetComponent<SpriteRenderer>();
 		TapToStart();
-		Vector3 from = Camera.main.WorldToScreenPoint(slide.position), to = Camera.main.WorldToScreenPoint(new Vector3(-9, 2, 0));
-		for (int i = 0; i < 23; i++) { // touched, held 20 frames, moved up, lifted
-			Host.Touch(i < 21 ? from : to, i == 0 ? TouchPhase.Began : i < 21 ? TouchPhase.Stationary : i == 21 ? TouchPhase.Moved : TouchPhase.Ended);
-			Frames(1);
-		}
+		Drag(OnScreen(slide.position.x, slide.position.y), OnScreen(-9, 2));
 		Near(new Vector3(-9, 0, 0), slide.position);
 		range = new Vector3(99, -99, 0);
 		float alpha = 1;
@@ -296,7 +265,7 @@ public class LevelTests : GameTest {
 	// 2-1 without its key: the closed door turns the runner back.
 	[Fact]
 	public void Rule_DoorWithoutKeyTurnsRunner () {
-		OpenMenu();
+		ToWheel();
 		Stages(2)[0] = new TextAsset(Regex.Replace(Stages(2)[0].text, "<Key [^>]*>", ""));
 		LoadStage(2, 1);
 		Character runner = Get<Character>("Player");

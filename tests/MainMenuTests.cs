@@ -22,14 +22,8 @@ public class MainMenuTests : GameTest {
 			PlayerPrefs.SetInt("Chapter:" + (k / 15 + 1) + "Stage:" + (k % 15 + 1), Math.Min(3, discs));
 	}
 
-	void Menu () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-	}
-
 	void Store () {
-		Menu();
+		ToWheel();
 		Click("StoreButton");
 		Frames(2);
 	}
@@ -49,7 +43,7 @@ public class MainMenuTests : GameTest {
 	public void Job06_ChapterWheel () {
 		PlayerPrefs.SetInt("Chapter:1Stage:1", 3);
 		PlayerPrefs.SetInt("Chapter:1Stage:2", 2);
-		Menu();
+		ToWheel();
 		Assert.Equal("5", Text("TotalDiscs"));
 		Assert.Equal(Color.white, Part("Chapter1", "ChapterElements", "Cover").GetComponent<Image>().color);
 		for (int ch = 2; ch <= 4; ch++) {
@@ -90,7 +84,7 @@ public class MainMenuTests : GameTest {
 		SaveDiscs(discs);
 		if (bought)
 			PlayerPrefs.SetString("InappChapters", "unlocked");
-		Menu();
+		ToWheel();
 		Assert.Equal(discs.ToString(), Text("TotalDiscs"));
 		for (int ch = 1; ch <= 4; ch++) {
 			if (ch > 1) {
@@ -115,7 +109,7 @@ public class MainMenuTests : GameTest {
 		int[] saved = { 3, 2, 1, 0, -1 };
 		for (int s = 1; s <= 5; s++)
 			PlayerPrefs.SetInt("Chapter:1Stage:" + s, saved[s - 1]);
-		Menu();
+		ToWheel();
 		Click("ChapterGo");
 		string[] sprites = { "LevelDiscs3", "LevelDiscs2", "LevelDiscs1", "LevelDiscs0", "LevelLocked" };
 		for (int s = 1; s <= 5; s++) {

@@ -10,12 +10,6 @@ using Xunit;
 
 // Jobs 18 to 21: in-app purchases, ads, Play Games and the cloud save, on the services' stand-ins.
 public class ServicesTests : GameTest {
-	void ToWheel () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-	}
-
 	void ToCoinPacks () {
 		Click("StoreButton");
 		Frames(60);
@@ -35,16 +29,10 @@ public class ServicesTests : GameTest {
 		Click("NextLevelButton");
 		Frames(300);
 		Click("TapToStart");
-		TapWorld(6, 0);   // the taught platform turns blue and the runner turns back to the goal
+		TapAt(6, 0);   // the taught platform turns blue and the runner turns back to the goal
 		Frames(700);
 		Click("NextLevelButton");
 		Frames(300);
-	}
-
-	static void TapWorld (float x, float y) {
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		Host.Tap(new Vector2(s.x, s.y));
-		Frames(2);
 	}
 
 	static bool Active (string name) {
@@ -140,9 +128,9 @@ public class ServicesTests : GameTest {
 		Click("TapToStart");
 		for (int death = 1; death <= 4; death++) {
 			if (death > 1)
-				TapWorld(0, 5);   // ends the wait after the respawn
+				TapAt(0, 5);   // ends the wait after the respawn
 			Frames(20);
-			TapWorld(-6, 0);
+			TapAt(-6, 0);
 			Frames(500);
 			Assert.Equal(death % 4, GameManager._instance.deathCount);
 			Assert.Equal(death == 4 ? 2 : 1, AdsTestControl.ShownPlacements.Count);

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
@@ -16,9 +15,7 @@ public class StageTests : GameTest {
 			PlayerPrefs.SetString("InappChapters", "unlocked");
 		if (stage > 1)
 			PlayerPrefs.SetInt("Chapter:" + chapter + "Stage:" + stage, 0);
-		StartGame();
-		Click("StartButton");
-		Frames(200);
+		ToWheel();
 		for (int i = 1; i < chapter; i++) {
 			Click("ForwardRocola");
 			Frames(60);
@@ -28,35 +25,6 @@ public class StageTests : GameTest {
 		Click("LevelButton" + stage);
 		Frames(300);
 		Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);
-	}
-
-	static Vector2 OnScreen (float x, float y) {
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		return new Vector2(s.x, s.y);
-	}
-
-	// A touch held 0.2 s, moved and lifted (a slide platform drag).
-	static void Drag (Vector2 a, Vector2 b) {
-		Host.MouseDown(a);
-		Host.Touch(a, TouchPhase.Began);
-		Frames(1);
-		for (int i = 0; i < 20; i++) { Host.Touch(a, TouchPhase.Stationary); Frames(1); }
-		for (int i = 0; i < 5; i++) { Host.Touch(b, TouchPhase.Moved, b - a); Frames(1); }
-		Host.MouseUp(b);
-		Host.Touch(b, TouchPhase.Ended);
-		Frames(1);
-	}
-
-	static void TapAt (float x, float y) {
-		Host.Tap(OnScreen(x, y));
-		Frames(2);
-	}
-
-	static void RunUntil (Func<bool> done, int maxFrames = 3000) {
-		for (int f = 0; !done(); f += 10) {
-			Assert.True(f < maxFrames, "timed out");
-			Frames(10);
-		}
 	}
 
 	static Character Runner { get { return Get<Character>("Player"); } }
@@ -253,7 +221,7 @@ public class StageTests : GameTest {
 		TapAt(-2, 0);
 		for (int i = 0; i < 3; i++)
 			TapAt(2, 0);
-		RunUntil(() => Time.timeScale == 0, 300);
+		RunUntil(() => Time.timeScale == 0, null, 300);
 		Assert.Equal(1f, Find("SpeedX2").transform.localScale.x);
 		Assert.False(Host.Click(Get<Button>("SpeedX2")));
 		Vector3 at = Runner.transform.position;
@@ -281,7 +249,7 @@ public class StageTests : GameTest {
 		float turn = ball.eulerAngles.z;
 		Frames(10);
 		Assert.NotEqual(turn, ball.eulerAngles.z);
-		RunUntil(() => !Runner.enabled, 600);
+		RunUntil(() => !Runner.enabled, null, 600);
 		Assert.Equal(-1, Runner.direction);
 		Assert.True(Get<SpriteRenderer>("HandPM1").enabled);
 		Assert.False(Get<Button>("Pause").interactable);
