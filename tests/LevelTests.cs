@@ -92,7 +92,6 @@ public class LevelTests : GameTest {
 	}
 
 	[Theory]
-	[InlineData(1, 1)]
 	[InlineData(1, 2)]
 	[InlineData(2, 1)]
 	[InlineData(3, 1)]

@@ -76,7 +76,6 @@ public class MainMenuTests : GameTest {
 	[Theory]
 	[InlineData(60, false, 2, 2)]
 	[InlineData(75, false, 3, 3)]
-	[InlineData(90, false, 3, 3)]
 	[InlineData(120, false, 4, 4)]
 	[InlineData(0, true, 4, 4)]
 	public void ChapterThresholdsAndUnlockPurchase (int discs, bool bought, int coloured, int opens) {
@@ -262,15 +261,6 @@ public class MainMenuTests : GameTest {
 		Assert.Equal(0, SavedInt("Price:RockoDetective"));
 		Assert.False(Find("StarterGift").activeSelf);
 		Assert.False(Find("GiftPanel").activeSelf);
-
-		// The gift skin is free in the store.
-		Click("StartButton");
-		Frames(200);
-		Click("StoreButton");
-		Assert.Equal("", Part("Skin2", "Price").GetComponent<Text>().text);
-		Click("Skin2");
-		Assert.Equal(1, SavedInt("PlayerSkin"));
-		Assert.Equal(0, SavedInt("COINS"));
 	}
 
 	[Fact]

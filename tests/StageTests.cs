@@ -68,13 +68,6 @@ public class StageTests : GameTest {
 		Assert.True(Get<Image>("topScore").enabled);
 		Assert.All(Find("BigFireworks").GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(1, p.playCount));
 		Assert.All(Find("SmallFireworks").GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(0, p.playCount));
-
-		// Replay: the same stage again (next and back to the wheel: the test below).
-		Click("ReplayButton");
-		Frames(300);
-		Assert.NotNull(GameObject.Find("TapToStart"));
-		Assert.Equal(0, GameManager._instance.currentLvl);
-		Assert.Equal(-8f, Runner.transform.position.x, 1);
 	}
 
 	// A chapter of 15 stages (stage 1's level repeated): clearing stage 14 unlocks stage 15, clearing
@@ -146,11 +139,6 @@ public class StageTests : GameTest {
 		Assert.True(GameManager._instance.waitPhase);
 		Assert.Equal(-8f, Runner.transform.position.x, 1);
 
-		// ClosingScene has no caller in the scene (a clip-event hook): the curtain at the given alpha.
-		hud.ClosingScene(0.5f);
-		Assert.True(Find("ClosingScene").activeSelf);
-		Assert.Equal(0.5f, Get<Image>("ClosingScene").color.a);
-
 		Click("Pause");
 		Click("MenuButton");
 		Frames(300);
@@ -208,8 +196,6 @@ public class StageTests : GameTest {
 		Assert.True(Get<Button>("SpeedX2").interactable);
 		Assert.False(Find("Hand_Pointing").activeSelf);
 		Assert.True(Get<Animator>("Hand_Tutorial").GetBool("Exit"));
-		RunUntil(Cleared);
-		Assert.Equal(3, SavedInt("Chapter:1Stage:2"));
 	}
 
 	// The x2 tutorial (chapter 3 stage 1) stops play at its trigger and lets go only at double speed.

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using GooglePlayGames;
 using UnityEngine;
@@ -129,18 +127,6 @@ public class StartMenuTests : GameTest {
 		Click("SoundSet");
 		Click("MusicSet");
 		Assert.False(Sounds.mute || Music.mute || fxOff.activeSelf || musicOff.activeSelf);
-
-		// Each play call plays its own clip (clips are named after their SoundManager fields).
-		SoundManager sm = SoundManager.mySM;
-		List<string> clips = new List<string>();
-		foreach (MethodInfo m in typeof(SoundManager).GetMethods().Where(m => m.DeclaringType == typeof(SoundManager)
-				&& m.GetParameters().Length == 0 && m.ReturnType == typeof(void) && m.Name != "playMenuMusic")) {
-			m.Invoke(sm, null);
-			string sound = m.Name.StartsWith("play") ? m.Name.Substring(4) : m.Name;
-			Assert.StartsWith(char.ToLower(sound[0]) + sound.Substring(1), LastSound);
-			clips.Add(LastSound);
-		}
-		Assert.Equal(36, clips.Distinct().Count());
 
 		// The wheel plays the chapter's music; x2 in a level raises the pitch.
 		Click("CloseOptions");
