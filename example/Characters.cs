@@ -1,7 +1,7 @@
-// The six characters (reference: scenes-and-prefabs.md section 6): model prefabs (an Animator on
-// the root, the body Renderer below), StoreManager's characterAndTexturesList (names, prices,
-// skins, animator controllers) and AvatarAndImagesScript's avatar and skin sprites. Names meet
-// the saved keys the code uses (Character:, CharacterPrice:, Price:<character><skin>).
+// The six characters: model prefabs (an Animator on the root, the body Renderer below),
+// StoreManager's characterAndTexturesList (names, prices, skins, animator controllers) and
+// AvatarAndImagesScript's avatar and skin sprites. Names meet the saved keys the code uses
+// (Character:, CharacterPrice:, Price:<character><skin>).
 using UnityEngine;
 using B = Build;
 

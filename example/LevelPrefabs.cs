@@ -1,7 +1,7 @@
-// The prefabs XmlLoader instantiates in SceneLoader (reference: scenes-and-prefabs.md sections 5
-// and 8): the level manager, the runner, enemies, goal, keys, discs, doors, scene limits, every
-// kind of platform, teleporters, tutorial objects, the six animated backgrounds and the particle
-// prefabs their scripts spawn. Art is blank placeholders named after what it stands for.
+// The prefabs XmlLoader instantiates in SceneLoader: the level manager, the runner, enemies, goal,
+// keys, discs, doors, scene limits, every kind of platform, teleporters, tutorial objects, the six
+// animated backgrounds and the particle prefabs their scripts spawn. Art is blank placeholders
+// named after what it stands for.
 //
 // Layers: platform roots on 8 (Plataform) and scene limits on 9 (SceneLimit), the layers the
 // runner's and the enemies' masks name. Every other trigger (platform trigger children, discs,
@@ -157,7 +157,7 @@ public static class LevelPrefabs {
 
 	// ---------------------------------------------------------------- runner and others
 
-	// Player (5.2): Character, CharacterController, a capsule MeshFilter (half height 1, so the
+	// Player: Character, CharacterController, a capsule MeshFilter (half height 1, so the
 	// ground probe reaches 1.3 / 1.5 and the runner sits 1.1 over the ground), PlayerPointer and
 	// the SpikePlataform particle. The model is added by Character.Start.
 	static GameObject Player () {
@@ -184,7 +184,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Enemy (5.3): Enemies, CharacterController and a trigger a bit wider than the body (the
+	// Enemy: Enemies, CharacterController and a trigger a bit wider than the body (the
 	// catch); child 0 is the skull particle.
 	static GameObject Enemy () {
 		GameObject go = B.Prefab("Enemy");
@@ -205,7 +205,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Goal (5.4): Goal with a default model, a trigger capsule, and one child of its own (the
+	// Goal: Goal with a default model, a trigger capsule, and one child of its own (the
 	// model becomes child 1).
 	static GameObject Goal () {
 		GameObject go = B.Prefab("Goal");
@@ -232,7 +232,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Disc (5.6): the Disc script, its Animator, a trigger and the sprite that fades.
+	// Disc: the Disc script, its Animator, a trigger and the sprite that fades.
 	static GameObject Disc () {
 		GameObject go = B.Prefab("Disco");
 		B.Tag(go, "Disco");
@@ -304,7 +304,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Static (5.9) and moving (5.10) platforms: the root collider the touch and ground rays hit.
+	// Static and moving platforms: the root collider the touch and ground rays hit.
 	static GameObject Plataform (string name, bool moving) {
 		GameObject go = B.Prefab(name);
 		B.Tag(go, "Plataform");
@@ -318,7 +318,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Slide platform (5.11): children 0 EndSprite, 1 PlataformSprite, 2 PlataformGlow (clip
+	// Slide platform: children 0 EndSprite, 1 PlataformSprite, 2 PlataformGlow (clip
 	// ActivatedSlidePlat), 3 End, 4 StartSprite, 5 the path and glow lines, then the trigger.
 	static GameObject SlidePlataform () {
 		GameObject go = B.Prefab("SlidePlataform");
@@ -345,7 +345,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Rotating spike ball (5.12): the ball (SpikeScript, trigger) orbits its parent, the pivot.
+	// Rotating spike ball: the ball (SpikeScript, trigger) orbits its parent, the pivot.
 	static GameObject SpikePlataform () {
 		GameObject go = B.Prefab("SpikePlataform");
 		B.Tag(go, "Plataform");
@@ -358,7 +358,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Flip spikes (5.13): the root is ground; child FlipButton takes the taps (its box sticks out
+	// Flip spikes: the root is ground; child FlipButton takes the taps (its box sticks out
 	// towards the camera, so the touch ray meets it before the root); Spikes sit on top and kill.
 	static GameObject FlipSpikePlataform () {
 		GameObject go = B.Prefab("FlipSpikePlataform");
@@ -410,7 +410,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Hand_Tutorial (5.16): TutorialHand, its Animator, child 0 Hand_Pointing with the mask.
+	// Hand_Tutorial: TutorialHand, its Animator, child 0 Hand_Pointing with the mask.
 	static GameObject HandTutorial () {
 		GameObject go = B.Prefab("Hand_Tutorial");
 		B.Tag(go, "TutorialObjects");
@@ -421,7 +421,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// FastForwardTutorial (5.17): the copy in the level is a trigger that tells SpeedX2's copy.
+	// FastForwardTutorial: the copy in the level is a trigger that tells SpeedX2's copy.
 	static GameObject FastForwardTutorialPrefab () {
 		GameObject go = B.Prefab("FastForwardTutorial");
 		B.Tag(go, "TutorialObjects");
@@ -430,7 +430,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Hand_TutorialPM (5.18): children 0-2 the hand sprites, child 3 the trigger.
+	// Hand_TutorialPM: children 0-2 the hand sprites, child 3 the trigger.
 	static GameObject HandTutorialPM () {
 		GameObject go = B.Prefab("Hand_TutorialPM");
 		B.Tag(go, "TutorialObjects");

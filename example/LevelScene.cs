@@ -1,7 +1,7 @@
-// Scene 2, SceneLoader (reference: scenes-and-prefabs.md section 4): the cameras, the in-level HUD
-// (tap to start, pause, restart, x2, disc slots, pause panel), the stage-clear screen, the HUD,
-// TimmerScene and EventSystem objects, and the XmlLoader that builds the level from the XML of
-// GameManager's current chapter and stage (its prefabs: LevelPrefabs).
+// Scene 2, SceneLoader: the cameras, the in-level HUD (tap to start, pause, restart, x2, disc
+// slots, pause panel), the stage-clear screen, the HUD, TimmerScene and EventSystem objects, and
+// the XmlLoader that builds the level from the XML of GameManager's current chapter and stage (its
+// prefabs: LevelPrefabs).
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
-// Scene 1, MainMenuNew: the chapter wheel ("rocola"), the level select and the store
-// (reference: scenes-and-prefabs.md section 3).
+// Scene 1, MainMenuNew: the chapter wheel ("rocola"), the level select and the store.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

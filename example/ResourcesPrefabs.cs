@@ -1,5 +1,5 @@
 // The prefabs under Resources that Instantiator loads by name: SoundManager, ScenesManager (with
-// the level files of every chapter) and CanvasLoading (reference: scenes-and-prefabs.md 1.4-1.6).
+// the level files of every chapter) and CanvasLoading.
 // translate and the level files are text assets read from the Resources folder (src/Resources).
 using System.Collections.Generic;
 using System.Reflection;

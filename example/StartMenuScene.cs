@@ -1,5 +1,5 @@
 // Scene 0, StartMenu: the splash, the start menu with its options, credits, cloud and gift
-// panels (reference: scenes-and-prefabs.md section 2).
+// panels.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -164,7 +164,7 @@ public class ServicesTests : GameTest {
 		Assert.Equal(1, PlayGamesTestControl.SignInAttempts);
 		Assert.False(PlayerPrefs.HasKey("PlayServicesUnaviable"));
 		PlayChapter1();
-		// The chapter total counts both stages, the last one too (issue 7 item 5).
+		// The chapter total counts both stages, the last one too.
 		int first = SavedInt("Score:1:1"), last = SavedInt("Score:1:2");
 		Assert.True(first > 0 && last > 0);
 		Assert.Equal(first + last, PlayGamesTestControl.Leaderboards["LEADERBOARD_CHAPTER_1_ID"]);
