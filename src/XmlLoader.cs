@@ -286,7 +286,10 @@ public class XmlLoader : MonoBehaviour {
 				for(int i = 0; i< countPoint; i++)
 				{
 					string[] splitArr = tele.Attributes ["pointList" + i].Value.Split(new char[]{','});
-					moveObject.pointLists[i] = new Vector3 (float.Parse(splitArr [0].Replace ("(", string.Empty)), float.Parse (splitArr [1]), float.Parse (splitArr [2].Replace (")", string.Empty)));
+					float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
+					float y = float.Parse (splitArr [1]);
+					float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+					moveObject.pointLists[i] = new Vector3 (x, y, z);
 				}
 
 
