@@ -1,7 +1,7 @@
-// The prefabs XmlLoader instantiates in SceneLoader (reference: scenes-and-prefabs.md sections 5
-// and 8): the level manager, the runner, enemies, goal, keys, discs, doors, scene limits, every
-// kind of platform, teleporters, tutorial objects, the six animated backgrounds and the particle
-// prefabs their scripts spawn. Art is blank placeholders named after what it stands for.
+// The prefabs XmlLoader instantiates in SceneLoader: the level manager, the runner, enemies, goal,
+// keys, discs, doors, scene limits, every kind of platform, teleporters, tutorial objects, the six
+// animated backgrounds and the particle prefabs their scripts spawn. Art is blank placeholders
+// named after what it stands for.
 //
 // Layers: platform roots on 8 (Plataform) and scene limits on 9 (SceneLimit), the layers the
 // runner's and the enemies' masks name. Every other trigger (platform trigger children, discs,
@@ -157,8 +157,8 @@ public static class LevelPrefabs {
 
 	// ---------------------------------------------------------------- runner and others
 
-	// Player (5.2): Character, CharacterController, a capsule MeshFilter (half height 1, so the
-	// ground probe reaches 1.3 / 1.5 and the runner sits 1.1 over the ground), PlayerPointer, the
+	// Player: Character, CharacterController, a capsule MeshFilter (half height 1, so the ground
+	// probe reaches 1.3 / 1.5 and the runner sits 1.1 over the ground), PlayerPointer, the
 	// SpikePlataform particle and the LightBeam (PlayerLight). The model is added by Character.Start.
 	static GameObject Player () {
 		GameObject go = B.Prefab("Player");
@@ -189,7 +189,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Enemy (5.3): Enemies, CharacterController and a trigger a bit wider than the body (the
+	// Enemy: Enemies, CharacterController and a trigger a bit wider than the body (the
 	// catch); child 0 is the skull particle.
 	static GameObject Enemy () {
 		GameObject go = B.Prefab("Enemy");
@@ -210,7 +210,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Goal (5.4): Goal with a default model, a trigger capsule, and one child of its own (the
+	// Goal: Goal with a default model, a trigger capsule, and one child of its own (the
 	// model becomes child 1).
 	static GameObject Goal () {
 		GameObject go = B.Prefab("Goal");
@@ -237,7 +237,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Disc (5.6): the Disc script, its Animator, a trigger and the sprite that fades.
+	// Disc: the Disc script, its Animator, a trigger and the sprite that fades.
 	static GameObject Disc () {
 		GameObject go = B.Prefab("Disco");
 		B.Tag(go, "Disco");
@@ -309,7 +309,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Static (5.9) and moving (5.10) platforms: the root collider the touch and ground rays hit.
+	// Static and moving platforms: the root collider the touch and ground rays hit.
 	static GameObject Plataform (string name, bool moving) {
 		GameObject go = B.Prefab(name);
 		B.Tag(go, "Plataform");
@@ -323,7 +323,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Slide platform (5.11): children 0 EndSprite, 1 PlataformSprite, 2 PlataformGlow (clip
+	// Slide platform: children 0 EndSprite, 1 PlataformSprite, 2 PlataformGlow (clip
 	// ActivatedSlidePlat), 3 End, 4 StartSprite, 5 the path and glow lines, then the trigger.
 	static GameObject SlidePlataform () {
 		GameObject go = B.Prefab("SlidePlataform");
@@ -350,7 +350,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Rotating spike ball (5.12): the ball (SpikeScript, trigger) orbits its parent, the pivot.
+	// Rotating spike ball: the ball (SpikeScript, trigger) orbits its parent, the pivot.
 	static GameObject SpikePlataform () {
 		GameObject go = B.Prefab("SpikePlataform");
 		B.Tag(go, "Plataform");
@@ -363,7 +363,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Flip spikes (5.13): the root is ground; child FlipButton takes the taps (its box sticks out
+	// Flip spikes: the root is ground; child FlipButton takes the taps (its box sticks out
 	// towards the camera, so the touch ray meets it before the root); Spikes sit on top and kill.
 	static GameObject FlipSpikePlataform () {
 		GameObject go = B.Prefab("FlipSpikePlataform");
@@ -415,7 +415,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Hand_Tutorial (5.16): TutorialHand, its Animator, child 0 Hand_Pointing with the mask.
+	// Hand_Tutorial: TutorialHand, its Animator, child 0 Hand_Pointing with the mask.
 	static GameObject HandTutorial () {
 		GameObject go = B.Prefab("Hand_Tutorial");
 		B.Tag(go, "TutorialObjects");
@@ -426,7 +426,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// FastForwardTutorial (5.17): the copy in the level is a trigger that tells SpeedX2's copy.
+	// FastForwardTutorial: the copy in the level is a trigger that tells SpeedX2's copy.
 	static GameObject FastForwardTutorialPrefab () {
 		GameObject go = B.Prefab("FastForwardTutorial");
 		B.Tag(go, "TutorialObjects");
@@ -435,7 +435,7 @@ public static class LevelPrefabs {
 		return go;
 	}
 
-	// Hand_TutorialPM (5.18): children 0-2 the hand sprites, child 3 the trigger.
+	// Hand_TutorialPM: children 0-2 the hand sprites, child 3 the trigger.
 	static GameObject HandTutorialPM () {
 		GameObject go = B.Prefab("Hand_TutorialPM");
 		B.Tag(go, "TutorialObjects");
@@ -468,23 +468,25 @@ public static class LevelPrefabs {
 	}
 }
 
-// Stands in for the SpikeAnim / SpikeAnimInv clips of the flip spikes: each clip moves the
-// spikes to the other side of the platform. The side follows FlipSpikeScriptAux.sideSpike (its
-// start side where the spikes start, the mirrored place otherwise).
+// Stands in for the SpikeAnim / SpikeAnimInv clips of the flip spikes: while the spikes' Animation
+// plays one, the spikes take that clip's pose. The two places are the start place and its mirror;
+// SpikeAnim's is the one at z > 0, SpikeAnimInv's the one at z < 0.
 public class SpikesClipPose : MonoBehaviour {
-	FlipSpikeScriptAux aux;
+	Animation anim;
 	Vector3 startPlace;
 	bool known;
 
 	void LateUpdate () {
-		if (aux == null)
-			aux = GetComponent<FlipSpikeScriptAux>();
+		if (anim == null)
+			anim = GetComponent<Animation>();
 		if (!known) {
 			startPlace = transform.localPosition;
 			known = true;
 		}
-		Vector3 want = aux.sideSpike == aux.sideSpikeStart ? startPlace : -startPlace;
-		if (transform.localPosition != want)
-			transform.localPosition = want;
+		Vector3 back = startPlace.z > 0 ? startPlace : -startPlace;
+		if (anim.IsPlaying("SpikeAnim"))
+			transform.localPosition = back;
+		else if (anim.IsPlaying("SpikeAnimInv"))
+			transform.localPosition = -back;
 	}
 }

@@ -1,7 +1,7 @@
-// Scene 2, SceneLoader (reference: scenes-and-prefabs.md section 4): the cameras, the in-level HUD
-// (tap to start, pause, restart, x2, disc slots, pause panel), the stage-clear screen, the HUD,
-// TimmerScene and EventSystem objects, and the XmlLoader that builds the level from the XML of
-// GameManager's current chapter and stage (its prefabs: LevelPrefabs).
+// Scene 2, SceneLoader: the cameras, the in-level HUD (tap to start, pause, restart, x2, disc
+// slots, pause panel), the stage-clear screen, the HUD, TimmerScene and EventSystem objects, and
+// the XmlLoader that builds the level from the XML of GameManager's current chapter and stage (its
+// prefabs: LevelPrefabs).
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,6 +13,8 @@ public static class LevelScene {
 	static void ClipLengths () {
 		Host.SetClipLength("FastForwardAnim", 0.5f);
 		Host.SetClipLength("FastForwardAnimAdvice", 1f);
+		Host.SetClipLength("SpikeAnim", 0.25f);
+		Host.SetClipLength("SpikeAnimInv", 0.25f);
 	}
 
 	public static void Build () {
@@ -35,7 +37,6 @@ public static class LevelScene {
 		bgCam.transform.position = new Vector3(0f, 0f, -10f);
 		Camera bg = bgCam.AddComponent<Camera>();
 		bg.orthographic = true;
-		bg.depth = -1f;
 
 		B.Obj<EventSystem>("EventSystem");
 

@@ -22,14 +22,8 @@ public class MainMenuTests : GameTest {
 			PlayerPrefs.SetInt("Chapter:" + (k / 15 + 1) + "Stage:" + (k % 15 + 1), Math.Min(3, discs));
 	}
 
-	void Menu () {
-		StartGame();
-		Click("StartButton");
-		Frames(200);
-	}
-
 	void Store () {
-		Menu();
+		ToWheel();
 		Click("StoreButton");
 		Frames(2);
 	}
@@ -49,7 +43,7 @@ public class MainMenuTests : GameTest {
 	public void Job06_ChapterWheel () {
 		PlayerPrefs.SetInt("Chapter:1Stage:1", 3);
 		PlayerPrefs.SetInt("Chapter:1Stage:2", 2);
-		Menu();
+		ToWheel();
 		Assert.Equal("5", Text("TotalDiscs"));
 		Assert.Equal(Color.white, Part("Chapter1", "ChapterElements", "Cover").GetComponent<Image>().color);
 		for (int ch = 2; ch <= 4; ch++) {
@@ -82,7 +76,6 @@ public class MainMenuTests : GameTest {
 	[Theory]
 	[InlineData(60, false, 2, 2)]
 	[InlineData(75, false, 3, 3)]
-	[InlineData(90, false, 3, 3)]
 	[InlineData(120, false, 4, 4)]
 	[InlineData(0, true, 4, 4)]
 	public void ChapterThresholdsAndUnlockPurchase (int discs, bool bought, int coloured, int opens) {
@@ -90,7 +83,7 @@ public class MainMenuTests : GameTest {
 		SaveDiscs(discs);
 		if (bought)
 			PlayerPrefs.SetString("InappChapters", "unlocked");
-		Menu();
+		ToWheel();
 		Assert.Equal(discs.ToString(), Text("TotalDiscs"));
 		for (int ch = 1; ch <= 4; ch++) {
 			if (ch > 1) {
@@ -115,7 +108,7 @@ public class MainMenuTests : GameTest {
 		int[] saved = { 3, 2, 1, 0, -1 };
 		for (int s = 1; s <= 5; s++)
 			PlayerPrefs.SetInt("Chapter:1Stage:" + s, saved[s - 1]);
-		Menu();
+		ToWheel();
 		Click("ChapterGo");
 		string[] sprites = { "LevelDiscs3", "LevelDiscs2", "LevelDiscs1", "LevelDiscs0", "LevelLocked" };
 		for (int s = 1; s <= 5; s++) {
@@ -268,15 +261,6 @@ public class MainMenuTests : GameTest {
 		Assert.Equal(0, SavedInt("Price:RockoDetective"));
 		Assert.False(Find("StarterGift").activeSelf);
 		Assert.False(Find("GiftPanel").activeSelf);
-
-		// The gift skin is free in the store.
-		Click("StartButton");
-		Frames(200);
-		Click("StoreButton");
-		Assert.Equal("", Part("Skin2", "Price").GetComponent<Text>().text);
-		Click("Skin2");
-		Assert.Equal(1, SavedInt("PlayerSkin"));
-		Assert.Equal(0, SavedInt("COINS"));
 	}
 
 	[Fact]

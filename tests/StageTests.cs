@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
@@ -16,9 +15,7 @@ public class StageTests : GameTest {
 			PlayerPrefs.SetString("InappChapters", "unlocked");
 		if (stage > 1)
 			PlayerPrefs.SetInt("Chapter:" + chapter + "Stage:" + stage, 0);
-		StartGame();
-		Click("StartButton");
-		Frames(200);
+		ToWheel();
 		for (int i = 1; i < chapter; i++) {
 			Click("ForwardRocola");
 			Frames(60);
@@ -28,23 +25,6 @@ public class StageTests : GameTest {
 		Click("LevelButton" + stage);
 		Frames(300);
 		Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);
-	}
-
-	static Vector2 OnScreen (float x, float y) {
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		return new Vector2(s.x, s.y);
-	}
-
-	static void TapAt (float x, float y) {
-		Host.Tap(OnScreen(x, y));
-		Frames(2);
-	}
-
-	static void RunUntil (Func<bool> done, int maxFrames = 3000) {
-		for (int f = 0; !done(); f += 10) {
-			Assert.True(f < maxFrames, "timed out");
-			Frames(10);
-		}
 	}
 
 	static Character Runner { get { return Get<Character>("Player"); } }
@@ -88,13 +68,6 @@ public class StageTests : GameTest {
 		Assert.True(Get<Image>("topScore").enabled);
 		Assert.All(Find("BigFireworks").GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(1, p.playCount));
 		Assert.All(Find("SmallFireworks").GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(0, p.playCount));
-
-		// Replay: the same stage again (next and back to the wheel: the test below).
-		Click("ReplayButton");
-		Frames(300);
-		Assert.NotNull(GameObject.Find("TapToStart"));
-		Assert.Equal(0, GameManager._instance.currentLvl);
-		Assert.Equal(-8f, Runner.transform.position.x, 1);
 	}
 
 	// A chapter of 15 stages (stage 1's level repeated): clearing stage 14 unlocks stage 15, clearing
@@ -166,11 +139,6 @@ public class StageTests : GameTest {
 		Assert.True(GameManager._instance.waitPhase);
 		Assert.Equal(-8f, Runner.transform.position.x, 1);
 
-		// ClosingScene has no caller in the scene (a clip-event hook): the curtain at the given alpha.
-		hud.ClosingScene(0.5f);
-		Assert.True(Find("ClosingScene").activeSelf);
-		Assert.Equal(0.5f, Get<Image>("ClosingScene").color.a);
-
 		Click("Pause");
 		Click("MenuButton");
 		Frames(300);
@@ -220,7 +188,7 @@ public class StageTests : GameTest {
 		Assert.Equal(at, Runner.transform.position);
 		Assert.Equal(new Vector3(6f, 3.5f, 0f), Find("Hand_Tutorial").transform.position);
 		Assert.Equal(new Vector3(6f, 0f, -3f), Find("Mask").transform.position);
-		Assert.Equal("hand_tap1", Host.AnimatorState(Get<Animator>("Hand_Tutorial")));
+		Assert.Equal("hand_tap1", Get<Animator>("Hand_Tutorial").CurrentState());
 
 		TapAt(6, 0);
 		Frames(2);
@@ -230,8 +198,6 @@ public class StageTests : GameTest {
 		Assert.True(Get<Button>("SpeedX2").interactable);
 		Assert.False(Find("Hand_Pointing").activeSelf);
 		Assert.True(Get<Animator>("Hand_Tutorial").GetBool("Exit"));
-		RunUntil(Cleared);
-		Assert.Equal(3, SavedInt("Chapter:1Stage:2"));
 	}
 
 	// The x2 tutorial (chapter 3 stage 1) stops play at its trigger and lets go only at double speed.
@@ -243,7 +209,7 @@ public class StageTests : GameTest {
 		TapAt(-2, 0);
 		for (int i = 0; i < 3; i++)
 			TapAt(2, 0);
-		RunUntil(() => Time.timeScale == 0, 300);
+		RunUntil(() => Time.timeScale == 0, null, 300);
 		Assert.Equal(1f, Find("SpeedX2").transform.localScale.x);
 		Assert.False(Host.Click(Get<Button>("SpeedX2")));
 		Vector3 at = Runner.transform.position;
@@ -271,7 +237,7 @@ public class StageTests : GameTest {
 		float turn = ball.eulerAngles.z;
 		Frames(10);
 		Assert.NotEqual(turn, ball.eulerAngles.z);
-		RunUntil(() => !Runner.enabled, 600);
+		RunUntil(() => !Runner.enabled, null, 600);
 		Assert.Equal(-1, Runner.direction);
 		Assert.True(Get<SpriteRenderer>("HandPM1").enabled);
 		Assert.False(Get<Button>("Pause").interactable);

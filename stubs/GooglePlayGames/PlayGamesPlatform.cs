@@ -15,37 +15,32 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform instance;
 
-		internal PlayGamesClientConfiguration configuration;
 		internal bool signedIn;
 		readonly PlayGamesLocalUser user;
 		readonly SavedGameClient savedGames;
 
-		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
+		PlayGamesPlatform()
 		{
-			this.configuration = configuration;
 			user = new PlayGamesLocalUser(this);
 			savedGames = new SavedGameClient(this);
 		}
 
-		// Created with the default configuration when none was initialized.
+		// Created when none was initialized.
 		public static PlayGamesPlatform Instance
 		{
 			get
 			{
 				if (instance == null)
-					instance = new PlayGamesPlatform(new PlayGamesClientConfiguration.Builder().Build());
+					instance = new PlayGamesPlatform();
 				return instance;
 			}
 		}
 
-		// The first call creates the instance; later calls keep it (and its sign-in) and take the
-		// new configuration.
+		// The first call creates the instance; later calls keep it (and its sign-in).
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			if (instance == null)
-				instance = new PlayGamesPlatform(configuration);
-			else
-				instance.configuration = configuration;
+				instance = new PlayGamesPlatform();
 		}
 
 		// Makes Instance the platform behind UnityEngine.Social.

@@ -1,7 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a plain replacement so the game's scripts run
 // without the engine or a store. It answers unpaid: every purchase fails with a declined reason,
 // unless a test's own call to BillingTestControl.PayNextPurchase makes the next one paid.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -22,7 +21,8 @@ namespace UnityEngine.Purchasing
 		PaymentDeclined
 	}
 
-	// The stand-in never fails to initialize, so no reason is ever produced.
+	// The reason Initialize gives while a test has made the store unavailable
+	// (BillingTestControl.StoreUnavailable).
 	public enum InitializationFailureReason
 	{
 		PurchasingUnavailable

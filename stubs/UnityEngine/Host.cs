@@ -20,8 +20,6 @@ namespace UnityEngine {
 
 		// Exceptions thrown by the scripts inside the loop (reported, then the loop goes on, as in Unity).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		// Run by Reset, after the engine's own state is cleared (other stand-ins add theirs).
-		public static readonly List<Action> ResetHooks = new List<Action>();
 
 		public static string ResourcesFolder = DefaultResources();
 		public static string DataPath = AppContext.BaseDirectory;
@@ -73,7 +71,6 @@ namespace UnityEngine {
 			UnityEngine.Purchasing.BillingTestControl.ResetForTests();
 			UnityEngine.Advertisements.AdsTestControl.ResetForTests();
 			GooglePlayGames.PlayGamesTestControl.ResetForTests();
-			foreach (Action a in ResetHooks.ToArray()) a();
 		}
 
 		// ---- scenes and assets ----
@@ -82,12 +79,6 @@ namespace UnityEngine {
 			Scenes.registered.RemoveAll(s => s.name == name);
 			Scenes.registered.Add(new Scenes.Entry { name = name, index = buildIndex, build = build });
 		}
-
-		// Loads the scene now (SceneManager.LoadScene waits for the frame's end).
-		public static void LoadScene(string name) { Scenes.Load(Scenes.Get(name)); }
-
-		// Objects made inside build wake (Awake, OnEnable) once it returns, as a scene's objects do.
-		public static void Build(Action build) { Loop.Build(build); }
 
 		// Resources.Load(path) gives this asset.
 		public static void RegisterResource(string path, Object asset) { Resources.assets[path] = asset; }
@@ -119,8 +110,6 @@ namespace UnityEngine {
 
 		// Animator states and Animation clips of this name last this long (else 0).
 		public static void SetClipLength(string name, float seconds) { clipLengths[name] = seconds; }
-		// The state an Animator's layer is in (null before any Play or CrossFade).
-		public static string AnimatorState(Animator a, int layer = 0) { return a.CurrentState(layer); }
 
 		// Every saved key with its value as text, sorted by key.
 		public static IEnumerable<KeyValuePair<string, string>> PlayerPrefsDump() { return PlayerPrefs.Dump(); }
@@ -132,21 +121,10 @@ namespace UnityEngine {
 
 		// ---- input, for the next frame ----
 
-		public static void MouseDown(Vector2 p) {
-			Input.FrameInput f = Input.Next(0);
-			f.down[0] = true;
-			f.mouse = p;
-		}
-
 		public static void MouseUp(Vector2 p) {
 			Input.FrameInput f = Input.Next(0);
 			f.up[0] = true;
 			f.mouse = p;
-		}
-
-		public static void Touch(Vector2 p, TouchPhase phase, Vector2 delta = default(Vector2)) {
-			Input.FrameInput f = Input.Next(0);
-			f.touches.Add(new UnityEngine.Touch { position = p, deltaPosition = delta, phase = phase });
 		}
 
 		public static void KeyDown(KeyCode k) { Input.Next(0).keys.Add(k); }
@@ -176,7 +154,7 @@ namespace UnityEngine {
 				Input.FrameInput f = Input.Next(i);
 				f.mouse = Vector2.Lerp(a, b, (i - 20) / 5f);
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i <= 20 ? TouchPhase.Stationary : i <= 25 ? TouchPhase.Moved : TouchPhase.Ended;
-				f.touches.Add(new UnityEngine.Touch { position = f.mouse.Value, deltaPosition = phase == TouchPhase.Moved ? (b - a) / 5f : default(Vector2), phase = phase });
+				f.touches.Add(new UnityEngine.Touch { position = f.mouse.Value, deltaPosition = phase == TouchPhase.Moved ? (b - a) * 0.2f : default(Vector2), phase = phase });
 			}
 			Input.Next(0).down[0] = true;
 			Input.Next(26).up[0] = true;

@@ -1,16 +1,17 @@
 // Stand-in for Unity's Input and Screen: a plain replacement so the game's scripts run without
-// the engine. The host feeds touches, mouse buttons and keys for the next frame (Host.Touch,
-// Host.MouseDown, ...); they hold for that frame only. A tap the host lands on a button is over UI
-// and clicks it on release, as the EventSystem does. Screen size is set by the host.
+// the engine. The host feeds touches, mouse buttons and keys frame by frame (Host.Tap, Host.Drag,
+// Host.Pinch, Host.MouseUp, Host.KeyDown); each holds for its frame only. A tap the host lands on a
+// button is over UI and clicks it on release, as the EventSystem does. Screen size is set by the
+// host.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
 namespace UnityEngine {
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch {
 		public Vector2 position;

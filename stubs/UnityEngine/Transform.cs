@@ -52,7 +52,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public Transform root { get { Transform r = this; while (r.parentT != null) r = r.parentT; return r; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -96,7 +95,6 @@ namespace UnityEngine {
 			get { return new Vector2(lp.x, lp.y); }
 			set { lp = new Vector3(value.x, value.y, lp.z); }
 		}
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 
 		internal override void CopyFrom(Transform o) {
 			base.CopyFrom(o);
