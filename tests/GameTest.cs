@@ -45,6 +45,32 @@ public abstract class GameTest : IDisposable {
 		Frames(200);
 	}
 
+	// From the wheel at chapter 1: both stages of chapter 1 cleared with three discs (stage 2's
+	// taught platform tapped blue); Next after the last opens the wheel on chapter 2.
+	protected static void PlayChapter1 () {
+		Click("ChapterGo");
+		Frames(30);
+		Click("LevelButton1");
+		Frames(300);
+		Click("TapToStart");
+		Frames(700);
+		Click("NextLevelButton");
+		Frames(300);
+		Click("TapToStart");
+		TapAt(6, 0);
+		Frames(700);
+		Click("NextLevelButton");
+		Frames(300);
+	}
+
+	// The unlock-all purchase where the player meets it: after chapter 1 the wheel opens on the
+	// locked chapter 2 with the offer, and the billing stand-in pays at this test's own call.
+	protected static void BuyChapters () {
+		PlayChapter1();
+		UnityEngine.Purchasing.BillingTestControl.PayNextPurchase();
+		Click("InappChapters");
+	}
+
 	protected static void Frames (int n) {
 		Host.Frames(n);
 		NoScriptErrors();

@@ -11,11 +11,13 @@ using Xunit;
 
 // Jobs 8-12: a level built from its XML, exported, and played (taps, hazards, pickups).
 public class LevelTests : GameTest {
-	// The main menu shown once (GameManager.OnLevelWasLoaded(1) loads the character models), then
-	// stage S of chapter C opened as HUD.OpenScene does.
-	static void OpenStage (int chapter, int stage) {
+	// The main menu shown once (GameManager.OnLevelWasLoaded(1) loads the character models) and,
+	// past chapter 1, the chapters bought; then stage S of chapter C opened as HUD.OpenScene does.
+	static void OpenStage (int chapter, int stage, bool open = true) {
 		ToWheel();
-		LoadStage(chapter, stage);
+		if (chapter > 1)
+			BuyChapters();
+		LoadStage(chapter, stage, open);
 	}
 
 	// Through the loading curtain; open: until the curtain has gone too (taps count again).
@@ -97,8 +99,7 @@ public class LevelTests : GameTest {
 	[InlineData(3, 1)]
 	[InlineData(4, 1)]
 	public void Job08_BuildLevelFromXml (int chapter, int stage) {
-		ToWheel();
-		LoadStage(chapter, stage, false);
+		OpenStage(chapter, stage, false);
 		AssertBuiltFrom(Stages(chapter)[stage - 1].text);
 		Assert.Equal(new[] { "BackgroundLed0" + chapter + "(Clone)" },
 			Host.AllObjects().Where(g => g.name.StartsWith("BackgroundLed") && g.activeInHierarchy).Select(g => g.name));
@@ -168,6 +169,8 @@ public class LevelTests : GameTest {
 	[InlineData(2, "enemy")]
 	public void Job11_HazardsDeathRespawn (int chapter, string hazard) {
 		ToWheel();
+		if (chapter > 1)
+			BuyChapters();
 		if (hazard == "enemy")
 			Stages(2)[0] = new TextAsset(Stages(2)[0].text.Replace("direction=\"1\" position.x=\"20\" position.y=\"9.6\"", "direction=\"-1\" position.x=\"-4\" position.y=\"1.6\""));
 		LoadStage(chapter, 1);
@@ -265,6 +268,7 @@ public class LevelTests : GameTest {
 	[Fact]
 	public void Rule_DoorWithoutKeyTurnsRunner () {
 		ToWheel();
+		BuyChapters();
 		Stages(2)[0] = new TextAsset(Regex.Replace(Stages(2)[0].text, "<Key [^>]*>", ""));
 		LoadStage(2, 1);
 		Character runner = Get<Character>("Player");

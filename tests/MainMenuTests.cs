@@ -79,12 +79,19 @@ public class MainMenuTests : GameTest {
 	[InlineData(120, false, 4, 4)]
 	[InlineData(0, true, 4, 4)]
 	public void ChapterThresholdsAndUnlockPurchase (int discs, bool bought, int coloured, int opens) {
-		Stages(15);
+		if (!bought)
+			Stages(15);
 		SaveDiscs(discs);
-		if (bought)
-			PlayerPrefs.SetString("InappChapters", "unlocked");
 		ToWheel();
 		Assert.Equal(discs.ToString(), Text("TotalDiscs"));
+		if (bought) {
+			// Bought after chapter 1's two stages, then the wheel shown again from the start menu.
+			BuyChapters();
+			Click("HomeButton");
+			Frames(200);
+			Click("StartButton");
+			Frames(200);
+		}
 		for (int ch = 1; ch <= 4; ch++) {
 			if (ch > 1) {
 				Click("ForwardRocola");

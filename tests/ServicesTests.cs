@@ -17,24 +17,6 @@ public class ServicesTests : GameTest {
 		Frames(60);
 	}
 
-	// Both stages of chapter 1 from the wheel, each left by the results screen's next button: the
-	// wheel then opens on chapter 2.
-	void PlayChapter1 () {
-		Click("ChapterGo");
-		Frames(30);
-		Click("LevelButton1");
-		Frames(300);
-		Click("TapToStart");
-		Frames(700);
-		Click("NextLevelButton");
-		Frames(300);
-		Click("TapToStart");
-		TapAt(6, 0);   // the taught platform turns blue and the runner turns back to the goal
-		Frames(700);
-		Click("NextLevelButton");
-		Frames(300);
-	}
-
 	static bool Active (string name) {
 		return Find(name).activeInHierarchy;
 	}

@@ -8,15 +8,15 @@ using Xunit;
 // Stage clear (job 13), in-level controls (14) and tutorials (15), played on the level files.
 public class StageTests : GameTest {
 	// Stage S of chapter C as the player opens it: Start, the wheel turned to the chapter, the
-	// chapter, the stage's button. Chapters 2-4 open by the saved unlock-all purchase, a later
-	// stage by its saved unlock.
+	// chapter, the stage's button. Chapters 2-4 open by the unlock-all purchase, a later stage by
+	// its saved unlock.
 	void OpenStage (int chapter, int stage) {
-		if (chapter > 1)
-			PlayerPrefs.SetString("InappChapters", "unlocked");
 		if (stage > 1)
 			PlayerPrefs.SetInt("Chapter:" + chapter + "Stage:" + stage, 0);
 		ToWheel();
-		for (int i = 1; i < chapter; i++) {
+		if (chapter > 1)
+			BuyChapters();
+		for (int i = 2; i < chapter; i++) {
 			Click("ForwardRocola");
 			Frames(60);
 		}

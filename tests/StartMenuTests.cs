@@ -241,7 +241,6 @@ public class StartMenuTests : GameTest {
 	// chapters) on a 4:3 screen.
 	[Fact]
 	public void Job25_VisualEffects () {
-		PlayerPrefs.SetString("InappChapters", "unlocked");
 		Host.SetScreen(1024, 768);
 		StartGame();
 		// Title lights turn 30 degrees a second; the disco light roams and recolours; the
@@ -280,7 +279,8 @@ public class StartMenuTests : GameTest {
 
 		// Chapter 4: the mirror balls turn; at 4:3 the camera shows 0.5 more and the confetti sits
 		// at the top centre, 8 in front; a pinch zooms within (size - 2, 10).
-		for (int i = 0; i < 3; i++) {
+		BuyChapters();
+		for (int i = 0; i < 2; i++) {
 			Click("ForwardRocola");
 			Frames(30);
 		}
