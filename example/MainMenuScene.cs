@@ -77,7 +77,8 @@ public static class MainMenuScene {
 		scroll.GetComponent<RectTransform>().anchoredPosition = new Vector2(1025, -251);
 		for (int i = 1; i <= Chapters; i++) {
 			GameObject chapter = B.Image("Chapter" + i, scroll.transform, B.Sprite("Chapter" + i)).gameObject;
-			B.Animator(chapter, false, "Chapter" + i);
+			// Chapters 4 and 5 are built enabled: activateChapterAnimation enables only 1 to 3.
+			B.Animator(chapter, i >= 4, "Chapter" + i);
 			GameObject elements = B.UI("ChapterElements", chapter.transform);
 			B.Image("Cover", elements.transform, B.Sprite("Chapter" + i + "Cover")).gameObject.AddComponent<UIGrayScale>();
 			GameObject discs = B.UI("DiscsForChapter", elements.transform);
@@ -214,7 +215,9 @@ public static class MainMenuScene {
 			string id = "coinsSet" + (i + 1);
 			Button pack = B.Button("PurchaseSet" + (i + 1), inner.transform, () => hud.PurchaseItemInapp(id));
 			B.Text("Buy" + packs[i] + "_t", pack.transform, packs[i] + " coins");
-			pack.gameObject.AddComponent<ButtonParticle>().pSys = CoinParticlePrefab().GetComponent<ParticleSystem>();
+			ButtonParticle particle = pack.gameObject.AddComponent<ButtonParticle>();
+			particle.pSys = CoinParticlePrefab().GetComponent<ParticleSystem>();
+			B.OnClick(pack, particle.createParticles);
 			packButtons[i] = pack.gameObject;
 		}
 		hud.purchaseButtons = packButtons;

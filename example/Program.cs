@@ -14,7 +14,8 @@
 //   key Escape         presses a key (1 frame)
 //   export             attaches SceneToXML to the level: writes Scenes/XML/<scene>.xml (1 frame)
 //   print NAME         active, position, rotation, Text, Image sprite and colour, Button,
-//                      Animator, camera size and line ends of object NAME
+//                      Animator, camera size, line ends, GUITexture, material and sprite colours
+//                      of object NAME
 //   prefs [PREFIX...]  the saved keys and their values (only those starting with a PREFIX)
 //   # ...              a comment
 // Application.Quit (Escape on the start menu) ends the program as it ends the game.
@@ -189,6 +190,14 @@ public static class Program {
 		LineRenderer line = go.GetComponent<LineRenderer>();
 		if (line != null)
 			sb.Append("\n  LineRenderer: ").Append(string.Join(" - ", line.positions.Select(VectorText)));
+		GUITexture gui = go.GetComponent<GUITexture>();
+		if (gui != null)
+			sb.Append("\n  GUITexture: color=").Append(ColorText(gui.color));
+		Renderer r = go.GetComponent<Renderer>();
+		if (r is SpriteRenderer)
+			sb.Append("\n  SpriteRenderer: color=").Append(ColorText(((SpriteRenderer)r).color)).Append(r.enabled ? "" : " (disabled)");
+		else if (r != null && r.sharedMaterial != null)
+			sb.Append("\n  Renderer: material color=").Append(ColorText(r.sharedMaterial.color));
 		Text t = go.GetComponent<Text>();
 		if (t != null)
 			sb.Append("\n  Text: \"").Append(t.text).Append("\"").Append(t.enabled ? "" : " (disabled)");

@@ -74,6 +74,9 @@ public static class ResourcesPrefabs {
 		B.Inactive(right);
 
 		root.AddComponent<LoadingProgress>();
+		// The curtain is drawn over the scene: while a panel is out, it takes every tap.
+		Host.CoverScreen(left.name);
+		Host.CoverScreen(right.name);
 		return root;
 	}
 }

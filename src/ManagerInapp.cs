@@ -11,8 +11,8 @@ public class ManagerInapp : MonoBehaviour, IStoreListener
     public GameObject blockPanelRocola;
     public string processBuyAfterInit;
 
-    private static IStoreController m_StoreController;
-    private static IExtensionProvider m_StoreExtensionProvider;
+    private IStoreController m_StoreController;
+    private IExtensionProvider m_StoreExtensionProvider;
 
     void Start()
     {

@@ -79,7 +79,8 @@ public class TutorialHandPM : MonoBehaviour {
 
     /// <summary>
     /// Freezes play by disabling the components that animate rather than setting timeScale, so
-    /// physics keeps running; TutorialEnded must re-enable each one disabled here.
+    /// physics keeps running; TutorialEnded re-enables each one disabled here, and Pause is
+    /// unlocked once, on the hand-over.
     /// </summary>
     void StopForExplain()
     {
@@ -120,6 +121,7 @@ public class TutorialHandPM : MonoBehaviour {
         // Ends once the slide platform reaches child 0's position exactly.
         if (TargetPlataform.transform.position == TargetPlataform.transform.GetChild(0).transform.position)
         {
+            GameObject.Find("Pause").GetComponent<Button>().interactable = true;
             this.executeState = TutorialEnded;
         }
 

@@ -158,6 +158,21 @@ public class LevelTests : GameTest {
 		Assert.Equal(cam != null, seen.Contains("camera follows"));
 	}
 
+	// While the curtain is still out over the new level, a tap reaches neither the sign nor the
+	// runner; once it has gone, a tap on the sign starts the run.
+	[Fact]
+	public void Rule_TapUnderTheCurtainStartsNothing () {
+		OpenStage(1, 1, false);
+		Assert.NotNull(GameObject.Find("LoadingPanelLeft"));
+		TapAt(0, 0);
+		RunUntil(() => GameObject.Find("LoadingPanelLeft") == null);
+		Assert.NotNull(GameObject.Find("TapToStart"));
+		Assert.True(GameManager._instance.waitPhase);
+		TapAt(0, 0);
+		Assert.Null(GameObject.Find("TapToStart"));
+		Assert.False(GameManager._instance.waitPhase);
+	}
+
 	// Falling out (1-1: the first platform made blue turns the runner off the left end), the spike
 	// ball (2-1, no taps), the flip spikes (3-1, no spike tap), an enemy (2-1 with its enemy put on
 	// the runner's floor). Then the scene is as it started, the runner waits at its start and a

@@ -99,7 +99,8 @@ public class MainMenuTests : GameTest {
 				Assert.Equal(ch > coloured, Part("Chapter" + ch, "ChapterElements", "DiscsForChapter").activeSelf);
 			}
 			Assert.Equal(ch > coloured, Part("Chapter" + ch, "ChapterElements", "Cover").GetComponent<Image>().color == Grey);
-			Assert.Equal(ch <= coloured, Get<Animator>("Chapter" + ch).GetBool("Selected"));
+			Animator selected = Get<Animator>("Chapter" + ch);
+			Assert.Equal(ch <= coloured, selected.enabled && selected.GetBool("Selected"));
 			Click("ChapterGo");
 			Assert.Equal(ch <= opens, Find("LevelsPanel").activeSelf);
 			if (ch <= opens) {

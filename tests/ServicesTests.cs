@@ -28,6 +28,12 @@ public class ServicesTests : GameTest {
 	[Fact]
 	public void Job18_CoinPacksAndUnlockChapters () {
 		ToWheel();
+		ToCoinPacks();
+		Click("PurchaseSet1");
+		Click("CloseCoinsPanel");
+		Click("ExitStore");
+		Frames(60);
+		// Back on the wheel from a level: this scene's store answers.
 		PlayChapter1();
 		Assert.True(Active("InappChapters"));   // offered on the locked chapter 2
 		BillingTestControl.PayNextPurchase();
@@ -44,7 +50,8 @@ public class ServicesTests : GameTest {
 		Click("PurchaseSet2");
 		Assert.Equal(coins + 250, SavedInt("COINS"));
 		Assert.Equal((coins + 250).ToString(), Text("CoinsText"));
-		Assert.False(Active("BlockInProgress"));
+		foreach (string window in new[] { "ConnectingWindow", "ConnectingWindowRocola", "BlockInProgress", "BlockPanelRocola" })
+			Assert.False(Active(window), window);
 		ParticleSystem burst = Find("CoinParticles(Clone)").GetComponent<ParticleSystem>();
 		Assert.Equal(250, burst.maxParticles);
 		Assert.True(burst.playCount > 0);
@@ -87,7 +94,8 @@ public class ServicesTests : GameTest {
 		Assert.EndsWith(".purchase1000", BillingTestControl.Purchases[1]);
 		Assert.Equal(coins, SavedInt("COINS"));
 		Assert.False(Active("BlockInProgress"));
-		Assert.Null(GameObject.Find("CoinParticles(Clone)"));
+		// Only the pack button's own burst, not the 1000 coins'.
+		Assert.Equal(20, Find("CoinParticles(Clone)").GetComponent<ParticleSystem>().maxParticles);
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@
 // the game's scripts without Unity. It registers scenes and Resources assets, runs frames, feeds
 // input for the next frame, sets the device facts (screen, language, network) and reads back what
 // the scripts asked of the device (opened URLs, Quit). A tap lands on the buttons marked with
-// CoverScreen first.
+// CoverScreen first, and on nothing while an object marked with CoverScreen(name) is active.
 // For the physics stand-in: Object.AllGameObjects() (internal) lists the live GameObjects in
 // creation order, and the loop calls PhysicsWorld.Step() after each FixedUpdate step and
 // PhysicsWorld.Clear() on Reset.
@@ -17,6 +17,7 @@ namespace UnityEngine {
 		static readonly Dictionary<string, float> clipLengths = new Dictionary<string, float>();
 		static string prefsFile;
 		static readonly List<Button> screenButtons = new List<Button>();
+		static readonly List<string> screenCovers = new List<string>();
 
 		// Exceptions thrown by the scripts inside the loop (reported, then the loop goes on, as in Unity).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -67,6 +68,7 @@ namespace UnityEngine {
 			ShowingSplashScreen = false;
 			OpenedUrls.Clear();
 			screenButtons.Clear();
+			screenCovers.Clear();
 			QuitCalled = false;
 			UnityEngine.Purchasing.BillingTestControl.ResetForTests();
 			UnityEngine.Advertisements.AdsTestControl.ResetForTests();
@@ -132,17 +134,22 @@ namespace UnityEngine {
 		// The button covers the whole screen: a tap lands on it while it is active and interactable.
 		public static void CoverScreen(Button b) { screenButtons.Add(b); }
 
+		// An active object of this name (a prefab's part, found again in each copy) is drawn over
+		// everything: a tap then is over UI and clicks nothing.
+		public static void CoverScreen(string objectName) { screenCovers.Add(objectName); }
+
 		// Mouse down and a touch beginning next frame; mouse up and the touch ending the frame after.
 		// A tap on a button (the last marked by CoverScreen that can be clicked) is over UI for both
 		// frames and clicks it on release; elsewhere it reaches the game alone.
 		public static void Tap(Vector2 p) {
-			Button cover = screenButtons.FindLast(b => !Object.Dead(b) && b.isActiveAndEnabled && b.interactable);
+			bool covered = screenCovers.Exists(n => GameObject.Find(n) != null);
+			Button cover = covered ? null : screenButtons.FindLast(b => !Object.Dead(b) && b.isActiveAndEnabled && b.interactable);
 			for (int i = 0; i < 2; i++) {
 				Input.FrameInput f = Input.Next(i);
 				if (i == 0) f.down[0] = true; else f.up[0] = true;
 				f.mouse = p;
 				f.touches.Add(new UnityEngine.Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Ended });
-				f.overUI = cover != null;
+				f.overUI = covered || cover != null;
 			}
 			Input.Next(1).click = cover;
 		}
