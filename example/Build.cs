@@ -66,7 +66,7 @@ public static class Build {
 	}
 
 	// A Button with its Image (button.image) and onClick wired to the given method.
-	// label: when given, a child Text named labelName (default name + "_t") with that text.
+	// label: when given, a child Text named labelName with that text.
 	public static Button Button (string name, Transform parent, UnityAction onClick = null,
 			string label = null, string labelName = null, Sprite sprite = null) {
 		GameObject go = UI(name, parent);
@@ -77,7 +77,7 @@ public static class Build {
 		if (onClick != null)
 			b.onClick.AddListener(onClick);
 		if (label != null)
-			Text(labelName ?? name + "_t", go.transform, label);
+			Text(labelName, go.transform, label);
 		return b;
 	}
 

@@ -146,7 +146,7 @@ public static class LevelPrefabs {
 	}
 
 	static Material Mat (string name) {
-		Material m = new Material(Shader.Find("Sprites/Default"));
+		Material m = new Material();
 		m.name = name;
 		return m;
 	}

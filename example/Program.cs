@@ -44,11 +44,11 @@ public static class Program {
 		return 0;
 	}
 
-	// Runs one command line; returns false for an unknown command.
-	public static bool Run (string line) {
+	// Runs one command line.
+	public static void Run (string line) {
 		line = line.Trim();
 		if (line.Length == 0 || line.StartsWith("#"))
-			return true;
+			return;
 		int sp = line.IndexOf(' ');
 		string cmd = sp < 0 ? line : line.Substring(0, sp);
 		string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
@@ -56,51 +56,50 @@ public static class Program {
 			switch (cmd) {
 			case "frames":
 				Host.Frames(int.Parse(arg, CultureInfo.InvariantCulture));
-				return true;
+				return;
 			case "click":
 				Click(arg);
-				return true;
+				return;
 			case "tap": {
 				float[] p = Numbers(arg);
 				Tap(new Vector2(p[0], p[1]));
-				return true;
+				return;
 			}
 			case "tapobj":
 				TapObject(arg);
-				return true;
+				return;
 			case "drag": {
 				float[] p = Numbers(arg);
 				Host.Frames(Host.Drag(new Vector2(p[0], p[1]), new Vector2(p[2], p[3])));
-				return true;
+				return;
 			}
 			case "pinch": {
 				float[] p = Numbers(arg);
 				Host.Frames(Host.Pinch(new Vector2(p[0], p[1]), p[2], p[3]));
-				return true;
+				return;
 			}
 			case "network":
 				Host.InternetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-				return true;
+				return;
 			case "key":
 				Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				Host.Frame();
-				return true;
+				return;
 			case "export":
 				Export();
-				return true;
+				return;
 			case "print":
 				Console.WriteLine(Describe(arg));
-				return true;
+				return;
 			case "prefs":
 				Console.WriteLine(Prefs(arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)));
-				return true;
+				return;
 			default:
 				Console.WriteLine("unknown command: " + line);
-				return false;
+				return;
 			}
 		} catch (Exception e) {
 			Console.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
-			return false;
 		}
 	}
 
@@ -147,7 +146,7 @@ public static class Program {
 	}
 
 	// What a level designer does to export the open level: SceneToXML on an object of the level.
-	public static string Export () {
+	public static void Export () {
 		string folder = Path.Combine(Application.dataPath, "Scenes", "XML");
 		Directory.CreateDirectory(folder);
 		GameObject go = new GameObject("SceneExporter");
@@ -155,7 +154,6 @@ public static class Program {
 		Host.Frame();
 		string file = Application.dataPath + "/Scenes/XML/" + SceneManager.GetActiveScene().name + ".xml";
 		Console.WriteLine("exported " + file + (File.Exists(file) ? "" : " (not written)"));
-		return file;
 	}
 
 	// An object by name: the active one, else an inactive one of a scene (not a prefab).

@@ -11,13 +11,14 @@ public static class Setup {
 	public const int ScreenHeight = 720;
 
 	// workFolder: where PlayerPrefs (PlayerPrefs.txt) and Application.dataPath (level exports)
-	// live. null keeps PlayerPrefs in memory only (tests).
-	public static void Start (string workFolder = null) {
+	// live.
+	public static void Start (string workFolder) {
 		Prepare(workFolder);
 		SceneManager.LoadScene(0);
 	}
 
-	// Everything Start does except loading scene 0 (tests that open another scene first).
+	// Everything Start does except loading scene 0 (tests that open another scene first). A null
+	// workFolder keeps PlayerPrefs in memory only (tests).
 	public static void Prepare (string workFolder = null) {
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;

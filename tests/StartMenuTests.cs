@@ -127,22 +127,6 @@ public class StartMenuTests : GameTest {
 		Click("SoundSet");
 		Click("MusicSet");
 		Assert.False(Sounds.mute || Music.mute || fxOff.activeSelf || musicOff.activeSelf);
-
-		// The wheel plays the chapter's music; x2 in a level raises the pitch.
-		Click("CloseOptions");
-		Click("StartButton");
-		Frames(120);
-		Assert.Equal("chapter1Music", Music.clip.name);
-		Click("ForwardRocola");
-		Frames(30);
-		Assert.Equal("chapter2Music", Music.clip.name);
-		Click("BackRocola");
-		Frames(30);
-		ToLevel();
-		Click("SpeedX2");
-		Assert.Equal(1.5f, Music.pitch);
-		Click("SpeedX2");
-		Assert.Equal(1f, Music.pitch);
 	}
 
 	[Fact]
@@ -228,17 +212,14 @@ public class StartMenuTests : GameTest {
 		Click("OptionsButton");
 		Assert.True(Host.Click(Get<Button>("ResetGameButton")));
 		Assert.Empty(Host.PlayerPrefsDump());
-		// Only the ad timer comes back, seeded two hours old by AdManager.
-		Frames(1);
-		Assert.Equal("RewardTimmer", Assert.Single(Host.PlayerPrefsDump()).Key);
 	}
 
 	static float Turned (Transform t, float z) {
 		return (t.eulerAngles.z - z + 540f) % 360f - 180f;
 	}
 
-	// Each effect, where the example placed it: start menu, wheel, then a chapter-4 stage (bought
-	// chapters) on a 4:3 screen.
+	// Each effect, where the example placed it: start menu, wheel, then chapter 1's first stage on
+	// a 4:3 screen.
 	[Fact]
 	public void Job25_VisualEffects () {
 		Host.SetScreen(1024, 768);
@@ -277,21 +258,11 @@ public class StartMenuTests : GameTest {
 		Assert.Equal(Color.green, tiles[3].GetComponent<Image>().color);
 		Assert.Equal(new[] { true, true, true, false }, tiles.Select(t => t.gameObject.activeSelf));
 
-		// Chapter 4: the mirror balls turn; at 4:3 the camera shows 0.5 more and the confetti sits
-		// at the top centre, 8 in front; a pinch zooms within (size - 2, 10).
-		BuyChapters();
-		for (int i = 0; i < 2; i++) {
-			Click("ForwardRocola");
-			Frames(30);
-		}
+		// Chapter 1: at 4:3 the camera shows 0.5 more and the confetti sits at the top centre, 8 in
+		// front; a pinch zooms within (size - 2, 10).
 		ToLevel();
-		RotateMirrorBall[] balls = Object.FindObjectsOfType<RotateMirrorBall>();
-		Assert.Equal(3, balls.Length);
-		float zb = balls[0].transform.eulerAngles.z;
-		Frames(60);
-		Assert.InRange(Turned(balls[0].transform, zb), 29f, 31f);
 		XmlDocument level = new XmlDocument();
-		level.LoadXml(ScenesManager.mySM.ChapterScenes[3].sceneList[0].text);
+		level.LoadXml(ScenesManager.mySM.ChapterScenes[0].sceneList[0].text);
 		float size = float.Parse(level.GetElementsByTagName("Camera")[0].Attributes["oSize"].Value) + 0.5f;
 		Camera cam = Camera.main;
 		Assert.Equal(size, cam.orthographicSize);

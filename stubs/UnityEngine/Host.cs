@@ -32,7 +32,6 @@ namespace UnityEngine {
 		public static bool PointerOverUI;
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage Language = SystemLanguage.English;
-		public static bool ShowingSplashScreen;
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitCalled;
 
@@ -64,7 +63,6 @@ namespace UnityEngine {
 			PointerOverUI = false;
 			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Language = SystemLanguage.English;
-			ShowingSplashScreen = false;
 			OpenedUrls.Clear();
 			screenButtons.Clear();
 			QuitCalled = false;

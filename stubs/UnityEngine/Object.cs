@@ -11,8 +11,6 @@ namespace UnityEngine {
 	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public partial class Object {
 		static int nextId;
 		[NonSerialized] internal int id = ++nextId;
@@ -228,15 +226,6 @@ namespace UnityEngine {
 					if (c != null) return c;
 				}
 			return default(T);
-		}
-
-		// Calls the method on every MonoBehaviour of the object, enabled or not, whatever its access.
-		public void SendMessage(string methodName, object value, SendMessageOptions options) {
-			bool any = false;
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) any |= Messages.Send(c, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		// Active objects only, in creation order.

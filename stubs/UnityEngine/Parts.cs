@@ -27,20 +27,13 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Shader : Object {
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Material : Object {
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Shader shader;
 		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) {
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
 			mainTexture = source.mainTexture;
 			scales = new Dictionary<string, Vector2>(source.scales);
@@ -189,11 +182,10 @@ namespace UnityEngine {
 		internal string clipName;
 		internal bool playing;
 		internal double start;
-		public float speed = 1f;
 		public float length { get { return Host.ClipLength(clipName); } }
 		public float time {
-			get { return playing ? (float)(Time.timeD - start) * speed : 0f; }
-			set { start = Time.timeD - value / (speed == 0f ? 1f : speed); }
+			get { return playing ? (float)(Time.timeD - start) : 0f; }
+			set { start = Time.timeD - value; }
 		}
 	}
 

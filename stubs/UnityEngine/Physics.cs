@@ -10,18 +10,17 @@ namespace UnityEngine {
 		public bool enabled = true;
 		public bool isTrigger;
 
-		// Local box (center and size in the transform's space) for the shapes that turn with the
-		// transform.
-		internal virtual void GetLocalBox(out Vector3 center, out Vector3 size) {
-			center = new Vector3(0f, 0f, 0f);
+		// Local box size (centered on the transform, in its space) for the shapes that turn with
+		// the transform.
+		internal virtual void GetLocalBox(out Vector3 size) {
 			size = new Vector3(0f, 0f, 0f);
 		}
 
 		// The 8 corners of the local box scaled by the lossy scale, turned by the rotation and
 		// moved to the position; the world box holds them all.
 		internal virtual void GetWorldBox(out Vector3 min, out Vector3 max) {
-			Vector3 center, size;
-			GetLocalBox(out center, out size);
+			Vector3 size;
+			GetLocalBox(out size);
 			Transform t = transform;
 			Vector3 pos = t.position;
 			Quaternion rot = t.rotation;
@@ -31,9 +30,9 @@ namespace UnityEngine {
 			max = new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 			for (int i = 0; i < 8; i++) {
 				Vector3 local = new Vector3(
-					center.x + ((i & 1) == 0 ? -half.x : half.x),
-					center.y + ((i & 2) == 0 ? -half.y : half.y),
-					center.z + ((i & 4) == 0 ? -half.z : half.z));
+					(i & 1) == 0 ? -half.x : half.x,
+					(i & 2) == 0 ? -half.y : half.y,
+					(i & 4) == 0 ? -half.z : half.z);
 				Vector3 w = pos + rot * PhysicsWorld.Scale(scale, local);
 				min = new Vector3(System.Math.Min(min.x, w.x), System.Math.Min(min.y, w.y), System.Math.Min(min.z, w.z));
 				max = new Vector3(System.Math.Max(max.x, w.x), System.Math.Max(max.y, w.y), System.Math.Max(max.z, w.z));
@@ -42,32 +41,27 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
-		public Vector3 center = new Vector3(0f, 0f, 0f);
 		public Vector3 size = new Vector3(1f, 1f, 1f);
 
-		internal override void GetLocalBox(out Vector3 c, out Vector3 s) {
-			c = center;
+		internal override void GetLocalBox(out Vector3 s) {
 			s = size;
 		}
 	}
 
 	public class CapsuleCollider : Collider {
-		public Vector3 center = new Vector3(0f, 0f, 0f);
 		public float radius = 0.5f;
 		public float height = 2f;
 
 		// Along the local Y axis.
-		internal override void GetLocalBox(out Vector3 c, out Vector3 s) {
-			c = center;
+		internal override void GetLocalBox(out Vector3 s) {
 			float d = radius * 2f;
 			s = new Vector3(d, System.Math.Max(height, d), d);
 		}
 	}
 
 	// The controller's capsule stays upright whatever the transform's rotation, so its world box
-	// is the upright capsule's box around the (turned and scaled) center.
+	// is the upright capsule's box around its position.
 	public class CharacterController : Collider {
-		public Vector3 center = new Vector3(0f, 0f, 0f);
 		public float radius = 0.5f;
 		public float height = 2f;
 		public bool detectCollisions = true;
@@ -79,7 +73,7 @@ namespace UnityEngine {
 		internal override void GetWorldBox(out Vector3 min, out Vector3 max) {
 			Transform t = transform;
 			Vector3 scale = t.lossyScale;
-			Vector3 c = t.position + t.rotation * PhysicsWorld.Scale(scale, center);
+			Vector3 c = t.position;
 			float r = radius * System.Math.Max(System.Math.Abs(scale.x), System.Math.Abs(scale.z));
 			float h = System.Math.Max(height * System.Math.Abs(scale.y) * 0.5f, r);
 			Vector3 ext = new Vector3(r, h, r);
@@ -319,11 +313,17 @@ namespace UnityEngine {
 			GameObject a = p.trigger.gameObject;
 			GameObject b = p.other.gameObject;
 			if (Alive(a)) {
-				a.SendMessage(message, p.other, SendMessageOptions.DontRequireReceiver);
+				SendTo(a, message, p.other);
 			}
 			if (Alive(p.trigger) && Alive(p.other) && Alive(b)) {
-				b.SendMessage(message, p.trigger, SendMessageOptions.DontRequireReceiver);
+				SendTo(b, message, p.trigger);
 			}
+		}
+
+		// Calls the method on every MonoBehaviour of the object, enabled or not, whatever its access.
+		static void SendTo(GameObject g, string message, Collider other) {
+			foreach (Component c in g.components.ToArray())
+				if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, message, other);
 		}
 	}
 }

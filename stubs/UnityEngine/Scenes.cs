@@ -194,7 +194,7 @@ namespace UnityEngine {
 	public static class Application {
 		public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }
 		public static SystemLanguage systemLanguage { get { return Host.Language; } }
-		public static bool isShowingSplashScreen { get { return Host.ShowingSplashScreen; } }
+		public static bool isShowingSplashScreen { get { return false; } }
 		public static string dataPath { get { return Host.DataPath; } }
 		public static void Quit() { Host.QuitCalled = true; }
 		public static void OpenURL(string url) {
