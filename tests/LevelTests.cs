@@ -158,8 +158,7 @@ public class LevelTests : GameTest {
 		Assert.Equal(cam != null, seen.Contains("camera follows"));
 	}
 
-	// While the curtain is still out over the new level, a tap reaches neither the sign nor the
-	// runner; once it has gone, a tap on the sign starts the run.
+	// A tap while the curtain is still out starts nothing; once it has gone, one does.
 	[Fact]
 	public void Rule_TapUnderTheCurtainStartsNothing () {
 		OpenStage(1, 1, false);

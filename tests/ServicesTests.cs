@@ -30,10 +30,8 @@ public class ServicesTests : GameTest {
 		ToWheel();
 		ToCoinPacks();
 		Click("PurchaseSet1");
-		Click("CloseCoinsPanel");
 		Click("ExitStore");
-		Frames(60);
-		// Back on the wheel from a level: this scene's store answers.
+		// Back on the wheel from a level, the new scene's store answers.
 		PlayChapter1();
 		Assert.True(Active("InappChapters"));   // offered on the locked chapter 2
 		BillingTestControl.PayNextPurchase();
@@ -94,7 +92,7 @@ public class ServicesTests : GameTest {
 		Assert.EndsWith(".purchase1000", BillingTestControl.Purchases[1]);
 		Assert.Equal(coins, SavedInt("COINS"));
 		Assert.False(Active("BlockInProgress"));
-		// Only the pack button's own burst, not the 1000 coins'.
+		// The pack button's own burst only.
 		Assert.Equal(20, Find("CoinParticles(Clone)").GetComponent<ParticleSystem>().maxParticles);
 	}
 

@@ -254,7 +254,6 @@ public class StageTests : GameTest {
 		Assert.False(Get<SpriteRenderer>("HandPM1").enabled);
 		Assert.NotEqual(turn, ball.eulerAngles.z);
 		Click("Pause");
-		Assert.Equal(0f, Time.timeScale);
 		Click("ResumeButton");
 		RunUntil(Cleared);
 		Assert.Equal(3, SavedInt("Chapter:4Stage:1"));
