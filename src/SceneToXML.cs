@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 using System.Xml.XPath;
 using UnityEngine.SceneManagement;
@@ -58,21 +59,20 @@ public class SceneToXML : MonoBehaviour
                 // Plataform component. Without one, this line throws and nothing is saved.
                 string color = p.GetComponent<Plataform>().GetCurrentColorString();
 
-                // Floats are written with the current culture's ToString. On a system that uses a
-                // comma as the decimal separator, 1.5 becomes "1,5", so any reader must parse with
-                // the same culture.
-                Plataforma.SetAttribute("position.x", position.x.ToString());
-                Plataforma.SetAttribute("position.y", position.y.ToString());
-                Plataforma.SetAttribute("position.z", position.z.ToString());
+                // Numbers are written in the invariant culture, so 1.5 stays "1.5" on a system that
+                // uses a comma as the decimal separator; XmlLoader reads them the same way.
+                Plataforma.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("rotation.x", rotation.x.ToString());
-                Plataforma.SetAttribute("rotation.y", rotation.y.ToString());
-                Plataforma.SetAttribute("rotation.z", rotation.z.ToString());
-                Plataforma.SetAttribute("rotation.w", rotation.w.ToString());
+                Plataforma.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("scale.x", scale.x.ToString());
-                Plataforma.SetAttribute("scale.y", scale.y.ToString());
-                Plataforma.SetAttribute("scale.z", scale.z.ToString());
+                Plataforma.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
                 Plataforma.SetAttribute("currentColor", color);
 
@@ -85,10 +85,10 @@ public class SceneToXML : MonoBehaviour
                 {
                     Vector3 endPosition = p.GetComponent<MoveObject>().endPosition;
                     float velocity = p.GetComponent<MoveObject>().velocity;
-                    Plataforma.SetAttribute("endPosition.x", endPosition.x.ToString());
-                    Plataforma.SetAttribute("endPosition.y", endPosition.y.ToString());
-                    Plataforma.SetAttribute("endPosition.z", endPosition.z.ToString());
-                    Plataforma.SetAttribute("velocity", velocity.ToString());
+                    Plataforma.SetAttribute("endPosition.x", endPosition.x.ToString(CultureInfo.InvariantCulture));
+                    Plataforma.SetAttribute("endPosition.y", endPosition.y.ToString(CultureInfo.InvariantCulture));
+                    Plataforma.SetAttribute("endPosition.z", endPosition.z.ToString(CultureInfo.InvariantCulture));
+                    Plataforma.SetAttribute("velocity", velocity.ToString(CultureInfo.InvariantCulture));
                     // Each path point becomes its own attribute, pointList0, pointList1 and so on.
                     // The value is Vector3.ToString, for example "(1.0, 2.0, 0.0)", rounded to one
                     // decimal, unlike the full-precision x/y/z attributes above.
@@ -110,22 +110,22 @@ public class SceneToXML : MonoBehaviour
                 Quaternion rotation = p.transform.rotation;
                 Vector3 scale = p.transform.localScale;
                 
-                Plataforma.SetAttribute("position.x", position.x.ToString());
-                Plataforma.SetAttribute("position.y", position.y.ToString());
-                Plataforma.SetAttribute("position.z", position.z.ToString());
+                Plataforma.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("rotation.x", rotation.x.ToString());
-                Plataforma.SetAttribute("rotation.y", rotation.y.ToString());
-                Plataforma.SetAttribute("rotation.z", rotation.z.ToString());
-                Plataforma.SetAttribute("rotation.w", rotation.w.ToString());
+                Plataforma.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("scale.x", scale.x.ToString());
-                Plataforma.SetAttribute("scale.y", scale.y.ToString());
-                Plataforma.SetAttribute("scale.z", scale.z.ToString());
+                Plataforma.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
                 // The spike settings are read from a child object, not from the platform itself.
-                string sideSpikeStart = p.GetComponentInChildren<FlipSpikeScriptAux>().sideSpikeStart.ToString();
-                string sideSpike = p.GetComponentInChildren<FlipSpikeScriptAux>().sideSpike.ToString();
+                string sideSpikeStart = p.GetComponentInChildren<FlipSpikeScriptAux>().sideSpikeStart.ToString(CultureInfo.InvariantCulture);
+                string sideSpike = p.GetComponentInChildren<FlipSpikeScriptAux>().sideSpike.ToString(CultureInfo.InvariantCulture);
                 Plataforma.SetAttribute("sideSpike", sideSpike);
                 Plataforma.SetAttribute("sideSpikeStart", sideSpikeStart);
                 root.AppendChild(Plataforma);
@@ -137,20 +137,20 @@ public class SceneToXML : MonoBehaviour
                 Quaternion rotation = p.transform.rotation;
                 Vector3 scale = p.transform.localScale;
 
-                Plataforma.SetAttribute("position.x", position.x.ToString());
-                Plataforma.SetAttribute("position.y", position.y.ToString());
-                Plataforma.SetAttribute("position.z", position.z.ToString());
+                Plataforma.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("rotation.x", rotation.x.ToString());
-                Plataforma.SetAttribute("rotation.y", rotation.y.ToString());
-                Plataforma.SetAttribute("rotation.z", rotation.z.ToString());
-                Plataforma.SetAttribute("rotation.w", rotation.w.ToString());
+                Plataforma.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("scale.x", scale.x.ToString());
-                Plataforma.SetAttribute("scale.y", scale.y.ToString());
-                Plataforma.SetAttribute("scale.z", scale.z.ToString());
+                Plataforma.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
-                string vel = p.GetComponentInChildren<SpikeScript>().vel.ToString();
+                string vel = p.GetComponentInChildren<SpikeScript>().vel.ToString(CultureInfo.InvariantCulture);
                 Plataforma.SetAttribute("vel", vel);
 
                 root.AppendChild(Plataforma);
@@ -163,18 +163,18 @@ public class SceneToXML : MonoBehaviour
                 Vector3 position = p.transform.position;
                 Quaternion rotation = p.transform.rotation;
                 Vector3 scale = p.transform.localScale;
-                Plataforma.SetAttribute("position.x", position.x.ToString());
-                Plataforma.SetAttribute("position.y", position.y.ToString());
-                Plataforma.SetAttribute("position.z", position.z.ToString());
+                Plataforma.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("rotation.x", rotation.x.ToString());
-                Plataforma.SetAttribute("rotation.y", rotation.y.ToString());
-                Plataforma.SetAttribute("rotation.z", rotation.z.ToString());
-                Plataforma.SetAttribute("rotation.w", rotation.w.ToString());
+                Plataforma.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-                Plataforma.SetAttribute("scale.x", scale.x.ToString());
-                Plataforma.SetAttribute("scale.y", scale.y.ToString());
-                Plataforma.SetAttribute("scale.z", scale.z.ToString());
+                Plataforma.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
                 string color = p.GetComponent<Plataform>().GetCurrentColorString();
                 Plataforma.SetAttribute("currentColor", color);
@@ -184,9 +184,9 @@ public class SceneToXML : MonoBehaviour
                 // and this line throws.
                 Vector3 endPosition = p.transform.FindChild("End").position;
 
-                Plataforma.SetAttribute("endPosition.x", endPosition.x.ToString());
-                Plataforma.SetAttribute("endPosition.y", endPosition.y.ToString());
-                Plataforma.SetAttribute("endPosition.z", endPosition.z.ToString());
+                Plataforma.SetAttribute("endPosition.x", endPosition.x.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("endPosition.y", endPosition.y.ToString(CultureInfo.InvariantCulture));
+                Plataforma.SetAttribute("endPosition.z", endPosition.z.ToString(CultureInfo.InvariantCulture));
 
                 root.AppendChild(Plataforma);
             }
@@ -200,21 +200,21 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = enemy.transform.localScale;
 
             XmlElement e = xmlDoc.CreateElement("Enemy");
-            e.SetAttribute("position.x", position.x.ToString());
-            e.SetAttribute("position.y", position.y.ToString());
-            e.SetAttribute("position.z", position.z.ToString());
+            e.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            e.SetAttribute("rotation.x", rotation.x.ToString());
-            e.SetAttribute("rotation.y", rotation.y.ToString());
-            e.SetAttribute("rotation.z", rotation.z.ToString());
-            e.SetAttribute("rotation.w", rotation.w.ToString());
+            e.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            e.SetAttribute("scale.x", scale.x.ToString());
-            e.SetAttribute("scale.y", scale.y.ToString());
-            e.SetAttribute("scale.z", scale.z.ToString());
+            e.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
-            e.SetAttribute("gravityDirection", enemy.GetComponent<Enemies>().gravityDirection.ToString());
-            e.SetAttribute("direction", enemy.GetComponent<Enemies>().direction.ToString());
+            e.SetAttribute("gravityDirection", enemy.GetComponent<Enemies>().gravityDirection.ToString(CultureInfo.InvariantCulture));
+            e.SetAttribute("direction", enemy.GetComponent<Enemies>().direction.ToString(CultureInfo.InvariantCulture));
 
             root.AppendChild(e);
         }
@@ -227,18 +227,18 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = Key.transform.localScale;
 
             XmlElement key = xmlDoc.CreateElement("Key");
-            key.SetAttribute("position.x", position.x.ToString());
-            key.SetAttribute("position.y", position.y.ToString());
-            key.SetAttribute("position.z", position.z.ToString());
+            key.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            key.SetAttribute("rotation.x", rotation.x.ToString());
-            key.SetAttribute("rotation.y", rotation.y.ToString());
-            key.SetAttribute("rotation.z", rotation.z.ToString());
-            key.SetAttribute("rotation.w", rotation.w.ToString());
+            key.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            key.SetAttribute("scale.x", scale.x.ToString());
-            key.SetAttribute("scale.y", scale.y.ToString());
-            key.SetAttribute("scale.z", scale.z.ToString());
+            key.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            key.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             // Keys can be static. The movement attributes are written only when a MoveObject is
             // attached.
@@ -247,10 +247,10 @@ public class SceneToXML : MonoBehaviour
             {
                 Vector3 endPosition = move.endPosition;
                 float velocity = move.velocity;
-                key.SetAttribute("endPosition.x", endPosition.x.ToString());
-                key.SetAttribute("endPosition.y", endPosition.y.ToString());
-                key.SetAttribute("endPosition.z", endPosition.z.ToString());
-                key.SetAttribute("velocity", velocity.ToString());
+                key.SetAttribute("endPosition.x", endPosition.x.ToString(CultureInfo.InvariantCulture));
+                key.SetAttribute("endPosition.y", endPosition.y.ToString(CultureInfo.InvariantCulture));
+                key.SetAttribute("endPosition.z", endPosition.z.ToString(CultureInfo.InvariantCulture));
+                key.SetAttribute("velocity", velocity.ToString(CultureInfo.InvariantCulture));
                 Vector3[] pointList = move.pointLists;
                 int point = 0;
                 foreach (Vector3 v in pointList)
@@ -275,42 +275,42 @@ public class SceneToXML : MonoBehaviour
             Vector3 positionB = Teleporter.transform.Find("PositionB").localPosition;
 
             XmlElement teleporter = xmlDoc.CreateElement("Teleporter");
-            teleporter.SetAttribute("position.x", position.x.ToString());
-            teleporter.SetAttribute("position.y", position.y.ToString());
-            teleporter.SetAttribute("position.z", position.z.ToString());
+            teleporter.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            teleporter.SetAttribute("positionA.x", positionA.x.ToString());
-            teleporter.SetAttribute("positionA.y", positionA.y.ToString());
-            teleporter.SetAttribute("positionA.z", positionA.z.ToString());
+            teleporter.SetAttribute("positionA.x", positionA.x.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("positionA.y", positionA.y.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("positionA.z", positionA.z.ToString(CultureInfo.InvariantCulture));
 
-            teleporter.SetAttribute("positionB.x", positionB.x.ToString());
-            teleporter.SetAttribute("positionB.y", positionB.y.ToString());
-            teleporter.SetAttribute("positionB.z", positionB.z.ToString());
+            teleporter.SetAttribute("positionB.x", positionB.x.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("positionB.y", positionB.y.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("positionB.z", positionB.z.ToString(CultureInfo.InvariantCulture));
 
-            teleporter.SetAttribute("rotation.x", rotation.x.ToString());
-            teleporter.SetAttribute("rotation.y", rotation.y.ToString());
-            teleporter.SetAttribute("rotation.z", rotation.z.ToString());
-            teleporter.SetAttribute("rotation.w", rotation.w.ToString());
+            teleporter.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            teleporter.SetAttribute("scale.x", scale.x.ToString());
-            teleporter.SetAttribute("scale.y", scale.y.ToString());
-            teleporter.SetAttribute("scale.z", scale.z.ToString());
+            teleporter.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             MoveObject moveA = Teleporter.transform.Find("PositionA").GetComponent<MoveObject>();
             if (moveA != null)
             {
                 Vector3 endPositionA = moveA.endPosition;
                 float velocityA = moveA.velocity;
-                teleporter.SetAttribute("endPositionA.x", endPositionA.x.ToString());
-                teleporter.SetAttribute("endPositionA.y", endPositionA.y.ToString());
-                teleporter.SetAttribute("endPositionA.z", endPositionA.z.ToString());
-                teleporter.SetAttribute("velocityA", velocityA.ToString());
+                teleporter.SetAttribute("endPositionA.x", endPositionA.x.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("endPositionA.y", endPositionA.y.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("endPositionA.z", endPositionA.z.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("velocityA", velocityA.ToString(CultureInfo.InvariantCulture));
                 Vector3[] pointList = moveA.pointLists;
                 int point = 0;
                 foreach (Vector3 v in pointList)
                 {
-                    // The path points of end A and end B both use the pointListN names on one
-                    // element. If both ends move, B's points overwrite A's at the same indices.
+                    // End A's path points are pointListN and end B's pointListBN, so both ends keep
+                    // their own paths.
                     teleporter.SetAttribute("pointList" + point.ToString(), v.ToString());
                     point++;
                 }
@@ -325,16 +325,16 @@ public class SceneToXML : MonoBehaviour
             {
                 Vector3 endPositionB = moveB.endPosition;
                 float velocityB = moveB.velocity;
-                teleporter.SetAttribute("endPositionB.x", endPositionB.x.ToString());
-                teleporter.SetAttribute("endPositionB.y", endPositionB.y.ToString());
-                teleporter.SetAttribute("endPositionB.z", endPositionB.z.ToString());
-                teleporter.SetAttribute("velocityB", velocityB.ToString());
+                teleporter.SetAttribute("endPositionB.x", endPositionB.x.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("endPositionB.y", endPositionB.y.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("endPositionB.z", endPositionB.z.ToString(CultureInfo.InvariantCulture));
+                teleporter.SetAttribute("velocityB", velocityB.ToString(CultureInfo.InvariantCulture));
 
                 Vector3[] pointList = moveB.pointLists;
                 int point = 0;
                 foreach (Vector3 v in pointList)
                 {
-                    teleporter.SetAttribute("pointList" + point.ToString(), v.ToString());
+                    teleporter.SetAttribute("pointListB" + point.ToString(), v.ToString());
                     point++;
                 }
             }
@@ -343,18 +343,18 @@ public class SceneToXML : MonoBehaviour
             // saved as four 0 to 1 float channels.
             Color colorA = Teleporter.transform.Find("PositionA").GetComponentInChildren<SpriteRenderer>().color;
             colorA.r.ToString();
-            teleporter.SetAttribute("colorA.R", colorA.r.ToString());
-            teleporter.SetAttribute("colorA.G", colorA.g.ToString());
-            teleporter.SetAttribute("colorA.B", colorA.b.ToString());
-            teleporter.SetAttribute("colorA.A", colorA.a.ToString());
+            teleporter.SetAttribute("colorA.R", colorA.r.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorA.G", colorA.g.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorA.B", colorA.b.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorA.A", colorA.a.ToString(CultureInfo.InvariantCulture));
 
 
             Color colorB = Teleporter.transform.Find("PositionB").GetComponentInChildren<SpriteRenderer>().color;
             colorB.r.ToString();
-            teleporter.SetAttribute("colorB.R", colorB.r.ToString());
-            teleporter.SetAttribute("colorB.G", colorB.g.ToString());
-            teleporter.SetAttribute("colorB.B", colorB.b.ToString());
-            teleporter.SetAttribute("colorB.A", colorB.a.ToString());
+            teleporter.SetAttribute("colorB.R", colorB.r.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorB.G", colorB.g.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorB.B", colorB.b.ToString(CultureInfo.InvariantCulture));
+            teleporter.SetAttribute("colorB.A", colorB.a.ToString(CultureInfo.InvariantCulture));
 
             root.AppendChild(teleporter);
         }
@@ -367,18 +367,18 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = Door.transform.localScale;
 
             XmlElement door = xmlDoc.CreateElement("Door");
-            door.SetAttribute("position.x", position.x.ToString());
-            door.SetAttribute("position.y", position.y.ToString());
-            door.SetAttribute("position.z", position.z.ToString());
+            door.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            door.SetAttribute("rotation.x", rotation.x.ToString());
-            door.SetAttribute("rotation.y", rotation.y.ToString());
-            door.SetAttribute("rotation.z", rotation.z.ToString());
-            door.SetAttribute("rotation.w", rotation.w.ToString());
+            door.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            door.SetAttribute("scale.x", scale.x.ToString());
-            door.SetAttribute("scale.y", scale.y.ToString());
-            door.SetAttribute("scale.z", scale.z.ToString());
+            door.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            door.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             root.AppendChild(door);
         }
@@ -392,20 +392,20 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = Disc.transform.localScale;
 
             XmlElement disc = xmlDoc.CreateElement("Disc");
-            disc.SetAttribute("position.x", position.x.ToString());
-            disc.SetAttribute("position.y", position.y.ToString());
-            disc.SetAttribute("position.z", position.z.ToString());
+            disc.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            disc.SetAttribute("rotation.x", rotation.x.ToString());
-            disc.SetAttribute("rotation.y", rotation.y.ToString());
-            disc.SetAttribute("rotation.z", rotation.z.ToString());
-            disc.SetAttribute("rotation.w", rotation.w.ToString());
+            disc.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            disc.SetAttribute("scale.x", scale.x.ToString());
-            disc.SetAttribute("scale.y", scale.y.ToString());
-            disc.SetAttribute("scale.z", scale.z.ToString());
+            disc.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            disc.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
-            disc.SetAttribute("timmer", Disc.GetComponent<Disc>().timmer.ToString());
+            disc.SetAttribute("timmer", Disc.GetComponent<Disc>().timmer.ToString(CultureInfo.InvariantCulture));
 
             MoveObject move = Disc.GetComponent<MoveObject>();
             if (move != null)
@@ -414,13 +414,13 @@ public class SceneToXML : MonoBehaviour
                 float velocity = move.velocity;
 
 
-                disc.SetAttribute("endPosition.x", endPosition.x.ToString());
-                disc.SetAttribute("endPosition.y", endPosition.y.ToString());
-                disc.SetAttribute("endPosition.z", endPosition.z.ToString());
+                disc.SetAttribute("endPosition.x", endPosition.x.ToString(CultureInfo.InvariantCulture));
+                disc.SetAttribute("endPosition.y", endPosition.y.ToString(CultureInfo.InvariantCulture));
+                disc.SetAttribute("endPosition.z", endPosition.z.ToString(CultureInfo.InvariantCulture));
                 // This writes the same rotation.w value already set above, so the attribute does
                 // not change.
-                disc.SetAttribute("rotation.w", rotation.w.ToString());
-                disc.SetAttribute("velocity", velocity.ToString());
+                disc.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
+                disc.SetAttribute("velocity", velocity.ToString(CultureInfo.InvariantCulture));
                 Vector3[] pointList = move.pointLists;
                 int point = 0;
                 foreach (Vector3 v in pointList)
@@ -442,18 +442,18 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = Girl.transform.localScale;
 
             XmlElement girl = xmlDoc.CreateElement("Goal");
-            girl.SetAttribute("position.x", position.x.ToString());
-            girl.SetAttribute("position.y", position.y.ToString());
-            girl.SetAttribute("position.z", position.z.ToString());
+            girl.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            girl.SetAttribute("rotation.x", rotation.x.ToString());
-            girl.SetAttribute("rotation.y", rotation.y.ToString());
-            girl.SetAttribute("rotation.z", rotation.z.ToString());
-            girl.SetAttribute("rotation.w", rotation.w.ToString());
+            girl.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            girl.SetAttribute("scale.x", scale.x.ToString());
-            girl.SetAttribute("scale.y", scale.y.ToString());
-            girl.SetAttribute("scale.z", scale.z.ToString());
+            girl.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            girl.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             girl.SetAttribute("invertedGravity", Girl.GetComponent<Goal>().invertedGravity.ToString());
 
@@ -466,21 +466,21 @@ public class SceneToXML : MonoBehaviour
         Quaternion rotationPlayer = player.transform.rotation;
         Vector3 scalePlayer = player.transform.localScale;
         XmlElement p_player = xmlDoc.CreateElement("Player");
-        p_player.SetAttribute("position.x", positionPlayer.x.ToString());
-        p_player.SetAttribute("position.y", positionPlayer.y.ToString());
-        p_player.SetAttribute("position.z", positionPlayer.z.ToString());
+        p_player.SetAttribute("position.x", positionPlayer.x.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("position.y", positionPlayer.y.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("position.z", positionPlayer.z.ToString(CultureInfo.InvariantCulture));
 
-        p_player.SetAttribute("rotation.x", rotationPlayer.x.ToString());
-        p_player.SetAttribute("rotation.y", rotationPlayer.y.ToString());
-        p_player.SetAttribute("rotation.z", rotationPlayer.z.ToString());
-        p_player.SetAttribute("rotation.w", rotationPlayer.w.ToString());
+        p_player.SetAttribute("rotation.x", rotationPlayer.x.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("rotation.y", rotationPlayer.y.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("rotation.z", rotationPlayer.z.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("rotation.w", rotationPlayer.w.ToString(CultureInfo.InvariantCulture));
 
-        p_player.SetAttribute("scale.x", scalePlayer.x.ToString());
-        p_player.SetAttribute("scale.y", scalePlayer.y.ToString());
-        p_player.SetAttribute("scale.z", scalePlayer.z.ToString());
+        p_player.SetAttribute("scale.x", scalePlayer.x.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("scale.y", scalePlayer.y.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("scale.z", scalePlayer.z.ToString(CultureInfo.InvariantCulture));
 
-        p_player.SetAttribute("gravityDirection", player.GetComponent<Character>().gravityDirection.ToString());
-        p_player.SetAttribute("direction", player.GetComponent<Character>().direction.ToString());
+        p_player.SetAttribute("gravityDirection", player.GetComponent<Character>().gravityDirection.ToString(CultureInfo.InvariantCulture));
+        p_player.SetAttribute("direction", player.GetComponent<Character>().direction.ToString(CultureInfo.InvariantCulture));
 
         root.AppendChild(p_player);
 
@@ -511,24 +511,24 @@ public class SceneToXML : MonoBehaviour
 
             XmlElement tutorial = xmlDoc.CreateElement("TutorialObject");
             tutorial.SetAttribute("name", tuto.name);
-            tutorial.SetAttribute("position.x", position.x.ToString());
-            tutorial.SetAttribute("position.y", position.y.ToString());
-            tutorial.SetAttribute("position.z", position.z.ToString());
+            tutorial.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            tutorial.SetAttribute("rotation.x", rotation.x.ToString());
-            tutorial.SetAttribute("rotation.y", rotation.y.ToString());
-            tutorial.SetAttribute("rotation.z", rotation.z.ToString());
-            tutorial.SetAttribute("rotation.w", rotation.w.ToString());
+            tutorial.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            tutorial.SetAttribute("scale.x", scale.x.ToString());
-            tutorial.SetAttribute("scale.y", scale.y.ToString());
-            tutorial.SetAttribute("scale.z", scale.z.ToString());
+            tutorial.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            tutorial.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             // Only the object named "Hand_Tutorial" gets a tap count, and it must carry a
             // TutorialHand component.
             if (tuto.name == "Hand_Tutorial")
             {
-                tutorial.SetAttribute("hand_taps", tuto.GetComponent<TutorialHand>().taps.ToString());
+                tutorial.SetAttribute("hand_taps", tuto.GetComponent<TutorialHand>().taps.ToString(CultureInfo.InvariantCulture));
             }
 
             root.AppendChild(tutorial);
@@ -543,18 +543,18 @@ public class SceneToXML : MonoBehaviour
             Vector3 scale = limit.transform.localScale;
 
             XmlElement sceneLimit = xmlDoc.CreateElement("SceneLimit");
-            sceneLimit.SetAttribute("position.x", position.x.ToString());
-            sceneLimit.SetAttribute("position.y", position.y.ToString());
-            sceneLimit.SetAttribute("position.z", position.z.ToString());
+            sceneLimit.SetAttribute("position.x", position.x.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("position.y", position.y.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("position.z", position.z.ToString(CultureInfo.InvariantCulture));
 
-            sceneLimit.SetAttribute("rotation.x", rotation.x.ToString());
-            sceneLimit.SetAttribute("rotation.y", rotation.y.ToString());
-            sceneLimit.SetAttribute("rotation.z", rotation.z.ToString());
-            sceneLimit.SetAttribute("rotation.w", rotation.w.ToString());
+            sceneLimit.SetAttribute("rotation.x", rotation.x.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("rotation.y", rotation.y.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("rotation.z", rotation.z.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("rotation.w", rotation.w.ToString(CultureInfo.InvariantCulture));
 
-            sceneLimit.SetAttribute("scale.x", scale.x.ToString());
-            sceneLimit.SetAttribute("scale.y", scale.y.ToString());
-            sceneLimit.SetAttribute("scale.z", scale.z.ToString());
+            sceneLimit.SetAttribute("scale.x", scale.x.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("scale.y", scale.y.ToString(CultureInfo.InvariantCulture));
+            sceneLimit.SetAttribute("scale.z", scale.z.ToString(CultureInfo.InvariantCulture));
 
             root.AppendChild(sceneLimit);
         }
@@ -597,28 +597,28 @@ public class SceneToXML : MonoBehaviour
         Vector3 cameraScale = mainCamera.transform.localScale;
         float cameraOrthoSize = mainCamera.GetComponent<Camera>().orthographicSize;
 
-        camera.SetAttribute("position.x", cameraPs.x.ToString());
-        camera.SetAttribute("position.y", cameraPs.y.ToString());
-        camera.SetAttribute("position.z", cameraPs.z.ToString());
+        camera.SetAttribute("position.x", cameraPs.x.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("position.y", cameraPs.y.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("position.z", cameraPs.z.ToString(CultureInfo.InvariantCulture));
 
-        camera.SetAttribute("rotation.x", cameraRot.x.ToString());
-        camera.SetAttribute("rotation.y", cameraRot.y.ToString());
-        camera.SetAttribute("rotation.z", cameraRot.z.ToString());
-        camera.SetAttribute("rotation.w", cameraRot.w.ToString());
+        camera.SetAttribute("rotation.x", cameraRot.x.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("rotation.y", cameraRot.y.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("rotation.z", cameraRot.z.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("rotation.w", cameraRot.w.ToString(CultureInfo.InvariantCulture));
 
-        camera.SetAttribute("scale.x", cameraScale.x.ToString());
-        camera.SetAttribute("scale.y", cameraScale.y.ToString());
-        camera.SetAttribute("scale.z", cameraScale.z.ToString());
+        camera.SetAttribute("scale.x", cameraScale.x.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("scale.y", cameraScale.y.ToString(CultureInfo.InvariantCulture));
+        camera.SetAttribute("scale.z", cameraScale.z.ToString(CultureInfo.InvariantCulture));
 
-        camera.SetAttribute("oSize", cameraOrthoSize.ToString());
+        camera.SetAttribute("oSize", cameraOrthoSize.ToString(CultureInfo.InvariantCulture));
 
         // The follow limits are saved only when a CameraFollow is attached. Otherwise, a reader
         // gets the camera transform and size alone.
         if (mainCamera.GetComponent<CameraFollow>() != null) {
-            camera.SetAttribute("CameraFollow.topLimit", mainCamera.GetComponent<CameraFollow>().topLimit.ToString());
-            camera.SetAttribute("CameraFollow.bottomLimit", mainCamera.GetComponent<CameraFollow>().bottomLimit.ToString());
-            camera.SetAttribute("CameraFollow.leftLimit", mainCamera.GetComponent<CameraFollow>().leftLimit.ToString());
-            camera.SetAttribute("CameraFollow.rightLimit", mainCamera.GetComponent<CameraFollow>().rightLimit.ToString());
+            camera.SetAttribute("CameraFollow.topLimit", mainCamera.GetComponent<CameraFollow>().topLimit.ToString(CultureInfo.InvariantCulture));
+            camera.SetAttribute("CameraFollow.bottomLimit", mainCamera.GetComponent<CameraFollow>().bottomLimit.ToString(CultureInfo.InvariantCulture));
+            camera.SetAttribute("CameraFollow.leftLimit", mainCamera.GetComponent<CameraFollow>().leftLimit.ToString(CultureInfo.InvariantCulture));
+            camera.SetAttribute("CameraFollow.rightLimit", mainCamera.GetComponent<CameraFollow>().rightLimit.ToString(CultureInfo.InvariantCulture));
             camera.SetAttribute("CameraFollow.followY", mainCamera.GetComponent<CameraFollow>().followY.ToString());
         }
 

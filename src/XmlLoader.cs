@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml;
 using System.Xml.XPath;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Builds the whole level from one XML document when the scene loads. Each element type has its own
@@ -148,7 +149,7 @@ public class XmlLoader : MonoBehaviour {
             {
                 instObj = Instantiate(handPrefab) as GameObject;
                 // hand_taps is required only for Hand_Tutorial and must be an integer string.
-                instObj.GetComponent<TutorialHand>().taps = int.Parse(tutorialObject.Attributes["hand_taps"].Value);
+                instObj.GetComponent<TutorialHand>().taps = int.Parse(tutorialObject.Attributes["hand_taps"].Value, CultureInfo.InvariantCulture);
 
             }
             else if (nameObject.Equals("FastForwardTutorial"))
@@ -163,11 +164,11 @@ public class XmlLoader : MonoBehaviour {
             instObj.name = nameObject;
 
 			// Lee las caracteristicas del objeto de xml
-			position = new Vector3 (float.Parse(tutorialObject.Attributes ["position.x"].Value),float.Parse(tutorialObject.Attributes ["position.y"].Value),float.Parse(tutorialObject.Attributes ["position.z"].Value));
-			scale = new Vector3 (float.Parse(tutorialObject.Attributes ["scale.x"].Value),float.Parse(tutorialObject.Attributes ["scale.y"].Value),float.Parse(tutorialObject.Attributes ["scale.z"].Value));
+			position = new Vector3 (float.Parse(tutorialObject.Attributes ["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3 (float.Parse(tutorialObject.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
 			// The four values go straight into the quaternion with no normalisation. The XML must
 			// hold the x, y, z, w of a unit rotation, such as 0, 0, 0, 1 for no rotation.
-			rotation = new Quaternion(float.Parse(tutorialObject.Attributes ["rotation.x"].Value),float.Parse(tutorialObject.Attributes ["rotation.y"].Value),float.Parse(tutorialObject.Attributes ["rotation.z"].Value),float.Parse(tutorialObject.Attributes ["rotation.w"].Value));
+			rotation = new Quaternion(float.Parse(tutorialObject.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(tutorialObject.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
             //añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
@@ -187,12 +188,12 @@ public class XmlLoader : MonoBehaviour {
 			instObj = Instantiate (spikePlataformPrefab) as GameObject;
 			instObj.name = "SpikePlataform";
 			// GetComponentInChildren returns the first SpikeScript on the root or any child.
-			instObj.GetComponentInChildren<SpikeScript>().vel = float.Parse(spike.Attributes ["vel"].Value);
+			instObj.GetComponentInChildren<SpikeScript>().vel = float.Parse(spike.Attributes ["vel"].Value, CultureInfo.InvariantCulture);
 
 			// Lee las caracteristicas de la plataforma de xml
-			position = new Vector3 (float.Parse(spike.Attributes ["position.x"].Value),float.Parse(spike.Attributes ["position.y"].Value),float.Parse(spike.Attributes ["position.z"].Value));
-			scale = new Vector3 (float.Parse(spike.Attributes ["scale.x"].Value),float.Parse(spike.Attributes ["scale.y"].Value),float.Parse(spike.Attributes ["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(spike.Attributes ["rotation.x"].Value),float.Parse(spike.Attributes ["rotation.y"].Value),float.Parse(spike.Attributes ["rotation.z"].Value),float.Parse(spike.Attributes ["rotation.w"].Value));
+			position = new Vector3 (float.Parse(spike.Attributes ["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3 (float.Parse(spike.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(spike.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(spike.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
@@ -212,19 +213,19 @@ public class XmlLoader : MonoBehaviour {
 			instObj.name = "SlidePlataform";
 			
 			// Lee las caracteristicas de la plataforma de xml
-			position = new Vector3 (float.Parse(slide.Attributes["position.x"].Value),float.Parse(slide.Attributes ["position.y"].Value),float.Parse(slide.Attributes ["position.z"].Value));
+			position = new Vector3 (float.Parse(slide.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
 			// The colour string is applied before the transform is set, on the Plataform component
 			// of the slide prefab's root.
 			instObj.GetComponent<Plataform>().SetCurrentColorString(slide.Attributes["currentColor"].Value);
-			scale = new Vector3 (float.Parse(slide.Attributes ["scale.x"].Value),float.Parse(slide.Attributes ["scale.y"].Value),float.Parse(slide.Attributes ["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(slide.Attributes ["rotation.x"].Value),float.Parse(slide.Attributes ["rotation.y"].Value),float.Parse(slide.Attributes ["rotation.z"].Value),float.Parse(slide.Attributes ["rotation.w"].Value));
+			scale = new Vector3 (float.Parse(slide.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(slide.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
 			instObj.transform.localScale = scale;
 			instObj.transform.rotation = rotation;
 			
-			Vector3 endPosition = new Vector3 (float.Parse(slide.Attributes ["endPosition.x"].Value),float.Parse(slide.Attributes ["endPosition.y"].Value),float.Parse(slide.Attributes ["endPosition.z"].Value));
+			Vector3 endPosition = new Vector3 (float.Parse(slide.Attributes ["endPosition.x"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["endPosition.y"].Value, CultureInfo.InvariantCulture),float.Parse(slide.Attributes ["endPosition.z"].Value, CultureInfo.InvariantCulture));
 			// The End child is placed with a world position, so endPosition is not relative to the
 			// platform. A prefab without a child named End makes FindChild return null.
 			instObj.transform.FindChild("End").position = endPosition;
@@ -244,11 +245,11 @@ public class XmlLoader : MonoBehaviour {
 			instObj.name = "Teleport";
 			
 			// Lee las caracteristicas del teletransportador de xml
-			position = new Vector3 (float.Parse(tele.Attributes ["position.x"].Value),float.Parse(tele.Attributes ["position.y"].Value),float.Parse(tele.Attributes ["position.z"].Value));
-			scale = new Vector3 (float.Parse(tele.Attributes ["scale.x"].Value),float.Parse(tele.Attributes ["scale.y"].Value),float.Parse(tele.Attributes ["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(tele.Attributes ["rotation.x"].Value),float.Parse(tele.Attributes ["rotation.y"].Value),float.Parse(tele.Attributes ["rotation.z"].Value),float.Parse(tele.Attributes ["rotation.w"].Value));
-			Vector3 localPositionA = new Vector3 (float.Parse(tele.Attributes["positionA.x"].Value), float.Parse(tele.Attributes["positionA.y"].Value), float.Parse(tele.Attributes["positionA.z"].Value));
-			Vector3 localPositionB = new Vector3 (float.Parse(tele.Attributes["positionB.x"].Value), float.Parse(tele.Attributes["positionB.y"].Value), float.Parse(tele.Attributes["positionB.z"].Value));
+			position = new Vector3 (float.Parse(tele.Attributes ["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3 (float.Parse(tele.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(tele.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(tele.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
+			Vector3 localPositionA = new Vector3 (float.Parse(tele.Attributes["positionA.x"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["positionA.y"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["positionA.z"].Value, CultureInfo.InvariantCulture));
+			Vector3 localPositionB = new Vector3 (float.Parse(tele.Attributes["positionB.x"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["positionB.y"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["positionB.z"].Value, CultureInfo.InvariantCulture));
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
 			// PositionA and PositionB are set as local positions, so they follow the parent's
@@ -263,8 +264,8 @@ public class XmlLoader : MonoBehaviour {
             if (tele.Attributes["velocityA"] != null)
             {
                 instObj.transform.Find("PositionA").gameObject.AddComponent(typeof(MoveObject));
-                instObj.transform.Find("PositionA").GetComponent<MoveObject>().velocity = float.Parse(tele.Attributes["velocityA"].Value);
-                Vector3 endPosition = new Vector3 (float.Parse (tele.Attributes ["endPositionA.x"].Value), float.Parse (tele.Attributes ["endPositionA.y"].Value), float.Parse (tele.Attributes ["endPositionA.z"].Value));
+                instObj.transform.Find("PositionA").GetComponent<MoveObject>().velocity = float.Parse(tele.Attributes["velocityA"].Value, CultureInfo.InvariantCulture);
+                Vector3 endPosition = new Vector3 (float.Parse (tele.Attributes ["endPositionA.x"].Value, CultureInfo.InvariantCulture), float.Parse (tele.Attributes ["endPositionA.y"].Value, CultureInfo.InvariantCulture), float.Parse (tele.Attributes ["endPositionA.z"].Value, CultureInfo.InvariantCulture));
                 instObj.transform.Find("PositionA").gameObject.GetComponent<MoveObject>().endPosition = endPosition;
                 // Recorre los puntos de la lista de posiciones
 
@@ -286,9 +287,9 @@ public class XmlLoader : MonoBehaviour {
 				for(int i = 0; i< countPoint; i++)
 				{
 					string[] splitArr = tele.Attributes ["pointList" + i].Value.Split(new char[]{','});
-					float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
-					float y = float.Parse (splitArr [1]);
-					float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+					float x = float.Parse(splitArr [0].Replace ("(", string.Empty), CultureInfo.InvariantCulture);
+					float y = float.Parse (splitArr [1], CultureInfo.InvariantCulture);
+					float z = float.Parse (splitArr [2].Replace (")", string.Empty), CultureInfo.InvariantCulture);
 					moveObject.pointLists[i] = new Vector3 (x, y, z);
 				}
 
@@ -299,8 +300,8 @@ public class XmlLoader : MonoBehaviour {
             if (tele.Attributes["velocityB"] != null)
             {
                 instObj.transform.Find("PositionB").gameObject.AddComponent(typeof(MoveObject));
-                instObj.transform.Find("PositionB").GetComponent<MoveObject>().velocity = float.Parse(tele.Attributes["velocityB"].Value);
-                Vector3 endPosition = new Vector3 (float.Parse (tele.Attributes ["endPositionB.x"].Value), float.Parse (tele.Attributes ["endPositionB.y"].Value), float.Parse (tele.Attributes ["endPositionB.z"].Value));
+                instObj.transform.Find("PositionB").GetComponent<MoveObject>().velocity = float.Parse(tele.Attributes["velocityB"].Value, CultureInfo.InvariantCulture);
+                Vector3 endPosition = new Vector3 (float.Parse (tele.Attributes ["endPositionB.x"].Value, CultureInfo.InvariantCulture), float.Parse (tele.Attributes ["endPositionB.y"].Value, CultureInfo.InvariantCulture), float.Parse (tele.Attributes ["endPositionB.z"].Value, CultureInfo.InvariantCulture));
                 instObj.transform.Find("PositionB").gameObject.GetComponent<MoveObject>().endPosition = endPosition;
                 // Cuenta el número de puntos que tienen la lista de posiciones
 
@@ -308,7 +309,7 @@ public class XmlLoader : MonoBehaviour {
                 MoveObject moveObject = instObj.transform.Find("PositionB").GetComponent<MoveObject>();
                 while (true)
                 {
-                    string nameAtt = "pointList" + countPoint;
+                    string nameAtt = "pointListB" + countPoint;
 					if(tele.Attributes[nameAtt] != null)
 					{
 						countPoint++;
@@ -328,20 +329,20 @@ public class XmlLoader : MonoBehaviour {
 						// on commas into "(1.5", " 2" and " 0)". The brackets are then stripped,
 						// and float.Parse accepts the leading spaces, giving (1.5, 2, 0). A point
 						// with fewer than three parts throws IndexOutOfRangeException.
-						string[] splitArr = tele.Attributes ["pointList" + i].Value.Split(new char[]{','});
-						float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
-						float y = float.Parse (splitArr [1]);
-						float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+						string[] splitArr = tele.Attributes ["pointListB" + i].Value.Split(new char[]{','});
+						float x = float.Parse(splitArr [0].Replace ("(", string.Empty), CultureInfo.InvariantCulture);
+						float y = float.Parse (splitArr [1], CultureInfo.InvariantCulture);
+						float z = float.Parse (splitArr [2].Replace (")", string.Empty), CultureInfo.InvariantCulture);
 						moveObject.pointLists[i] = new Vector3 (x, y, z);
 					}
 				}
             }
             // All eight colour channels of both ends are required for every teleporter, moving or
             // not. Unity colours use the 0 to 1 range per channel.
-            instObj.transform.Find("PositionA").GetComponentInChildren<SpriteRenderer>().color = new Color (float.Parse(tele.Attributes["colorA.R"].Value), float.Parse(tele.Attributes["colorA.G"].Value), float.Parse(tele.Attributes["colorA.B"].Value), float.Parse(tele.Attributes["colorA.A"].Value));
-            instObj.transform.Find("PositionB").GetComponentInChildren<SpriteRenderer>().color = new Color (float.Parse(tele.Attributes["colorB.R"].Value), float.Parse(tele.Attributes["colorB.G"].Value), float.Parse(tele.Attributes["colorB.B"].Value), float.Parse(tele.Attributes["colorB.A"].Value));
-            instObj.transform.Find("PositionA").Find("TeleporterSprite").Find("GlowParticle").GetComponent<ParticleSystem>().startColor = new Color (float.Parse(tele.Attributes["colorB.R"].Value), float.Parse(tele.Attributes["colorB.G"].Value), float.Parse(tele.Attributes["colorB.B"].Value), float.Parse(tele.Attributes["colorB.A"].Value));
-            instObj.transform.Find("PositionB").Find("TeleporterSprite").Find("GlowParticle").GetComponent<ParticleSystem>().startColor = new Color (float.Parse(tele.Attributes["colorB.R"].Value), float.Parse(tele.Attributes["colorB.G"].Value), float.Parse(tele.Attributes["colorB.B"].Value), float.Parse(tele.Attributes["colorB.A"].Value));
+            instObj.transform.Find("PositionA").GetComponentInChildren<SpriteRenderer>().color = new Color (float.Parse(tele.Attributes["colorA.R"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.G"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.B"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.A"].Value, CultureInfo.InvariantCulture));
+            instObj.transform.Find("PositionB").GetComponentInChildren<SpriteRenderer>().color = new Color (float.Parse(tele.Attributes["colorB.R"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.G"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.B"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.A"].Value, CultureInfo.InvariantCulture));
+            instObj.transform.Find("PositionA").Find("TeleporterSprite").Find("GlowParticle").GetComponent<ParticleSystem>().startColor = new Color (float.Parse(tele.Attributes["colorA.R"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.G"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.B"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorA.A"].Value, CultureInfo.InvariantCulture));
+            instObj.transform.Find("PositionB").Find("TeleporterSprite").Find("GlowParticle").GetComponent<ParticleSystem>().startColor = new Color (float.Parse(tele.Attributes["colorB.R"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.G"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.B"].Value, CultureInfo.InvariantCulture), float.Parse(tele.Attributes["colorB.A"].Value, CultureInfo.InvariantCulture));
 		}
 		
 		//////////////////////////////////////////////////////////////////////////
@@ -358,13 +359,13 @@ public class XmlLoader : MonoBehaviour {
 
 			// Both side values are parsed as integers and written to the first FlipSpikeScriptAux
 			// found on the root or its children.
-			instObj.GetComponentInChildren<FlipSpikeScriptAux>().sideSpike = int.Parse(flipSpike.Attributes ["sideSpike"].Value);
-			instObj.GetComponentInChildren<FlipSpikeScriptAux>().sideSpikeStart = int.Parse(flipSpike.Attributes ["sideSpikeStart"].Value);
+			instObj.GetComponentInChildren<FlipSpikeScriptAux>().sideSpike = int.Parse(flipSpike.Attributes ["sideSpike"].Value, CultureInfo.InvariantCulture);
+			instObj.GetComponentInChildren<FlipSpikeScriptAux>().sideSpikeStart = int.Parse(flipSpike.Attributes ["sideSpikeStart"].Value, CultureInfo.InvariantCulture);
 
 			// Lee las caracteristicas de la plataforma de xml
-			position = new Vector3 (float.Parse(flipSpike.Attributes ["position.x"].Value),float.Parse(flipSpike.Attributes ["position.y"].Value),float.Parse(flipSpike.Attributes ["position.z"].Value));
-			scale = new Vector3 (float.Parse(flipSpike.Attributes ["scale.x"].Value),float.Parse(flipSpike.Attributes ["scale.y"].Value),float.Parse(flipSpike.Attributes ["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(flipSpike.Attributes ["rotation.x"].Value),float.Parse(flipSpike.Attributes ["rotation.y"].Value),float.Parse(flipSpike.Attributes ["rotation.z"].Value),float.Parse(flipSpike.Attributes ["rotation.w"].Value));
+			position = new Vector3 (float.Parse(flipSpike.Attributes ["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3 (float.Parse(flipSpike.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(flipSpike.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(flipSpike.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
@@ -386,8 +387,8 @@ public class XmlLoader : MonoBehaviour {
 			{
 				instObj = Instantiate(movilePlataformPrefab) as GameObject;
 				instObj.name = "MoviblePlataform";
-				instObj.GetComponent<MoveObject>().velocity = float.Parse (plataform.Attributes["velocity"].Value);
-				Vector3 endPosition = new Vector3 (float.Parse (plataform.Attributes ["endPosition.x"].Value),float.Parse (plataform.Attributes ["endPosition.y"].Value),float.Parse (plataform.Attributes ["endPosition.z"].Value));
+				instObj.GetComponent<MoveObject>().velocity = float.Parse (plataform.Attributes["velocity"].Value, CultureInfo.InvariantCulture);
+				Vector3 endPosition = new Vector3 (float.Parse (plataform.Attributes ["endPosition.x"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["endPosition.y"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["endPosition.z"].Value, CultureInfo.InvariantCulture));
 				instObj.GetComponent<MoveObject>().endPosition = endPosition;
 				// Cuenta el número de puntos que tienen la lista de posiciones
 
@@ -413,9 +414,9 @@ public class XmlLoader : MonoBehaviour {
 				for(int i = 0; i< countPoint; i++)
 				{
 					string[] splitArr = plataform.Attributes ["pointList" + i].Value.Split(new char[]{','});
-					float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
-					float y = float.Parse (splitArr [1]);
-					float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+					float x = float.Parse(splitArr [0].Replace ("(", string.Empty), CultureInfo.InvariantCulture);
+					float y = float.Parse (splitArr [1], CultureInfo.InvariantCulture);
+					float z = float.Parse (splitArr [2].Replace (")", string.Empty), CultureInfo.InvariantCulture);
 					moveObject.pointLists[i] = new Vector3 (x, y, z);
 				}
 			}
@@ -434,9 +435,9 @@ public class XmlLoader : MonoBehaviour {
 			// currentColor is required for both moving and static platforms.
 			instObj.GetComponent<Plataform>().SetCurrentColorString(plataform.Attributes["currentColor"].Value);
 			// Lee las caracteristicas de la plataforma de xml
-			position = new Vector3 (float.Parse (plataform.Attributes ["position.x"].Value),float.Parse (plataform.Attributes ["position.y"].Value),float.Parse (plataform.Attributes ["position.z"].Value));
-			scale = new Vector3 (float.Parse (plataform.Attributes ["scale.x"].Value),float.Parse (plataform.Attributes ["scale.y"].Value),float.Parse (plataform.Attributes ["scale.z"].Value));
-			rotation = new Quaternion (float.Parse (plataform.Attributes ["rotation.x"].Value),float.Parse (plataform.Attributes ["rotation.y"].Value),float.Parse (plataform.Attributes ["rotation.z"].Value),float.Parse (plataform.Attributes ["rotation.w"].Value));
+			position = new Vector3 (float.Parse (plataform.Attributes ["position.x"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["position.y"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3 (float.Parse (plataform.Attributes ["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion (float.Parse (plataform.Attributes ["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["rotation.w"].Value, CultureInfo.InvariantCulture));
 
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
@@ -456,12 +457,12 @@ public class XmlLoader : MonoBehaviour {
 			instObj = Instantiate(discPrefab) as GameObject;
 			instObj.name = "Disco";
 			// timmer is required on every disc and parsed as a float.
-			instObj.GetComponent<Disc>().timmer = float.Parse (disc.Attributes["timmer"].Value);
+			instObj.GetComponent<Disc>().timmer = float.Parse (disc.Attributes["timmer"].Value, CultureInfo.InvariantCulture);
 
 			// Lee las caracteristicas del disco de xml
-			position = new Vector3(float.Parse(disc.Attributes["position.x"].Value),float.Parse(disc.Attributes["position.y"].Value),float.Parse(disc.Attributes["position.z"].Value));
-			scale = new Vector3(float.Parse(disc.Attributes["scale.x"].Value),float.Parse(disc.Attributes["scale.y"].Value),float.Parse(disc.Attributes["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(disc.Attributes["rotation.x"].Value),float.Parse(disc.Attributes["rotation.y"].Value),float.Parse(disc.Attributes["rotation.z"].Value),float.Parse(disc.Attributes["rotation.w"].Value));
+			position = new Vector3(float.Parse(disc.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3(float.Parse(disc.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(disc.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(disc.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			//añade al gameObject registrado anteriormente las caracteristicas leidas del xml
 			instObj.transform.position = position;
@@ -473,8 +474,8 @@ public class XmlLoader : MonoBehaviour {
 				// Discs carry no MoveObject in the prefab path used here. It is added at runtime
 				// only when the disc has a velocity attribute.
 				instObj.AddComponent(typeof(MoveObject));
-				instObj.GetComponent<MoveObject>().velocity = float.Parse (disc.Attributes["velocity"].Value);
-				Vector3 endPosition = new Vector3 (float.Parse (disc.Attributes ["endPosition.x"].Value),float.Parse (disc.Attributes ["endPosition.y"].Value),float.Parse (disc.Attributes ["endPosition.z"].Value));
+				instObj.GetComponent<MoveObject>().velocity = float.Parse (disc.Attributes["velocity"].Value, CultureInfo.InvariantCulture);
+				Vector3 endPosition = new Vector3 (float.Parse (disc.Attributes ["endPosition.x"].Value, CultureInfo.InvariantCulture),float.Parse (disc.Attributes ["endPosition.y"].Value, CultureInfo.InvariantCulture),float.Parse (disc.Attributes ["endPosition.z"].Value, CultureInfo.InvariantCulture));
 				instObj.GetComponent<MoveObject>().endPosition = endPosition;
 				// Cuenta el número de puntos que tienen la lista de posiciones
 
@@ -499,9 +500,9 @@ public class XmlLoader : MonoBehaviour {
 				for(int i = 0; i< countPoint; i++)
 				{
 					string[] splitArr = disc.Attributes ["pointList" + i].Value.Split(new char[]{','});
-					float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
-					float y = float.Parse (splitArr [1]);
-					float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+					float x = float.Parse(splitArr [0].Replace ("(", string.Empty), CultureInfo.InvariantCulture);
+					float y = float.Parse (splitArr [1], CultureInfo.InvariantCulture);
+					float z = float.Parse (splitArr [2].Replace (")", string.Empty), CultureInfo.InvariantCulture);
 					moveObject.pointLists[i] = new Vector3 (x, y, z);
 				}
 			
@@ -517,17 +518,17 @@ public class XmlLoader : MonoBehaviour {
 		foreach (XmlNode enemy in enemyList) 
 		{
 			// Lee sus caracteristicas y las añade directameente al constructor de Obj
-			position = new Vector3(float.Parse(enemy.Attributes["position.x"].Value),float.Parse(enemy.Attributes["position.y"].Value),float.Parse(enemy.Attributes["position.z"].Value));
-			scale = new Vector3(float.Parse(enemy.Attributes["scale.x"].Value),float.Parse(enemy.Attributes["scale.y"].Value),float.Parse(enemy.Attributes["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(enemy.Attributes["rotation.x"].Value),float.Parse(enemy.Attributes["rotation.y"].Value),float.Parse(enemy.Attributes["rotation.z"].Value),float.Parse(enemy.Attributes["rotation.w"].Value));
+			position = new Vector3(float.Parse(enemy.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3(float.Parse(enemy.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(enemy.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			// Position and rotation are passed to Instantiate, so the enemy never appears at the
 			// prefab's own position.
 			instObj = (GameObject) Instantiate (enemyPrefab, position, rotation);
 			instObj.name = "Enemy";
 
 			// Añade los parámetros de velocidad y gravedad que no estaban en el constructor
-			instObj.GetComponent<Enemies>().gravityDirection = int.Parse (enemy.Attributes["gravityDirection"].Value);
-			instObj.GetComponent<Enemies>().direction = int.Parse (enemy.Attributes["direction"].Value);
+			instObj.GetComponent<Enemies>().gravityDirection = int.Parse (enemy.Attributes["gravityDirection"].Value, CultureInfo.InvariantCulture);
+			instObj.GetComponent<Enemies>().direction = int.Parse (enemy.Attributes["direction"].Value, CultureInfo.InvariantCulture);
 			// The sign is flipped only while the speed is positive, so a prefab speed that is
 			// already negative is not flipped back. For example, normalSpeed 3 with direction -1
 			// becomes -3.
@@ -548,10 +549,10 @@ public class XmlLoader : MonoBehaviour {
 		foreach (XmlNode sceneLimit in sceneLimitList) 
 		{
 			// Lee sus caracteristicas y las añade directameente al constructor
-			position = new Vector3 (float.Parse(sceneLimit.Attributes["position.x"].Value),float.Parse(sceneLimit.Attributes["position.y"].Value),float.Parse(sceneLimit.Attributes["position.z"].Value));
+			position = new Vector3 (float.Parse(sceneLimit.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
 			// The z scale is always 4. Any scale.z attribute on a SceneLimit is not read.
-			scale = new Vector3 (float.Parse(sceneLimit.Attributes["scale.x"].Value),float.Parse(sceneLimit.Attributes["scale.y"].Value),4f);
-			rotation = new Quaternion (float.Parse(sceneLimit.Attributes["rotation.x"].Value),float.Parse(sceneLimit.Attributes["rotation.y"].Value),float.Parse(sceneLimit.Attributes["rotation.z"].Value),float.Parse(sceneLimit.Attributes["rotation.w"].Value));
+			scale = new Vector3 (float.Parse(sceneLimit.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),4f);
+			rotation = new Quaternion (float.Parse(sceneLimit.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			instObj = (GameObject) Instantiate (stageLimit, position, rotation);
 			instObj.name = "SceneLimit";
 
@@ -571,9 +572,9 @@ public class XmlLoader : MonoBehaviour {
 			instObj.name = "Goal";
 
 			// Lee sus caracteristicas de xml
-			position = new Vector3(float.Parse(goal.Attributes["position.x"].Value),float.Parse(goal.Attributes["position.y"].Value),float.Parse(goal.Attributes["position.z"].Value));
-			scale = new Vector3(float.Parse(goal.Attributes["scale.x"].Value),float.Parse(goal.Attributes["scale.y"].Value),float.Parse(goal.Attributes["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(goal.Attributes["rotation.x"].Value),float.Parse(goal.Attributes["rotation.y"].Value),float.Parse(goal.Attributes["rotation.z"].Value),float.Parse(goal.Attributes["rotation.w"].Value));
+			position = new Vector3(float.Parse(goal.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3(float.Parse(goal.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(goal.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(goal.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			instObj.transform.position = position;
 			instObj.transform.localScale = scale;
@@ -594,9 +595,9 @@ public class XmlLoader : MonoBehaviour {
 			instObj = Instantiate(keyPrefab) as GameObject;
 			instObj.name = "Key";
 			// Lee sus caracteristicas de xml
-			position = new Vector3(float.Parse(key.Attributes["position.x"].Value),float.Parse(key.Attributes["position.y"].Value),float.Parse(key.Attributes["position.z"].Value));
-			scale = new Vector3(float.Parse(key.Attributes["scale.x"].Value),float.Parse(key.Attributes["scale.y"].Value),float.Parse(key.Attributes["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(key.Attributes["rotation.x"].Value),float.Parse(key.Attributes["rotation.y"].Value),float.Parse(key.Attributes["rotation.z"].Value),float.Parse(key.Attributes["rotation.w"].Value));
+			position = new Vector3(float.Parse(key.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3(float.Parse(key.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(key.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 		
 			instObj.transform.position = position;
 			instObj.transform.localScale = scale;
@@ -607,8 +608,8 @@ public class XmlLoader : MonoBehaviour {
 				// Keys follow the same rule: a MoveObject is added only when a velocity attribute
 				// is present, and endPosition.x/y/z are then required.
 				instObj.AddComponent(typeof(MoveObject));
-				instObj.GetComponent<MoveObject>().velocity = float.Parse (key.Attributes["velocity"].Value);
-				Vector3 endPosition = new Vector3 (float.Parse (key.Attributes ["endPosition.x"].Value),float.Parse (key.Attributes ["endPosition.y"].Value),float.Parse (key.Attributes ["endPosition.z"].Value));
+				instObj.GetComponent<MoveObject>().velocity = float.Parse (key.Attributes["velocity"].Value, CultureInfo.InvariantCulture);
+				Vector3 endPosition = new Vector3 (float.Parse (key.Attributes ["endPosition.x"].Value, CultureInfo.InvariantCulture),float.Parse (key.Attributes ["endPosition.y"].Value, CultureInfo.InvariantCulture),float.Parse (key.Attributes ["endPosition.z"].Value, CultureInfo.InvariantCulture));
 				instObj.GetComponent<MoveObject>().endPosition = endPosition;
 				// Cuenta el número de puntos que tienen la lista de posiciones
 				
@@ -633,9 +634,9 @@ public class XmlLoader : MonoBehaviour {
 				for(int i = 0; i< countPoint; i++)
 				{
 					string[] splitArr = key.Attributes ["pointList" + i].Value.Split(new char[]{','});
-					float x = float.Parse(splitArr [0].Replace ("(", string.Empty));
-					float y = float.Parse (splitArr [1]);
-					float z = float.Parse (splitArr [2].Replace (")", string.Empty));
+					float x = float.Parse(splitArr [0].Replace ("(", string.Empty), CultureInfo.InvariantCulture);
+					float y = float.Parse (splitArr [1], CultureInfo.InvariantCulture);
+					float z = float.Parse (splitArr [2].Replace (")", string.Empty), CultureInfo.InvariantCulture);
 					moveObject.pointLists[i] = new Vector3 (x, y, z);
 				}
 				
@@ -653,9 +654,9 @@ public class XmlLoader : MonoBehaviour {
 			instObj = Instantiate(doorPrefab) as GameObject;
 			instObj.name = "Door";
 			// Lee sus caracteristicas de xml
-			position = new Vector3(float.Parse(door.Attributes["position.x"].Value),float.Parse(door.Attributes["position.y"].Value),float.Parse(door.Attributes["position.z"].Value));
-			scale = new Vector3(float.Parse(door.Attributes["scale.x"].Value),float.Parse(door.Attributes["scale.y"].Value),float.Parse(door.Attributes["scale.z"].Value));
-			rotation = new Quaternion(float.Parse(door.Attributes["rotation.x"].Value),float.Parse(door.Attributes["rotation.y"].Value),float.Parse(door.Attributes["rotation.z"].Value),float.Parse(door.Attributes["rotation.w"].Value));
+			position = new Vector3(float.Parse(door.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+			scale = new Vector3(float.Parse(door.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+			rotation = new Quaternion(float.Parse(door.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			
 			instObj.transform.position = position;
 			instObj.transform.localScale = scale;
@@ -726,17 +727,17 @@ public class XmlLoader : MonoBehaviour {
 		XmlNodeList playerList = xmlDoc.GetElementsByTagName ("Player");
 		// Only the first Player element is used, and exactly one player is created.
 		XmlNode player = playerList.Item(0);
-		position = new Vector3 (float.Parse(player.Attributes["position.x"].Value),float.Parse(player.Attributes["position.y"].Value),float.Parse(player.Attributes["position.z"].Value));
-		scale = new Vector3 (float.Parse(player.Attributes["scale.x"].Value),float.Parse(player.Attributes["scale.y"].Value),float.Parse(player.Attributes["scale.z"].Value));
-		rotation = new Quaternion (float.Parse(player.Attributes["rotation.x"].Value),float.Parse(player.Attributes["rotation.y"].Value),float.Parse(player.Attributes["rotation.z"].Value),float.Parse(player.Attributes["rotation.w"].Value));
+		position = new Vector3 (float.Parse(player.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+		scale = new Vector3 (float.Parse(player.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+		rotation = new Quaternion (float.Parse(player.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 		// The player is created at the XML position and rotation. Scale is applied after the speed
 		// fix-up.
 		instObj = (GameObject) Instantiate (playerPrefab, position, rotation);
 		instObj.name = "Player";
 
 		// gravityDirection and direction must be integer strings.
-		instObj.GetComponent<Character> ().gravityDirection = int.Parse (player.Attributes ["gravityDirection"].Value);
-		instObj.GetComponent<Character> ().direction = int.Parse (player.Attributes ["direction"].Value);
+		instObj.GetComponent<Character> ().gravityDirection = int.Parse (player.Attributes ["gravityDirection"].Value, CultureInfo.InvariantCulture);
+		instObj.GetComponent<Character> ().direction = int.Parse (player.Attributes ["direction"].Value, CultureInfo.InvariantCulture);
 		
 		// Same rule for the player: normalSpeed 3 with direction -1 becomes -3, and a speed
 		// already negative stays as it is.
@@ -747,9 +748,9 @@ public class XmlLoader : MonoBehaviour {
 		
 		instObj.transform.localScale = scale;
 
-		position = new Vector3 (float.Parse(camera.Attributes["position.x"].Value), float.Parse(camera.Attributes["position.y"].Value), float.Parse(camera.Attributes["position.z"].Value));
-		scale = new Vector3 (float.Parse(camera.Attributes["scale.x"].Value), float.Parse(camera.Attributes["scale.y"].Value), float.Parse(camera.Attributes["scale.z"].Value));
-		rotation = new Quaternion (float.Parse(camera.Attributes["rotation.x"].Value), float.Parse(camera.Attributes["rotation.y"].Value),float.Parse(camera.Attributes["rotation.z"].Value), float.Parse(camera.Attributes["rotation.w"].Value));
+		position = new Vector3 (float.Parse(camera.Attributes["position.x"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["position.y"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
+		scale = new Vector3 (float.Parse(camera.Attributes["scale.x"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["scale.y"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["scale.z"].Value, CultureInfo.InvariantCulture));
+		rotation = new Quaternion (float.Parse(camera.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(camera.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture), float.Parse(camera.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 		
 		// The camera is moved, not created, so it keeps its other components and settings.
 		mainCam.transform.position = position;
@@ -761,15 +762,15 @@ public class XmlLoader : MonoBehaviour {
         if (camera.Attributes["CameraFollow.topLimit"] != null)
         {
             CameraFollow c = mainCam.AddComponent<CameraFollow>();
-            c.topLimit = float.Parse(camera.Attributes["CameraFollow.topLimit"].Value);
-            c.leftLimit = float.Parse(camera.Attributes["CameraFollow.leftLimit"].Value);
-            c.bottomLimit = float.Parse(camera.Attributes["CameraFollow.bottomLimit"].Value);
-            c.rightLimit = float.Parse(camera.Attributes["CameraFollow.rightLimit"].Value);
+            c.topLimit = float.Parse(camera.Attributes["CameraFollow.topLimit"].Value, CultureInfo.InvariantCulture);
+            c.leftLimit = float.Parse(camera.Attributes["CameraFollow.leftLimit"].Value, CultureInfo.InvariantCulture);
+            c.bottomLimit = float.Parse(camera.Attributes["CameraFollow.bottomLimit"].Value, CultureInfo.InvariantCulture);
+            c.rightLimit = float.Parse(camera.Attributes["CameraFollow.rightLimit"].Value, CultureInfo.InvariantCulture);
             c.followY = bool.Parse(camera.Attributes["CameraFollow.followY"].Value);
         }
         // oSize is always required. An orthographic size is half the visible height in world
         // units, so 5 shows 10 units vertically.
-        mainCam.GetComponent<Camera>().orthographicSize = float.Parse(camera.Attributes["oSize"].Value);
+        mainCam.GetComponent<Camera>().orthographicSize = float.Parse(camera.Attributes["oSize"].Value, CultureInfo.InvariantCulture);
         // This single yield ends the coroutine after one frame. No building happens after it.
         yield return null;
 	}

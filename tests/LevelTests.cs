@@ -105,11 +105,16 @@ public class LevelTests : GameTest {
 			Host.AllObjects().Where(g => g.name.StartsWith("BackgroundLed") && g.activeInHierarchy).Select(g => g.name));
 	}
 
-	// Chapter 2 has a spike ball of speed 1.5, chapter 4 a teleporter whose end A moves.
+	// Chapter 2 has a spike ball of speed 1.5; chapter 4 a teleporter, here with both ends moving
+	// along their own paths, played on a device that writes decimals with a comma.
 	[Theory]
-	[InlineData(2)]
-	[InlineData(4)]
-	public void Job09_ExportLevelToXml (int chapter) {
+	[InlineData(2, "en-US")]
+	[InlineData(4, "de-DE")]
+	public void Job09_ExportLevelToXml (int chapter, string culture) {
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		TextAsset[] stages = ((GameObject)Resources.Load("ScenesManager")).GetComponent<ScenesManager>().ChapterScenes[3].sceneList;
+		stages[0] = new TextAsset(stages[0].text.Replace("velocityA=\"0.5\"", "velocityA=\"0.5\" pointList0=\"(-14.0, 3.0, 0.0)\" "
+			+ "velocityB=\"0.5\" endPositionB.x=\"-10\" endPositionB.y=\"9\" endPositionB.z=\"0\" pointListB0=\"(-10.0, 8.0, 0.0)\""));
 		OpenStage(chapter, 1);
 		Host.DataPath = Path.Combine(Path.GetTempPath(), "level-export-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(Host.DataPath, "Scenes", "XML"));
@@ -121,6 +126,10 @@ public class LevelTests : GameTest {
 		Stages(chapter)[0] = new TextAsset(xml);
 		Click("Restart");
 		AssertBuiltFrom(xml);
+		if (chapter == 4) {
+			Near(new Vector3(-14, 3, 0), Get<MoveObject>("PositionA").pointLists.Single());
+			Near(new Vector3(-10, 8, 0), Get<MoveObject>("PositionB").pointLists.Single());
+		}
 	}
 
 	// Stage 1-2: one tap makes the platform at x 6 blue and it turns the runner; 2-1: two make

@@ -2,6 +2,7 @@
 // Bounds, LayerMask): a plain replacement so the game's scripts run without the engine.
 // Quaternion.Euler follows Unity's convention (rotate about z, then x, then y).
 using System;
+using System.Globalization;
 
 namespace UnityEngine {
 
@@ -62,7 +63,8 @@ namespace UnityEngine {
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 && x == ((Vector3)o).x && y == ((Vector3)o).y && z == ((Vector3)o).z; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
+		// As Unity's, with a dot for decimals in every culture.
+		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion {
