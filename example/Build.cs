@@ -2,6 +2,7 @@
 // objects, sets their inspector fields and wires Button onClick to a method).
 using System;
 using System.Collections.Generic;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -75,7 +76,7 @@ public static class Build {
 		Button b = go.AddComponent<Button>();
 		b.targetGraphic = img;
 		if (onClick != null)
-			b.onClick.AddListener(onClick);
+			UnityEventTools.AddPersistentListener(b.onClick, onClick);
 		if (label != null)
 			Text(labelName, go.transform, label);
 		return b;
@@ -83,7 +84,7 @@ public static class Build {
 
 	// Wires one more method to an existing button.
 	public static Button OnClick (Button b, UnityAction onClick) {
-		b.onClick.AddListener(onClick);
+		UnityEventTools.AddPersistentListener(b.onClick, onClick);
 		return b;
 	}
 

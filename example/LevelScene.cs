@@ -8,9 +8,10 @@ using UnityEngine.UI;
 using B = Build;
 
 public static class LevelScene {
-	// Lengths of the clips the level scripts time themselves by (Animator states and legacy
-	// Animation clips, by name).
+	// Lengths of the clips the level scripts time themselves by or play once (Animator states and
+	// legacy Animation clips, by name).
 	static void ClipLengths () {
+		Host.SetClipLength("StageClearDisc", 0.5f);
 		Host.SetClipLength("FastForwardAnim", 0.5f);
 		Host.SetClipLength("FastForwardAnimAdvice", 1f);
 		Host.SetClipLength("SpikeAnim", 0.25f);

@@ -165,7 +165,7 @@ public static class MainMenuScene {
 		for (int i = 1; i <= Characters.MaxSkins; i++) {
 			Button skin = B.Button("Skin" + i, scroll.transform);
 			GameObject skinObject = skin.gameObject;
-			skin.onClick.AddListener(() => hud.changeSkin(skinObject));
+			B.OnClick(skin, () => hud.changeSkin(skinObject));
 			B.Image("CoinsSkinIcons", skin.transform, B.Sprite("CoinIcon"));
 			B.Image("CheckSkinIcon", skin.transform, B.Sprite("CheckIcon"));
 			B.Text("SkinName", skin.transform);

@@ -143,6 +143,7 @@ public class FastForwardTutorial : MonoBehaviour
         GameObject.Find("Pause").GetComponent<Button>().interactable = false;
         this.executeState = PreStopForExplain;
         timeLapsed = 0;
+        prevTime = 0;
         anim.Play("FastForwardAnimAdvice");
     }
 

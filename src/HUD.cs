@@ -429,7 +429,8 @@ public class HUD : MonoBehaviour {
 
 			}
 			
-		}
+		}else
+		Am_chapter2.SetBool("Selected", false);
 
 		if (chap == 3)
 		{
@@ -448,7 +449,8 @@ public class HUD : MonoBehaviour {
 			}
 			
 
-		}
+		}else
+		Am_chapter3.SetBool("Selected", false);
 			
 		if (chap == 4)
 		{
@@ -468,7 +470,8 @@ public class HUD : MonoBehaviour {
 
 			}
 		
-		}
+		}else
+		Am_chapter4.SetBool("Selected", false);
 
 		if (chap == 5)
 		{
@@ -548,6 +551,7 @@ public class HUD : MonoBehaviour {
 			discRequ += ScenesManager.mySM.ChapterScenes[j].sceneList.Length;
 		}
 
+		button.GetComponent<Button> ().onClick.RemoveAllListeners ();
 		//if the number of buttons is less than the scenes per chapter, it allows play thus setting it to active
 		if (numb <= cantLvlsChapter) {
 			button.transform.localScale = new Vector3 (1, 1, 1);
@@ -563,8 +567,8 @@ public class HUD : MonoBehaviour {
 			//Checks what kind of sprite is required for the level, also reacts differently when clicked.
 			if (dataTemp == 0) {
 				but.image.overrideSprite = active0;
-				// The lambda captures numb, so each button opens its own stage. A listener is
-				// added every time the chapter is loaded.
+				// The lambda captures numb, so each button opens its own stage. The listener of
+				// the chapter loaded before is removed above.
 				but.onClick.AddListener (() => OpenScene (numb));
 			} else if (dataTemp == 1) {
 				but.image.overrideSprite = active1;

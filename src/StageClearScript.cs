@@ -76,7 +76,7 @@ public class StageClearScript : MonoBehaviour {
 		ImageDisc3 = GameObject.Find ("ImageDisc3");
 
 		// startScore is still 0 here.
-		scoreText.GetComponent<Text> ().text = "discs: " + startScore.ToString ();
+		scoreText.GetComponent<Text> ().text = "Score: " + startScore.ToString ();
 		adReward = GameObject.Find ("adReward");
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
 			adReward.GetComponent<Button> ().interactable = true;
@@ -89,6 +89,7 @@ public class StageClearScript : MonoBehaviour {
 		if (!GameManager._instance.getRewardedVideoAviability) {
 			adReward.SetActive (false);
 		}
+		StartCoroutine(AnimatingStageClear(timeScore));
 	}
 
 	IEnumerator Wait(){
@@ -102,7 +103,6 @@ public class StageClearScript : MonoBehaviour {
 			adReward.GetComponent<Button> ().interactable = false;
 			adReward.GetComponent<Image> ().color = inactive;
 		}
-		StartCoroutine(AnimatingStageClear(timeScore));
 	}
 
 
@@ -115,7 +115,7 @@ public class StageClearScript : MonoBehaviour {
 			ImageDisc1.GetComponent<Animation> ().Play ("StageClearDisc");
 			yield return new WaitForSeconds (0.5f);
 			// The part flags ensure each disc's score, particles, sound and coin increment happen
-			// once, even if this routine runs again.
+			// once.
 			if (partDisc1 == false) {
 				scorePlusAnim.Play ("Disc");
 				startScore = 1000;
@@ -174,13 +174,14 @@ public class StageClearScript : MonoBehaviour {
 		}
 		yield return new WaitForSeconds (1f);
 		int start = startScore;
-		// timer is a shared field that gains deltaTime/3 per pass, about 0.0056 at 60 fps. Lerp
-		// clamps at 1, so values past 1 give totalScore.
-		if (timer <= 3) {
+		// timer gains deltaTime/3 a frame, so the score counts up from start to totalScore in 3 s.
+		// Lerp clamps at 1, so the last step gives totalScore.
+		while (timer <= 1) {
 			scoreplus.GetComponent<Text> ().text = "Time Score";
 			timer += Time.deltaTime / 3;
 			startScore = (int)Mathf.Lerp (start, totalScore, timer);
 			scoreText.GetComponent<Text>().text = "Score: " + startScore.ToString ();
+			yield return null;
 		}
 		yield return new WaitForSeconds (1f);
 		startScore = (int)totalScore;
@@ -195,7 +196,7 @@ public class StageClearScript : MonoBehaviour {
 
 		}
 		yield return new WaitForSeconds (0.3f);
-		// Only the first pass to reach this point launches fireworks.
+		// The fireworks are launched once.
 		if (!fireworksActivated) {
 			fireworksActivated = true;
 			yield return new WaitForSeconds (1f);

@@ -116,6 +116,7 @@ public class MainMenuTests : GameTest {
 		int[] saved = { 3, 2, 1, 0, -1 };
 		for (int s = 1; s <= 5; s++)
 			PlayerPrefs.SetInt("Chapter:1Stage:" + s, saved[s - 1]);
+		PlayerPrefs.SetInt("Chapter:4Stage:1", 30);
 		ToWheel();
 		Click("ChapterGo");
 		string[] sprites = { "LevelDiscs3", "LevelDiscs2", "LevelDiscs1", "LevelDiscs0", "LevelLocked" };
@@ -129,6 +130,20 @@ public class MainMenuTests : GameTest {
 		Click("LevelButton5");
 		Frames(100);
 		Assert.Equal("MainMenuNew", SceneManager.GetActiveScene().name);
+		// Chapter 2 (open with 30 discs saved in chapter 4): its locked stage 4 keeps nothing of
+		// chapter 1's button 4.
+		Click("BackToChapters");
+		Click("ForwardRocola");
+		Frames(30);
+		Click("ChapterGo");
+		Assert.Equal("LevelLocked", Shown("LevelButton4"));
+		Click("LevelButton4");
+		Frames(100);
+		Assert.Equal("MainMenuNew", SceneManager.GetActiveScene().name);
+		Click("BackToChapters");
+		Click("BackRocola");
+		Frames(30);
+		Click("ChapterGo");
 		Click("LevelButton4");
 		Frames(200);
 		Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);

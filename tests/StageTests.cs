@@ -63,6 +63,7 @@ public class StageTests : GameTest {
 		Assert.False(Find("SceneCanvas").activeSelf);
 		Assert.Equal("100", Text("CoinsText"));
 		Frames(900);
+		Assert.False(Get<Animation>("ImageDisc1").IsPlaying("StageClearDisc"));
 		Assert.Equal("115", Text("CoinsText"));
 		Assert.Equal("Score: " + score, Text("SceneScore"));
 		Assert.True(Get<Image>("topScore").enabled);
@@ -225,6 +226,24 @@ public class StageTests : GameTest {
 		Frames(1);
 		Assert.True(Get<Button>("Pause").interactable);
 		Assert.Equal(3, SavedInt("Chapter:3Stage:1"));
+	}
+
+	// Turned back by a blue platform, the runner meets the x2 tutorial again, and its advice plays
+	// again before SpeedX2 can be pressed.
+	[Fact]
+	public void FastForwardTutorialAdvisesAgainOnASecondPass () {
+		OpenStage(3, 1);
+		Click("TapToStart");
+		TapAt(-2, 0);
+		TapAt(2, 0);
+		RunUntil(() => Time.timeScale == 0, null, 300);
+		Frames(60);
+		Click("SpeedX2");
+		RunUntil(() => Time.timeScale == 0, null, 600);
+		Assert.Equal(-1, Runner.direction);
+		Frames(10);
+		Assert.True(Get<Animation>("SpeedX2").IsPlaying("FastForwardAnimAdvice"));
+		Assert.False(Get<Button>("SpeedX2").enabled);
 	}
 
 	// The slide tutorial (chapter 4 stage 1): at the second pass of its trigger the runner, goal,

@@ -189,7 +189,8 @@ namespace UnityEngine {
 		}
 	}
 
-	// A clip plays for its length (Host.SetClipLength), then stops.
+	// A clip plays for its length (Host.SetClipLength), then stops; Play does not rewind a clip that
+	// is still playing.
 	public class Animation : Behaviour {
 		[NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -201,10 +202,12 @@ namespace UnityEngine {
 			}
 		}
 		public bool Play(string animation) {
-			foreach (AnimationState s in states.Values) s.playing = false;
 			AnimationState st = this[animation];
+			bool running = IsPlaying(animation);
+			foreach (AnimationState s in states.Values) s.playing = false;
 			st.playing = true;
-			st.start = Time.timeD;
+			if (!running)
+				st.start = Time.timeD;
 			return true;
 		}
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }

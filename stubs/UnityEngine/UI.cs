@@ -1,16 +1,31 @@
 // Stand-in for Unity's UI (UnityEngine.UI Text, Image, Button and their bases, Canvas,
-// UnityEngine.Events UnityEvent, UnityEngine.EventSystems EventSystem): a plain replacement so the
-// game's scripts run without the engine. Nothing is drawn; the host clicks a button by invoking
-// its onClick, and says whether the pointer is over UI with Host.PointerOverUI.
+// UnityEngine.Events UnityEvent, UnityEngine.EventSystems EventSystem, and the editor's
+// UnityEditor.Events UnityEventTools): a plain replacement so the game's scripts run without the
+// engine. Nothing is drawn; the host clicks a button by invoking its onClick, and says whether the
+// pointer is over UI with Host.PointerOverUI.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events {
 	public delegate void UnityAction();
 
+	// Persistent calls (wired in the scene) run first and stay when a script removes its own.
 	public class UnityEvent {
+		internal List<UnityAction> persistent = new List<UnityAction>();
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke() {
+			foreach (UnityAction a in persistent.ToArray()) a();
+			foreach (UnityAction a in listeners.ToArray()) a();
+		}
+	}
+}
+
+namespace UnityEditor.Events {
+	using UnityEngine.Events;
+
+	public static class UnityEventTools {
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.persistent.Add(call); }
 	}
 }
 
