@@ -619,9 +619,7 @@ public class Character : MonoBehaviour
 				executeState = BeginDead;
 			}
 
-			// The divisor is 0.7, but the state ends at totalTime of 0.2, so the model shrinks
-			// only about 29 percent of the way towards tempLocalScale before BeginDead snaps it.
-			playerFBX.transform.localScale = Vector3.Lerp(firstLocalScale, tempLocalScale, currentTime / 0.7f);
+			playerFBX.transform.localScale = Vector3.Lerp(firstLocalScale, tempLocalScale, currentTime / totalTime);
 		}
 	}
 

@@ -33,6 +33,7 @@ public class CheckInternetConnection : MonoBehaviour {
 					a.color = active;
 				}
 			}
+			adReward.GetComponent<Image> ().enabled = true;
 		} else if(Application.internetReachability == NetworkReachability.NotReachable)	{
 			foreach (GameObject element in buttonsStore) {
 				element.GetComponent<Button> ().interactable = false;

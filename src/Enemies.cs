@@ -97,9 +97,8 @@ public class Enemies : MonoBehaviour {
 		firstGravityDirection = gravityDirection;
 		firstDirection = direction;
 
-		// The checked field is goalFBX, but enemyFBX is the one replaced; without this branch anim
-		// and initialRotation are never assigned.
-		if(GameManager._instance.goalFBX != null){ //if user has selected the darmavader enemy
+		// Without this branch anim and initialRotation are never assigned.
+		if(GameManager._instance.enemyFBX != null){ //if user has selected the darmavader enemy
 			enemyFBX = GameManager._instance.enemyFBX;
 			enemyTexture = GameManager._instance.enemyTexture;
 			enemyFBX = Instantiate(enemyFBX);

@@ -93,7 +93,7 @@ public class LoadingProgress : MonoBehaviour {
 			Time.timeScale = 1;
 			executeState = OpenPanel;
 		} else {
-			progress.transform.Rotate(Vector3.forward, -Time.deltaTime*60);
+			progress.transform.Rotate(Vector3.forward, -Time.unscaledDeltaTime*60);
 		}
 	}
 
@@ -130,17 +130,17 @@ public class LoadingProgress : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses an existing LoadingProgress if one is found, otherwise creates a persistent object to
-	/// hold one.
+	/// Uses an existing LoadingProgress if one is found, otherwise instantiates the CanvasLoading
+	/// prefab, whose Awake keeps it across scene loads.
 	/// </summary>
 	public static LoadingProgress Instance {
 		get{
 			if (_instance == null) {
 				_instance = FindObjectOfType (typeof(LoadingProgress)) as LoadingProgress;
 				if (_instance == null){
-					var go = new GameObject ("CanvasLoading");
-					DontDestroyOnLoad (go);
-					_instance = go.AddComponent<LoadingProgress>();
+					var go = (GameObject)Instantiate (Resources.Load ("CanvasLoading", typeof(GameObject)));
+					go.name = "CanvasLoading";
+					_instance = go.GetComponent<LoadingProgress>();
 				}
 			}
 			return _instance;

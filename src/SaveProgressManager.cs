@@ -408,6 +408,7 @@ public class SaveProgressManager : MonoBehaviour
         }
         else
         {
+            GameObject.Find("cloudData_t").GetComponent<Text>().text = "Data not found";
         }
     }
 

@@ -82,7 +82,7 @@ public class SlidingTouch : MonoBehaviour {
 		glow.SetPosition (1, new Vector3 (endPosition.x, endPosition.y, 7));
 		glow.SetWidth (0.4f, 0.4f);
 		//Update material texture to be repetitive
-		linePath.material.SetTextureScale ("_MainTex", new Vector2 (lenght * divisions, 1f));
+		glow.material.SetTextureScale ("_MainTex", new Vector2 (lenght * divisions, 1f));
 	
 		//Execute first state
 		executeState = new StateDelegate (Idle);

@@ -18,7 +18,7 @@ public class SpikeScript : MonoBehaviour {
 	}
 
 	public void Reset () {
-		pivot.transform.rotation = new Quaternion (0,0,0,0);
+		pivot.transform.rotation = Quaternion.identity;
 	}
 
 	void OnTriggerEnter (Collider coll) {

@@ -13,9 +13,10 @@ namespace UnityEngine {
 
 	public static class Time {
 		internal static double timeD, realD, levelLoadD, fixedAcc;
-		internal static float delta;
+		internal static float delta, unscaledDelta;
 		internal static bool inFixed;
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
+		public static float unscaledDeltaTime { get { return unscaledDelta; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return (float)realD; } }
@@ -24,7 +25,7 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			timeD = realD = levelLoadD = fixedAcc = 0;
-			delta = 0f;
+			delta = unscaledDelta = 0f;
 			inFixed = false;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -230,6 +231,7 @@ namespace UnityEngine {
 			try {
 				Time.frameCount++;
 				Time.realD += dt;
+				Time.unscaledDelta = dt;
 				Time.delta = dt * Time.timeScale;
 				Time.timeD += Time.delta;
 				behaviours.RemoveAll(m => m.destroyed);
