@@ -21,6 +21,6 @@ public class ButtonParticle : MonoBehaviour {
 	public void createParticles(){
 		pSys.maxParticles = coinsQuantity;
 		pSys.emissionRate = coinsQuantity;
-		GameObject pslocal = Instantiate ((Object)pSys, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z - 10), Quaternion.identity) as GameObject;
+		Instantiate (pSys, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z - 10), Quaternion.identity);
 	}
 }

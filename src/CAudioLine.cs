@@ -37,7 +37,7 @@ public class CAudioLine : MonoBehaviour {
             // tiles.
             Vector3 position = (Vector3.up * tileHeight * i) + Vector3.up* tileHeight/2f;
 
-            GameObject tile = Instantiate(_tileAsset, Vector3.zero, gameObject.transform.rotation) as GameObject;
+            GameObject tile = Instantiate(_tileAsset, Vector3.zero, gameObject.transform.rotation);
             tile.transform.SetParent(transform);
 
             (tile.transform as RectTransform).anchoredPosition = position;

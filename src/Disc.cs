@@ -47,7 +47,7 @@ public class Disc : MonoBehaviour {
 	void BeginIdle(){
 		if (timmer > 0) {
 			// Pushed 2 units along z from the disc.
-			activeP = Instantiate (activeParticle, gameObject.transform.position + new Vector3 (0,0,2), gameObject.transform.rotation) as GameObject;
+			activeP = Instantiate (activeParticle, gameObject.transform.position + new Vector3 (0,0,2), gameObject.transform.rotation);
 		}
 		executeState = Idle;
 	}
@@ -70,7 +70,7 @@ public class Disc : MonoBehaviour {
 	void BeginTaked(){
 		// Scaled to zero rather than destroyed so Reset can bring the same object back.
 		gameObject.transform.localScale = new Vector3 (0, 0, 0);
-		GameObject effectInstance = Instantiate(takeEffect, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		GameObject effectInstance = Instantiate(takeEffect, gameObject.transform.position, gameObject.transform.rotation);
 		// The effect is destroyed after one particle cycle, which assumes takeEffect has a
 		// ParticleSystem on its root.
 		Destroy(effectInstance, effectInstance.GetComponent<ParticleSystem>().duration);
@@ -90,7 +90,7 @@ public class Disc : MonoBehaviour {
 	#region Loss
 	void BeginLoss(){
 		anim.CrossFade( "DiscTaked" , 0.1f);
-		GameObject effectInstance = Instantiate(takeEffect, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		GameObject effectInstance = Instantiate(takeEffect, gameObject.transform.position, gameObject.transform.rotation);
 		Destroy(effectInstance, effectInstance.GetComponent<ParticleSystem>().duration);
 		Destroy (activeP);
 		executeState = Loss;

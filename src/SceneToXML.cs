@@ -342,7 +342,6 @@ public class SceneToXML : MonoBehaviour
             // Each teleporter end needs a SpriteRenderer on itself or on a child. Its colour is
             // saved as four 0 to 1 float channels.
             Color colorA = Teleporter.transform.Find("PositionA").GetComponentInChildren<SpriteRenderer>().color;
-            colorA.r.ToString();
             teleporter.SetAttribute("colorA.R", colorA.r.ToString(CultureInfo.InvariantCulture));
             teleporter.SetAttribute("colorA.G", colorA.g.ToString(CultureInfo.InvariantCulture));
             teleporter.SetAttribute("colorA.B", colorA.b.ToString(CultureInfo.InvariantCulture));
@@ -350,7 +349,6 @@ public class SceneToXML : MonoBehaviour
 
 
             Color colorB = Teleporter.transform.Find("PositionB").GetComponentInChildren<SpriteRenderer>().color;
-            colorB.r.ToString();
             teleporter.SetAttribute("colorB.R", colorB.r.ToString(CultureInfo.InvariantCulture));
             teleporter.SetAttribute("colorB.G", colorB.g.ToString(CultureInfo.InvariantCulture));
             teleporter.SetAttribute("colorB.B", colorB.b.ToString(CultureInfo.InvariantCulture));

@@ -98,7 +98,7 @@ public class XmlLoader : MonoBehaviour {
 
         // The manager is created before the unlock level is set. The setter is static, so it acts
         // on LevelManager's shared state and not on this instance.
-        GameObject instObj = Instantiate(levelManagerPrefab) as GameObject;
+        GameObject instObj = Instantiate(levelManagerPrefab);
         instObj.name = "LevelManager";
         // Only the exact, case-sensitive strings "Blue" and "BlueAndRed" are matched. Any other
         // value unlocks all three colours.
@@ -131,34 +131,34 @@ public class XmlLoader : MonoBehaviour {
             string nameObject = tutorialObject.Attributes["name"].Value;
             if (nameObject.Equals("Flecha"))
             {
-                instObj = Instantiate(flechaPrefab) as GameObject;
+                instObj = Instantiate(flechaPrefab);
             }
             else if (nameObject.Equals("TapOnce"))
             {
-                instObj = Instantiate(tapOncePrefab) as GameObject;
+                instObj = Instantiate(tapOncePrefab);
             }
             else if (nameObject.Equals("TapTwice"))
             {
-                instObj = Instantiate(tapTwicePrefab) as GameObject;
+                instObj = Instantiate(tapTwicePrefab);
             }
             else if (nameObject.Equals("TapThrice"))
             {
-                instObj = Instantiate(tapThricePrefab) as GameObject;
+                instObj = Instantiate(tapThricePrefab);
             }
             else if (nameObject.Equals("Hand_Tutorial"))
             {
-                instObj = Instantiate(handPrefab) as GameObject;
+                instObj = Instantiate(handPrefab);
                 // hand_taps is required only for Hand_Tutorial and must be an integer string.
                 instObj.GetComponent<TutorialHand>().taps = int.Parse(tutorialObject.Attributes["hand_taps"].Value, CultureInfo.InvariantCulture);
 
             }
             else if (nameObject.Equals("FastForwardTutorial"))
             {
-                instObj = Instantiate(fastForwardTutorialPrefab) as GameObject;
+                instObj = Instantiate(fastForwardTutorialPrefab);
             }
             else if (nameObject.Equals("Hand_TutorialPM"))
             {
-                instObj = Instantiate(SlidePlatTutorialPrefab) as GameObject;
+                instObj = Instantiate(SlidePlatTutorialPrefab);
             }
             // The GameObject takes the XML name, so tutorial objects can be found by that name.
             instObj.name = nameObject;
@@ -185,7 +185,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera en cada objeto del xml
 		foreach (XmlNode spike in spikePlataformList)
 		{
-			instObj = Instantiate (spikePlataformPrefab) as GameObject;
+			instObj = Instantiate (spikePlataformPrefab);
 			instObj.name = "SpikePlataform";
 			// GetComponentInChildren returns the first SpikeScript on the root or any child.
 			instObj.GetComponentInChildren<SpikeScript>().vel = float.Parse(spike.Attributes ["vel"].Value, CultureInfo.InvariantCulture);
@@ -209,7 +209,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera en cada objeto del xml
 		foreach (XmlNode slide in slidePlataformList)
 		{
-			instObj = Instantiate (slidePlataformPrefab) as GameObject;
+			instObj = Instantiate (slidePlataformPrefab);
 			instObj.name = "SlidePlataform";
 			
 			// Lee las caracteristicas de la plataforma de xml
@@ -241,7 +241,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera en cada objeto del xml
 		foreach (XmlNode tele in teleList)
 		{
-			instObj = Instantiate (teleportPrefab) as GameObject;
+			instObj = Instantiate (teleportPrefab);
 			instObj.name = "Teleport";
 			
 			// Lee las caracteristicas del teletransportador de xml
@@ -354,7 +354,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera en cada objeto del xml
 		foreach (XmlNode flipSpike in flipSpikePlataformList)
 		{
-			instObj = Instantiate (flipSpikePlataformPrefab) as GameObject;
+			instObj = Instantiate (flipSpikePlataformPrefab);
 			instObj.name = "FlipSpikePlataform";
 
 			// Both side values are parsed as integers and written to the first FlipSpikeScriptAux
@@ -385,7 +385,7 @@ public class XmlLoader : MonoBehaviour {
 			// Si tiene la velocidad puesta es móvil, y se lee su abriburo
 			if(plataform.Attributes["velocity"] != null)
 			{
-				instObj = Instantiate(movilePlataformPrefab) as GameObject;
+				instObj = Instantiate(movilePlataformPrefab);
 				instObj.name = "MoviblePlataform";
 				instObj.GetComponent<MoveObject>().velocity = float.Parse (plataform.Attributes["velocity"].Value, CultureInfo.InvariantCulture);
 				Vector3 endPosition = new Vector3 (float.Parse (plataform.Attributes ["endPosition.x"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["endPosition.y"].Value, CultureInfo.InvariantCulture),float.Parse (plataform.Attributes ["endPosition.z"].Value, CultureInfo.InvariantCulture));
@@ -423,7 +423,7 @@ public class XmlLoader : MonoBehaviour {
 			else 
 			{
 				// Sino es una plataforma estática
-				instObj = Instantiate(plataformPrefab) as GameObject;
+				instObj = Instantiate(plataformPrefab);
 				instObj.name = "Plataform";
                 // plataformForTutorial is read only for static platforms and is optional.
                 // bool.Parse accepts "true" or "false" in any letter case.
@@ -454,7 +454,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera para todo los elementos del tipo Disc
 		foreach (XmlNode disc in discList) 
 		{
-			instObj = Instantiate(discPrefab) as GameObject;
+			instObj = Instantiate(discPrefab);
 			instObj.name = "Disco";
 			// timmer is required on every disc and parsed as a float.
 			instObj.GetComponent<Disc>().timmer = float.Parse (disc.Attributes["timmer"].Value, CultureInfo.InvariantCulture);
@@ -523,7 +523,7 @@ public class XmlLoader : MonoBehaviour {
 			rotation = new Quaternion(float.Parse(enemy.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(enemy.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 			// Position and rotation are passed to Instantiate, so the enemy never appears at the
 			// prefab's own position.
-			instObj = (GameObject) Instantiate (enemyPrefab, position, rotation);
+			instObj = Instantiate (enemyPrefab, position, rotation);
 			instObj.name = "Enemy";
 
 			// Añade los parámetros de velocidad y gravedad que no estaban en el constructor
@@ -553,7 +553,7 @@ public class XmlLoader : MonoBehaviour {
 			// The z scale is always 4. Any scale.z attribute on a SceneLimit is not read.
 			scale = new Vector3 (float.Parse(sceneLimit.Attributes["scale.x"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["scale.y"].Value, CultureInfo.InvariantCulture),4f);
 			rotation = new Quaternion (float.Parse(sceneLimit.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(sceneLimit.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
-			instObj = (GameObject) Instantiate (stageLimit, position, rotation);
+			instObj = Instantiate (stageLimit, position, rotation);
 			instObj.name = "SceneLimit";
 
 			instObj.transform.localScale = scale;
@@ -568,7 +568,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera para todo los elementos del tipo Goal
 		foreach (XmlNode goal in goalList) 
 		{
-			instObj = Instantiate(goalPrefab) as GameObject;
+			instObj = Instantiate(goalPrefab);
 			instObj.name = "Goal";
 
 			// Lee sus caracteristicas de xml
@@ -592,7 +592,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera para todo los elementos del tipo Key
 		foreach (XmlNode key in keyList) 
 		{
-			instObj = Instantiate(keyPrefab) as GameObject;
+			instObj = Instantiate(keyPrefab);
 			instObj.name = "Key";
 			// Lee sus caracteristicas de xml
 			position = new Vector3(float.Parse(key.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(key.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
@@ -651,7 +651,7 @@ public class XmlLoader : MonoBehaviour {
 		// Itera para todo los elementos del tipo Door
 		foreach (XmlNode door in doorList) 
 		{
-			instObj = Instantiate(doorPrefab) as GameObject;
+			instObj = Instantiate(doorPrefab);
 			instObj.name = "Door";
 			// Lee sus caracteristicas de xml
 			position = new Vector3(float.Parse(door.Attributes["position.x"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["position.y"].Value, CultureInfo.InvariantCulture),float.Parse(door.Attributes["position.z"].Value, CultureInfo.InvariantCulture));
@@ -669,7 +669,7 @@ public class XmlLoader : MonoBehaviour {
 		//////////////////////////////////////////////////////////////////////////
 		if(GameManager._instance.currentChapter+1 == 1)
 		{
-			instObj = Instantiate(backgroundAnimated1) as GameObject;
+			instObj = Instantiate(backgroundAnimated1);
 			// These assignments clear the prefab references only on this loader instance. Chapters
 			// 5 and 6 leave all references set.
 			backgroundAnimated2 = null;
@@ -678,36 +678,36 @@ public class XmlLoader : MonoBehaviour {
 		}
 		else if(GameManager._instance.currentChapter+1 == 2)
 		{
-			instObj = Instantiate(backgroundAnimated2) as GameObject;
+			instObj = Instantiate(backgroundAnimated2);
 			backgroundAnimated1 = null;
 			backgroundAnimated3 = null;
 			backgroundAnimated4 = null;
 		}
 		else if(GameManager._instance.currentChapter+1 == 3)
 		{
-			instObj = Instantiate(backgroundAnimated3) as GameObject;
+			instObj = Instantiate(backgroundAnimated3);
 			backgroundAnimated1 = null;
 			backgroundAnimated2 = null;
 			backgroundAnimated4 = null;
 		}
 		else if(GameManager._instance.currentChapter+1 == 4)
 		{
-			instObj = Instantiate(backgroundAnimated4) as GameObject;
+			instObj = Instantiate(backgroundAnimated4);
 			backgroundAnimated1 = null;
 			backgroundAnimated2 = null;
 			backgroundAnimated3 = null;
 		}
 		else if(GameManager._instance.currentChapter+1 == 5)
 		{
-			instObj = Instantiate(backgroundAnimated5) as GameObject;
+			instObj = Instantiate(backgroundAnimated5);
 		}
 		else if(GameManager._instance.currentChapter+1 == 6)
 		{
-			instObj = Instantiate(backgroundAnimated6) as GameObject;
+			instObj = Instantiate(backgroundAnimated6);
 		}
 		else
 		{
-			instObj = Instantiate(backgroundAnimated1) as GameObject;
+			instObj = Instantiate(backgroundAnimated1);
 		}
 			
 		
@@ -732,7 +732,7 @@ public class XmlLoader : MonoBehaviour {
 		rotation = new Quaternion (float.Parse(player.Attributes["rotation.x"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.y"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.z"].Value, CultureInfo.InvariantCulture),float.Parse(player.Attributes["rotation.w"].Value, CultureInfo.InvariantCulture));
 		// The player is created at the XML position and rotation. Scale is applied after the speed
 		// fix-up.
-		instObj = (GameObject) Instantiate (playerPrefab, position, rotation);
+		instObj = Instantiate (playerPrefab, position, rotation);
 		instObj.name = "Player";
 
 		// gravityDirection and direction must be integer strings.

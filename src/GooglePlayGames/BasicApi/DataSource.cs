@@ -13,9 +13,6 @@ namespace GooglePlayGames.BasicApi
         /// <summary>
         /// Don't read from cache. Wait for data from network.
         /// </summary>
-        ReadNetworkOnly}
-    // This semicolon after the closing brace is an empty declaration and has no effect on the
-    // enum.
-    ;
-
+        ReadNetworkOnly
+    }
 }
