@@ -63,7 +63,7 @@ public class Character : MonoBehaviour
 	private bool isJumping;
 	private bool changedGravity;
 	private bool isDead;
-	private bool auxBoolean;
+	private bool isDancing;
 	private float distTotal;
 	private float distActual;
 	private float angleX;
@@ -78,7 +78,7 @@ public class Character : MonoBehaviour
 	private Vector3 goalPosition;
 	private Animator anim;
 	private CameraFollow camScript;
-	private Renderer myShader;
+	private Renderer myRenderer;
 
 	[HideInInspector]
 	public int disc;
@@ -103,17 +103,17 @@ public class Character : MonoBehaviour
 		firstGravityDirection = gravityDirection;
 		firstDirection = direction;
 
-		playerFBX = Instantiate(playerFBX) as GameObject;
+		playerFBX = Instantiate(playerFBX);
 		playerFBX.name = "playerFBX";
 		playerFBX.transform.SetParent(this.gameObject.transform);
 		playerFBX.transform.position = this.gameObject.transform.position;
 		playerFBX.transform.localPosition = new Vector3(0, -1.07f, 0);
 		playerFBX.transform.eulerAngles = new Vector3(this.gameObject.transform.eulerAngles.x, -90 * firstDirection, 90 - 90 * firstGravityDirection);
-		myShader = playerFBX.transform.GetComponentInChildren<Renderer>();
+		myRenderer = playerFBX.transform.GetComponentInChildren<Renderer>();
 
 		firstLocalScale = new Vector3(playerFBX.transform.localScale.x, playerFBX.transform.localScale.y, playerFBX.transform.localScale.z);
 
-		myShader.material.mainTexture = playerTexture;
+		myRenderer.material.mainTexture = playerTexture;
 
 		firstSpeed = normalSpeed;
 
@@ -351,7 +351,7 @@ public class Character : MonoBehaviour
 		cc.Move(finalVector * Time.deltaTime);
 		if (CheckGround())
 		{
-			GameObject p = Instantiate(TouchGroundParticle, this.gameObject.transform.position - (new Vector3(0, cc.height / 2, 0) * gravityDirection), this.gameObject.transform.rotation) as GameObject;
+			GameObject p = Instantiate(TouchGroundParticle, this.gameObject.transform.position - (new Vector3(0, cc.height / 2, 0) * gravityDirection), this.gameObject.transform.rotation);
 			Destroy(p, p.GetComponent<ParticleSystem>().duration);
 			vSpeed = 0;
 			anim.SetBool("touchGround", true);
@@ -541,7 +541,7 @@ public class Character : MonoBehaviour
 			}
 
 
-			GameObject p = Instantiate(TouchGroundParticle, this.gameObject.transform.position - (new Vector3(0, cc.height / 2, 0) * gravityDirection), this.gameObject.transform.rotation) as GameObject;
+			GameObject p = Instantiate(TouchGroundParticle, this.gameObject.transform.position - (new Vector3(0, cc.height / 2, 0) * gravityDirection), this.gameObject.transform.rotation);
 			Destroy(p, p.GetComponent<ParticleSystem>().duration);
 			vSpeed = 0;
 			executeState = BeginRun;
@@ -666,7 +666,7 @@ public class Character : MonoBehaviour
 		if (currentTime >= totalTime)
 		{
 
-			GameObject p = Instantiate(spawnParticle, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+			GameObject p = Instantiate(spawnParticle, this.gameObject.transform.position, this.gameObject.transform.rotation);
 			Destroy(p, p.GetComponent<ParticleSystem>().duration);
 
 			this.gameObject.transform.Find("PlayerPointer").gameObject.SetActive(true);
@@ -734,10 +734,10 @@ public class Character : MonoBehaviour
 	void StageClear()
 	{
 
-		if (!auxBoolean)
+		if (!isDancing)
 		{
 			// The player keeps moving only while within 1 unit of the goal; once farther away it
-			// turns to face the camera and starts dancing. auxBoolean makes that happen once.
+			// turns to face the camera and starts dancing. isDancing makes that happen once.
 			if (Mathf.Abs(Vector3.Distance(this.gameObject.transform.position, goalPosition)) < 1)
 			{
 				finalVector = new Vector3(normalSpeed, 0, 0);
@@ -763,7 +763,7 @@ public class Character : MonoBehaviour
 				}
 				normalSpeed = 0;
 				anim.CrossFade("Player_Dance", 0.1f);
-				auxBoolean = true;
+				isDancing = true;
 			}
 		}
 	}
@@ -938,7 +938,7 @@ public class Character : MonoBehaviour
 			dist = (playerheight / 2.0f) + 0.8f;
 		}
 
-		bool returnValue = false;
+		bool isGrounded = false;
 
 		RaycastHit checkRayHit;
 
@@ -989,7 +989,7 @@ public class Character : MonoBehaviour
 				this.gameObject.transform.position = new Vector3(this.gameObject.transform.position.x,
 															checkRayHit.point.y + 1.1f * gravityDirection,
 															this.gameObject.transform.position.z);
-				returnValue = true;
+				isGrounded = true;
 			}
 
 
@@ -1001,50 +1001,50 @@ public class Character : MonoBehaviour
 			movingPlattaform = null;
 		}
 
-		RaycastHit checkRayHit2;
+		RaycastHit checkRayHitRight;
 		// The side probes at plus and minus cc.radius only keep the player grounded at platform
 		// edges; they do not snap position or change parenting.
-		if (!returnValue)
+		if (!isGrounded)
 		{
-			if (Physics.Raycast(new Ray(this.gameObject.transform.position + new Vector3(cc.radius, 0, 0), -Vector3.up * gravityDirection), out checkRayHit2, dist))
+			if (Physics.Raycast(new Ray(this.gameObject.transform.position + new Vector3(cc.radius, 0, 0), -Vector3.up * gravityDirection), out checkRayHitRight, dist))
 			{
-				if (checkRayHit2.collider.gameObject.tag == "Plataform")
+				if (checkRayHitRight.collider.gameObject.tag == "Plataform")
 				{
-					currentPlataform = checkRayHit2.collider.gameObject;
+					currentPlataform = checkRayHitRight.collider.gameObject;
 
 					if (plataformChangedDirection != currentPlataform)
 					{
 						plataformChangedDirection = null;
 					}
 
-					returnValue = true;
+					isGrounded = true;
 				}
 
 
 			}
 		}
-		RaycastHit checkRayHit3;
-		if (!returnValue)
+		RaycastHit checkRayHitLeft;
+		if (!isGrounded)
 		{
-			if (Physics.Raycast(new Ray(this.gameObject.transform.position - new Vector3(cc.radius, 0, 0), -Vector3.up * gravityDirection), out checkRayHit3, dist))
+			if (Physics.Raycast(new Ray(this.gameObject.transform.position - new Vector3(cc.radius, 0, 0), -Vector3.up * gravityDirection), out checkRayHitLeft, dist))
 			{
-				if (checkRayHit3.collider.gameObject.tag == "Plataform")
+				if (checkRayHitLeft.collider.gameObject.tag == "Plataform")
 				{
-					currentPlataform = checkRayHit3.collider.gameObject;
+					currentPlataform = checkRayHitLeft.collider.gameObject;
 
 					if (plataformChangedDirection != currentPlataform)
 					{
 						plataformChangedDirection = null;
 					}
 
-					returnValue = true;
+					isGrounded = true;
 				}
 
 
 			}
 		}
 
-		return returnValue;
+		return isGrounded;
 
 	}
 

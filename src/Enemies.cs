@@ -28,7 +28,7 @@ public class Enemies : MonoBehaviour {
 
 	private float respawnTimmer;
 	private float flashTimmer;
-	private bool auxbool = true;
+	private bool modelVisible = true;
 
 	public RuntimeAnimatorController controllerAnim;
 	
@@ -59,7 +59,7 @@ public class Enemies : MonoBehaviour {
 	/// </summary>
 	private float tempAcction = 1f;	
 	
-	private float playerheight;
+	private float enemyHeight;
 	private bool isDead = false;
 	private Character playerGrabed;
 
@@ -111,8 +111,7 @@ public class Enemies : MonoBehaviour {
 			enemyFBX.transform.eulerAngles = new Vector3(gameObject.transform.eulerAngles.x, -90*firstDirection, 90-(90*firstGravityDirection));
 			Renderer r = enemyFBX.transform.GetComponentInChildren<Renderer>();
 			// A per-enemy material copy so setting the texture does not change the shared asset.
-			Material aux = Instantiate(_enemyMat);
-			r.material = aux;
+			r.material = Instantiate(_enemyMat);
 			r.material.mainTexture = enemyTexture;
 
 			anim = enemyFBX.GetComponent<Animator>();
@@ -133,12 +132,12 @@ public class Enemies : MonoBehaviour {
 		spawnPosition = gameObject.transform.position;
 		player = GameObject.Find("Player").GetComponent<Character>();
 
-		// The Wait state and playerheight are only set when cc is first fetched, so a
+		// The Wait state and enemyHeight are only set when cc is first fetched, so a
 		// CharacterController is required.
 		if(!cc){
 			cc = GetComponent<CharacterController>();
 			executeState = BeginWait;
-			playerheight = cc.height;
+			enemyHeight = cc.height;
 		}
 		
 	}
@@ -197,7 +196,7 @@ public class Enemies : MonoBehaviour {
 			RaycastHit hitDown;
 			// Looks half the height plus 0.2 below, along the current gravity, to react to the
 			// landing platform's colour.
-			float distToGround = playerheight/2 + 0.2f; 
+			float distToGround = enemyHeight/2 + 0.2f; 
 			if (Physics.Raycast(new Ray(transform.position, - Vector3.up* gravityDirection), out hitDown, distToGround, layerPlataformas.value)){
 				if(hitDown.collider.gameObject.tag == "Plataform" && hitDown.collider.gameObject.GetComponent<Plataform>()){ //if the collider hit with a plataform
 					Plataform pla = hitDown.collider.gameObject.GetComponent<Plataform>();
@@ -217,7 +216,7 @@ public class Enemies : MonoBehaviour {
 		if(jumped){
 			jumped = false;
 			RaycastHit hitDown;
-			float distToGround = playerheight/2 + 0.2f; 
+			float distToGround = enemyHeight/2 + 0.2f; 
 			if (Physics.Raycast(new Ray(transform.position, - Vector3.up* gravityDirection), out hitDown, distToGround, layerPlataformas.value)){
 				if(hitDown.collider.gameObject.tag == "Plataform" && hitDown.collider.gameObject.GetComponent<Plataform>()){ //if the collider hit with a plataform
 					Plataform pla = hitDown.collider.gameObject.GetComponent<Plataform>();
@@ -286,17 +285,17 @@ public class Enemies : MonoBehaviour {
 		RaycastHit hit;
 
 		Vector3 fwd = transform.TransformDirection(Vector3.up);
-		Vector3 aux = new Vector3(0,0,0);
+		Vector3 origin = new Vector3(0,0,0);
 		// The ray starts 1.3 units beyond the body on the side of the new gravity so it misses the
 		// enemy's own collider.
 		if(gravityDirection == 1){
-			 aux = new Vector3(transform.position.x, transform.position.y-1.3f, transform.position.z);
+			 origin = new Vector3(transform.position.x, transform.position.y-1.3f, transform.position.z);
 		}else if(gravityDirection == -1){
-			 aux = new Vector3(transform.position.x, transform.position.y+1.3f, transform.position.z);
+			 origin = new Vector3(transform.position.x, transform.position.y+1.3f, transform.position.z);
 		}
 		
 		//Draw a ray from the enemy directed to his upper part, this will indicate the place where it should stop looking
-		if (Physics.Raycast(aux, fwd, out hit, Mathf.Infinity, layerPlataformas.value | layerSceneLimit.value)){
+		if (Physics.Raycast(origin, fwd, out hit, Mathf.Infinity, layerPlataformas.value | layerSceneLimit.value)){
 			// Full travel distance, used later as the denominator for rotation progress; if
 			// nothing is hit the state stays BeginInverted and tries again next step.
 			distTotal = hit.distance;
@@ -320,15 +319,15 @@ public class Enemies : MonoBehaviour {
 		RaycastHit hit;
 		
 		Vector3 downvector = Vector3.up*(-gravityDirection); //crate down vector depending on the gravity direction
-		Vector3 aux = new Vector3(0,0,0);
+		Vector3 origin = new Vector3(0,0,0);
 		if(gravityDirection == 1){
-			aux = new Vector3(transform.position.x, transform.position.y-1.3f, transform.position.z);
+			origin = new Vector3(transform.position.x, transform.position.y-1.3f, transform.position.z);
 		}else if(gravityDirection == -1){
-			aux = new Vector3(transform.position.x, transform.position.y+1.3f, transform.position.z);
+			origin = new Vector3(transform.position.x, transform.position.y+1.3f, transform.position.z);
 		}
 		
 	//Traces a ray beteween the current point of the enemy and the point before defined, with the defined downvector
-		if (Physics.Raycast(aux, downvector, out hit, Mathf.Infinity, layerPlataformas.value | layerSceneLimit.value)){
+		if (Physics.Raycast(origin, downvector, out hit, Mathf.Infinity, layerPlataformas.value | layerSceneLimit.value)){
 			distActual = hit.distance;
 		}
 		//Rotation must to be different for the two directions 
@@ -435,8 +434,8 @@ public class Enemies : MonoBehaviour {
 		// again.
 		if(respawnTimmer < waitRespawn){ //flash effect
 			if(flashTimmer >= waitflash){
-				auxbool = !auxbool;
-				enemyFBX.transform.GetComponentInChildren<Renderer>().enabled = auxbool;
+				modelVisible = !modelVisible;
+				enemyFBX.transform.GetComponentInChildren<Renderer>().enabled = modelVisible;
 				flashTimmer = 0f;
 			}
 		}else{
@@ -555,9 +554,9 @@ public class Enemies : MonoBehaviour {
 		if(acutualState  == states.Run){
 			// While running, the probe reaches 1 unit past half height so small steps don't count
 			// as edges; other states use 0.1.
-			distToGround = playerheight/2 + 1f;
+			distToGround = enemyHeight/2 + 1f;
 		}else{
-			distToGround = playerheight/2 + 0.1f; //Calculamos la distancia hasta el suelo
+			distToGround = enemyHeight/2 + 0.1f; //Calculamos la distancia hasta el suelo
 		}
 		bool isGrounded = false; //boolean de optimizacion
 		RaycastHit hitDown;
@@ -583,7 +582,7 @@ public class Enemies : MonoBehaviour {
 					float extra = 0.1f*gravityDirection; //Extra distance of the enemy to the ground
 					// Snaps the enemy to sit exactly half its height plus 0.1 off the surface, on
 					// the gravity side.
-					gameObject.transform.position = new Vector3(gameObject.transform.position.x, hitDown.point.y+(playerheight/2*gravityDirection)+extra, gameObject.transform.position.z);
+					gameObject.transform.position = new Vector3(gameObject.transform.position.x, hitDown.point.y+(enemyHeight/2*gravityDirection)+extra, gameObject.transform.position.z);
 				}
 
 				if(hitDown.collider.gameObject.name == "MoviblePlataform" || hitDown.collider.gameObject.name == "SlidePlataform" || hitDown.collider.gameObject.GetComponentInParent<SlidingTouch>()){ //if the collider is a movible plataform
@@ -651,7 +650,7 @@ public class Enemies : MonoBehaviour {
 				
 				//Instantiate the smoke particle and destroy it at the end
 				smokeSpawnPosition = new Vector3(playerGrabed.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z - 2);
-				GameObject smokeInstance = Instantiate(smokeParticle, smokeSpawnPosition, gameObject.transform.rotation) as GameObject;
+				GameObject smokeInstance = Instantiate(smokeParticle, smokeSpawnPosition, gameObject.transform.rotation);
 				Destroy(smokeInstance, smokeInstance.GetComponent<ParticleSystem>().duration);
 				
 			}

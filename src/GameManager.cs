@@ -444,9 +444,9 @@ public class GameManager : MonoBehaviour {
 	public void deactivatePlataforms(){
 		
 		GameObject[] plataformsObject = GameObject.FindGameObjectsWithTag ("Plataform");
-		foreach ( GameObject plataforms in plataformsObject) 
+		foreach ( GameObject plataform in plataformsObject) 
 		{		
-			BoxCollider[] boxes = plataforms.GetComponents<BoxCollider>();
+			BoxCollider[] boxes = plataform.GetComponents<BoxCollider>();
 			foreach(BoxCollider box in boxes)
 			{
 				box.enabled = false;
@@ -462,13 +462,10 @@ public class GameManager : MonoBehaviour {
 	{
 		if (FXActive) {
 			FXActive = false;
-			AudioSource au = GameObject.Find ("GameSounds").GetComponent<AudioSource>();
-
-			au.mute = true;
+			GameObject.Find ("GameSounds").GetComponent<AudioSource>().mute = true;
 		}else{
 			FXActive = true;
-			AudioSource au = GameObject.Find ("GameSounds").GetComponent<AudioSource>();
-			au.mute = false;
+			GameObject.Find ("GameSounds").GetComponent<AudioSource>().mute = false;
 		}
 	}
 	
@@ -476,12 +473,10 @@ public class GameManager : MonoBehaviour {
 	{
 		if (MUSICActive) {
 			MUSICActive = false;
-			AudioSource au = GameObject.Find ("BackgroundMusic").GetComponent<AudioSource>();
-			au.mute = true;
+			GameObject.Find ("BackgroundMusic").GetComponent<AudioSource>().mute = true;
 		}else{
 			MUSICActive = true;
-			AudioSource au = GameObject.Find ("BackgroundMusic").GetComponent<AudioSource>();
-			au.mute = false;
+			GameObject.Find ("BackgroundMusic").GetComponent<AudioSource>().mute = false;
 		}
 	}
 
@@ -534,8 +529,7 @@ public class GameManager : MonoBehaviour {
 						}
 					}
 					if (Input.GetMouseButtonUp (0) && clickedOnLoad == false) {
-						EventSystem eventSys = EventSystem.current;
-						if (!eventSys.IsPointerOverGameObject ()) {
+						if (!EventSystem.current.IsPointerOverGameObject ()) {
 							waitPhase = false;
 						}
 
@@ -545,23 +539,23 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public 	void changeTexture(string character, int i)
+	public 	void changeTexture(string character, int skin)
 	{
 		if (character == "Player")
 		{
-			selectedPlayerSkin = i;
-			SaveProgressManager._instance.SaveInt("PlayerSkin", i,saveOnCloud);
+			selectedPlayerSkin = skin;
+			SaveProgressManager._instance.SaveInt("PlayerSkin", skin,saveOnCloud);
 
 		}
 		else if (character == "Goal")
 		{
-			selectedGoalSkin=i;
-			SaveProgressManager._instance.SaveInt("GoalSkin", i,saveOnCloud);
+			selectedGoalSkin=skin;
+			SaveProgressManager._instance.SaveInt("GoalSkin", skin,saveOnCloud);
 		}
 		else if (character == "Enemy")
 		{
-			selectedEnemySkin=i;
-			SaveProgressManager._instance.SaveInt("EnemySkin", i,saveOnCloud);
+			selectedEnemySkin=skin;
+			SaveProgressManager._instance.SaveInt("EnemySkin", skin,saveOnCloud);
 		}
 		
 	}
@@ -595,8 +589,8 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
-		GameObject[] tGo = GameObject.FindGameObjectsWithTag ("TutorialObjects");
-		foreach (GameObject go in tGo)
+		GameObject[] tutorialObjects = GameObject.FindGameObjectsWithTag ("TutorialObjects");
+		foreach (GameObject go in tutorialObjects)
 		{
 
 			if(go.name == "Hand_Tutorial")
