@@ -35,7 +35,7 @@ public class Goal : MonoBehaviour {
 
 		// The prefab reference is swapped for its own instance, so later code touches the copy
 		// only.
-		goalFBX = Instantiate(goalFBX) as GameObject;
+		goalFBX = Instantiate(goalFBX);
 		goalFBX.name = "goalFBX";
 		goalFBX.transform.SetParent(gameObject.transform);
 		float capsuleRadius = gameObject.GetComponent<CapsuleCollider>().radius;
@@ -110,14 +110,13 @@ public class Goal : MonoBehaviour {
 	/// </summary>
 	void OnTriggerStay(Collider coll){
 		if (coll.gameObject.tag == "Player" && coll.gameObject.GetComponent<Character>().acutualState == Character.states.Run) {
-			AudioSource _currentAudio = SoundManager.mySM.getAudioSourceMusic();
-			_currentAudio.volume = 0.8f;
+			SoundManager.mySM.getAudioSourceMusic().volume = 0.8f;
 			GameObject.Find("HUD").GetComponent<HUD>().DeactivateFastButton();
 			Time.timeScale = 1;
 
 			// Keys use 1-based chapter and stage numbers, while currentChapter and currentLvl are
 			// 0-based.
-			int scoreSeconds = SaveProgressManager._instance.LoadInt("Chapter:"+(GameManager._instance.currentChapter+1)+"Stage:"+(GameManager._instance.currentLvl+1));
+			int savedDiscs = SaveProgressManager._instance.LoadInt("Chapter:"+(GameManager._instance.currentChapter+1)+"Stage:"+(GameManager._instance.currentLvl+1));
 			int obtainedDiscs = coll.gameObject.GetComponent<Character>().disc;
 			GameManager.obtainedDiscs = obtainedDiscs;
 
@@ -147,7 +146,7 @@ public class Goal : MonoBehaviour {
 
 
 			// Only a better disc count replaces the stored one.
-			if(obtainedDiscs > scoreSeconds)
+			if(obtainedDiscs > savedDiscs)
 			{
 				SaveProgressManager._instance.SaveInt("Chapter:"+(GameManager._instance.currentChapter+1)+"Stage:"+(GameManager._instance.currentLvl+1), 
 																		obtainedDiscs, true);

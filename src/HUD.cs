@@ -562,22 +562,22 @@ public class HUD : MonoBehaviour {
 			Button but = button.GetComponent<Button>();
 
 			//Loads the current rank for the current level.
-			int dataTemp = SaveProgressManager._instance.LoadInt ("Chapter:" + chapter + "Stage:" + numb);
+			int rank = SaveProgressManager._instance.LoadInt ("Chapter:" + chapter + "Stage:" + numb);
 
 			//Checks what kind of sprite is required for the level, also reacts differently when clicked.
-			if (dataTemp == 0) {
+			if (rank == 0) {
 				but.image.overrideSprite = active0;
 				// The lambda captures numb, so each button opens its own stage. The listener of
 				// the chapter loaded before is removed above.
 				but.onClick.AddListener (() => OpenScene (numb));
-			} else if (dataTemp == 1) {
+			} else if (rank == 1) {
 				but.image.overrideSprite = active1;
 				but.onClick.AddListener (() => OpenScene (numb));
-			} else if (dataTemp == 2) {
+			} else if (rank == 2) {
 
 				but.image.overrideSprite = active2;
 				but.onClick.AddListener (() => OpenScene (numb));
-			} else if (dataTemp == 3) {
+			} else if (rank == 3) {
 				
 				but.image.overrideSprite = active3;
 				but.onClick.AddListener (() => OpenScene (numb));
@@ -787,7 +787,7 @@ public class HUD : MonoBehaviour {
 			AdManager._instance.showInterstial ();
 			GameManager._instance.countLvlsCleared = 0;
 		}
-		int countLevels = GameManager._instance.currentLvl;
+		int currentLevel = GameManager._instance.currentLvl;
 		int currentChapter = GameManager._instance.currentChapter;
 		int chapterLevels = ScenesManager.mySM.ChapterScenes[currentChapter].sceneList.Length;
 		int countCapters = ScenesManager.mySM.ChapterScenes.Length;
@@ -795,7 +795,7 @@ public class HUD : MonoBehaviour {
 		GameObject loadingCanvas = GameObject.Find ("CanvasLoading");
 		// currentLvl is zero-based, so a chapter of 10 stages advances while currentLvl is at most
 		// 8 and returns to the menu after stage index 9.
-		if (chapterLevels-1 > countLevels)
+		if (chapterLevels-1 > currentLevel)
 		{
 			GameManager._instance.currentLvl = GameManager._instance.currentLvl + 1;
 			loadingCanvas.GetComponent<LoadingProgress> ().LoadScene ("SceneLoader"); 
@@ -1037,24 +1037,24 @@ public class HUD : MonoBehaviour {
 	//Changes skin, and handles the purchasing of skins depending on the price of each skin
 	public void changeSkin(GameObject button)
 	{
-		string temp = button.transform.Find ("Price").GetComponent<Text> ().text;
-		string tempName = button.transform.Find ("SkinName").GetComponent<Text> ().text;
+		string priceText = button.transform.Find ("Price").GetComponent<Text> ().text;
+		string skinName = button.transform.Find ("SkinName").GetComponent<Text> ().text;
 	
 		// An empty price text means the skin costs nothing or is already owned, because
 		// updateStore writes an empty string for a price of 0. A non-numeric price text makes
 		// int.Parse throw.
-		if (temp != String.Empty) {
-			int price = int.Parse (temp);
+		if (priceText != String.Empty) {
+			int price = int.Parse (priceText);
 			int actCoins = GameManager._instance.GetCoinsValue ();
 
 			// Coins are only checked here. Deduction happens later in confirmWindowPurchase
 			// through PurchaseSkin.
 			if (actCoins >= price) {
 				//Gets the skin number
-				string name = button.name.Replace("Skin", String.Empty);
+				string skinNumber = button.name.Replace("Skin", String.Empty);
 				// Button names are "Skin" plus a one-based number. prePurchaseSkin keeps the
 				// one-based value, and confirmWindowPurchase subtracts 1.
-				prePurchaseSkin = int.Parse (name);
+				prePurchaseSkin = int.Parse (skinNumber);
 
 				string indexSkinStr = button.name.Replace("Skin", String.Empty);
 				int indexSkin = int.Parse (indexSkinStr) - 1;
@@ -1085,8 +1085,8 @@ public class HUD : MonoBehaviour {
 
 				windowSkinPurchase.SetActive (true);
 			
-				windowSkinPurchase.transform.Find ("SkinName").GetComponent<Text> ().text = tempName;
-				windowSkinPurchase.transform.Find ("Price").GetComponent<Text> ().text = temp;
+				windowSkinPurchase.transform.Find ("SkinName").GetComponent<Text> ().text = skinName;
+				windowSkinPurchase.transform.Find ("Price").GetComponent<Text> ().text = priceText;
 
 			} else {
 				//SHOW LACKING COINS PANEL--
@@ -1100,8 +1100,8 @@ public class HUD : MonoBehaviour {
 			
 			// Free or owned skins are equipped at once and saved under the role's key, with no
 			// confirmation popup.
-			string name = button.name.Replace("Skin", String.Empty);
-			int actSkin = int.Parse (name) - 1;
+			string skinNumber = button.name.Replace("Skin", String.Empty);
+			int actSkin = int.Parse (skinNumber) - 1;
 
 			if (_modeStore == 0) {
 				
@@ -1313,19 +1313,19 @@ public class HUD : MonoBehaviour {
 				//Changes the hide name
 				string name = GameManager._instance.GetNameSkin (numb, chara);
 				//Finds the required character values and parses them into string
-				string temp = GameManager._instance.GetPriceSkin (numb, chara).ToString();
+				string priceText = GameManager._instance.GetPriceSkin (numb, chara).ToString();
 
 
 				// A price of 0 shows as empty text, and changeSkin reads empty text as "equip
 				// without paying".
-				if (temp == "0") {
-					temp = String.Empty;
+				if (priceText == "0") {
+					priceText = String.Empty;
 				} else {
 					child.transform.Find ("CoinsSkinIcons").GetComponent<Image> ().enabled = true;
 				}
 
 				child.transform.Find ("SkinName").GetComponent<Text> ().text = name;
-				child.transform.Find ("Price").GetComponent<Text> ().text = temp;
+				child.transform.Find ("Price").GetComponent<Text> ().text = priceText;
 			} else {
 				// set the button out of range so its hidden.
 				child.transform.localScale = new Vector3(0,1,1);
@@ -1631,27 +1631,27 @@ public class HUD : MonoBehaviour {
 		if (i == 50) {
 			UnityEngine.ParticleSystem particula;
 			// The z position is moved by -10 so the particles draw in front of the button.
-			particula = Instantiate (pSys, new Vector3 (adReward.transform.position.x, adReward.transform.position.y, adReward.transform.position.z-10), Quaternion.identity) as UnityEngine.ParticleSystem;
+			particula = Instantiate (pSys, new Vector3 (adReward.transform.position.x, adReward.transform.position.y, adReward.transform.position.z-10), Quaternion.identity);
 			particula.Play ();
 
 		} else if (i == 100) {
 			UnityEngine.ParticleSystem particula;
-			particula = Instantiate (pSys, new Vector3 (purchaseButtons [0].transform.position.x, purchaseButtons [0].transform.position.y, purchaseButtons [0].transform.position.z -10), Quaternion.identity) as UnityEngine.ParticleSystem;
+			particula = Instantiate (pSys, new Vector3 (purchaseButtons [0].transform.position.x, purchaseButtons [0].transform.position.y, purchaseButtons [0].transform.position.z -10), Quaternion.identity);
 			particula.Play ();
 
 		} else if (i == 250) {
 			UnityEngine.ParticleSystem particula;
-			particula = Instantiate (pSys, new Vector3 (purchaseButtons [1].transform.position.x, purchaseButtons [1].transform.position.y, purchaseButtons [1].transform.position.z -10), Quaternion.identity) as UnityEngine.ParticleSystem;
+			particula = Instantiate (pSys, new Vector3 (purchaseButtons [1].transform.position.x, purchaseButtons [1].transform.position.y, purchaseButtons [1].transform.position.z -10), Quaternion.identity);
 			particula.Play ();
 
 		} else if (i == 500) {
 			UnityEngine.ParticleSystem particula;
-			particula = Instantiate (pSys, new Vector3 (purchaseButtons [2].transform.position.x, purchaseButtons [2].transform.position.y, purchaseButtons [2].transform.position.z-10), Quaternion.identity) as UnityEngine.ParticleSystem;
+			particula = Instantiate (pSys, new Vector3 (purchaseButtons [2].transform.position.x, purchaseButtons [2].transform.position.y, purchaseButtons [2].transform.position.z-10), Quaternion.identity);
 			particula.Play ();
 
 		} else if (i == 1000) {
 			UnityEngine.ParticleSystem particula;
-			particula = Instantiate (pSys, new Vector3 (purchaseButtons [3].transform.position.x, purchaseButtons [3].transform.position.y, purchaseButtons [3].transform.position.z-10), Quaternion.identity) as UnityEngine.ParticleSystem;
+			particula = Instantiate (pSys, new Vector3 (purchaseButtons [3].transform.position.x, purchaseButtons [3].transform.position.y, purchaseButtons [3].transform.position.z-10), Quaternion.identity);
 			particula.Play ();
 
 		}
@@ -1855,8 +1855,7 @@ public class HUD : MonoBehaviour {
 	public void saveOnIcloud()
 	{
 		
-		bool saveonCloud = GameManager._instance.saveOnCloud;
-		if (saveonCloud) {
+		if (GameManager._instance.saveOnCloud) {
 			// 0 means off and 1 means on. The label is fixed English text, not a translation.
 			SaveProgressManager._instance.SaveInt ("iCloudSave", 0, false);
 			GameManager._instance.saveOnCloud = false;

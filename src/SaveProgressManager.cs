@@ -264,13 +264,13 @@ public class SaveProgressManager : MonoBehaviour
                     valuesToSave += playerPref + "@" + LoadInt(playerPref) + ";";
                 }
             }
-            string playerPref2 = string.Empty;
+            string scorePref = string.Empty;
             for (int i = 1; i <= 4; i++)
             {
                 for (int j = 1; j <= 15; j++)
                 {
-                    playerPref2 = "Score:" + i + ":" + j;
-                    valuesToSave += playerPref2 + "@" + LoadInt(playerPref2) + ";";
+                    scorePref = "Score:" + i + ":" + j;
+                    valuesToSave += scorePref + "@" + LoadInt(scorePref) + ";";
                 }
             }
             

@@ -41,7 +41,7 @@ public class SlidingTouch : MonoBehaviour {
 
 	private int actualTouch = -1;
 
-	private Vector3 v3;
+	private Vector3 touchPosition;
 
 	private Animation anim;
 	private GameObject platSprite;
@@ -143,33 +143,32 @@ public class SlidingTouch : MonoBehaviour {
 	private float CosBetweenVectors(Vector3 vectorA, Vector3 vectorB){
 		float num = vectorA.x * vectorB.x + vectorA.y * vectorB.y; 
 		float den = (vectorA.x * vectorA.x + vectorA.y * vectorA.y) * (vectorB.x * vectorB.x + vectorB.y * vectorB.y); 
-		float cos =  num / den;
-		return cos;
+		return num / den;
 
 	}
 	
 	void MoveState () {
 		anim.Play ("ActivatedSlidePlat");
 		if (actualTouch != -1) {
-			v3 = new Vector3 (Input.GetTouch (actualTouch).position.x, Input.GetTouch (actualTouch).position.y, 0);		
-			v3 = Camera.main.ScreenToWorldPoint (v3);
+			touchPosition = new Vector3 (Input.GetTouch (actualTouch).position.x, Input.GetTouch (actualTouch).position.y, 0);		
+			touchPosition = Camera.main.ScreenToWorldPoint (touchPosition);
 
 			// Projects the touch onto the track line. A point farther from start than the track
 			// length is past the end and snaps to end, e.g. track 10 and projection 12 give
 			// endPosition. One farther from end than the track length snaps to start.
-			Vector3 vect = Vector3.Project ((v3 - startPosition), (endPosition - startPosition));
-			vect = vect + startPosition;
+			Vector3 projectedPosition = Vector3.Project ((touchPosition - startPosition), (endPosition - startPosition));
+			projectedPosition = projectedPosition + startPosition;
 
 			float distBoth = Vector3.Distance (startPosition, endPosition);
-			float distOrigin = Vector3.Distance (startPosition, vect);
-			float distSide = Vector3.Distance (endPosition, vect);
+			float distOrigin = Vector3.Distance (startPosition, projectedPosition);
+			float distSide = Vector3.Distance (endPosition, projectedPosition);
 
 			if (distBoth < distOrigin) {
 				gameObject.transform.position = endPosition;
 								} else if (distBoth < distSide) {
 											gameObject.transform.position = startPosition;	
 				} else 
-					gameObject.transform.position = vect;	
+					gameObject.transform.position = projectedPosition;	
 		}
 	}
 	
@@ -193,7 +192,7 @@ public class SlidingTouch : MonoBehaviour {
 					Ray r = Camera.main.ScreenPointToRay (Input.GetTouch(i).position);
 					// Only a touch that begins on this object's own collider, outside waitPhase,
 					// arms it.
-					if (Physics.Raycast (r, out hit) && hit.transform != null && ((GameObject)hit.transform.gameObject) == gameObject && !GameManager._instance.waitPhase) {
+					if (Physics.Raycast (r, out hit) && hit.transform != null && hit.transform.gameObject == gameObject && !GameManager._instance.waitPhase) {
 						// PreMoveState counts waitTime up, adding half of deltaTime when timeScale
 						// is 2.
 						waitTime = 0;

@@ -215,9 +215,9 @@ public class StoreManager : MonoBehaviour
         characterAndTexturesList[chara].price = 0;
         SaveProgressManager._instance.SaveInt("CharacterPrice:" + characterAndTexturesList[chara].character.name, 0, GameManager._instance.saveOnCloud);
 
-        int c = SaveProgressManager._instance.LoadInt("COINS");
-        c -= price;
-        SaveProgressManager._instance.SaveInt("COINS", c, GameManager._instance.saveOnCloud);
+        int coins = SaveProgressManager._instance.LoadInt("COINS");
+        coins -= price;
+        SaveProgressManager._instance.SaveInt("COINS", coins, GameManager._instance.saveOnCloud);
     }
 
 }
