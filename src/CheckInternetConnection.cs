@@ -29,16 +29,16 @@ public class CheckInternetConnection : MonoBehaviour {
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
 			foreach (GameObject element in buttonsStore) {
 				element.GetComponent<Button> ().interactable = true;
-				foreach (Image a in element.GetComponentsInChildren<Image>()) {
-					a.color = active;
+				foreach (Image image in element.GetComponentsInChildren<Image>()) {
+					image.color = active;
 				}
 			}
 			adReward.GetComponent<Image> ().enabled = true;
 		} else if(Application.internetReachability == NetworkReachability.NotReachable)	{
 			foreach (GameObject element in buttonsStore) {
 				element.GetComponent<Button> ().interactable = false;
-				foreach (Image a in element.GetComponentsInChildren<Image>()) {
-					a.color = inactive;
+				foreach (Image image in element.GetComponentsInChildren<Image>()) {
+					image.color = inactive;
 				}
 				adReward.GetComponent<Button> ().interactable = false;
 				adReward.GetComponent<Image> ().enabled = false;

@@ -52,13 +52,13 @@ public class LightsUpSound : MonoBehaviour
 
         if (GameManager._instance.MUSICActive)
         {
-            GameObject soundSetActive = GameObject.Find("MusicSet");
-            soundSetActive.transform.Find("Inactive").gameObject.SetActive(false);
+            GameObject musicSetActive = GameObject.Find("MusicSet");
+            musicSetActive.transform.Find("Inactive").gameObject.SetActive(false);
         }
         else
         {
-            GameObject soundSetActive = GameObject.Find("MusicSet");
-            soundSetActive.transform.Find("Inactive").gameObject.SetActive(true);
+            GameObject musicSetActive = GameObject.Find("MusicSet");
+            musicSetActive.transform.Find("Inactive").gameObject.SetActive(true);
         }
 
     }

@@ -3,8 +3,8 @@ using UnityEngine;
 /* Implements pinch zoom to change FOV or ortho size of Camera */
 public class PinchZoom : MonoBehaviour
 {		
-	//max ortho zoom out size
-	float maxOrthoSize;
+	//min ortho size, the zoom-in limit
+	float minOrthoSize;
 
 	
 	//sensitivity of perspective zoom
@@ -16,7 +16,7 @@ public class PinchZoom : MonoBehaviour
 	void Start () {
 		// Lower bound of the ortho size, while 10 is the upper one. E.g. a starting size of 8
 		// gives a range of 6 to 10. If this value exceeds 10, the Max clamp wins.
-		maxOrthoSize = Camera.main.orthographicSize - 2;
+		minOrthoSize = Camera.main.orthographicSize - 2;
 	}
 	
 	// Update is called once per frame
@@ -50,7 +50,7 @@ public class PinchZoom : MonoBehaviour
 				//limit the zoom out
 				GetComponent<Camera>().orthographicSize = Mathf.Min (GetComponent<Camera>().orthographicSize, 10f);
 				//limit the zoom-in
-				GetComponent<Camera>().orthographicSize = Mathf.Max (GetComponent<Camera>().orthographicSize, maxOrthoSize);
+				GetComponent<Camera>().orthographicSize = Mathf.Max (GetComponent<Camera>().orthographicSize, minOrthoSize);
 			} else { //if not orthographic
 				//adjust the fieldOfView based on the pinch level
 				GetComponent<Camera>().fieldOfView += deltaMagnitudeDiff * perspectiveZoomSpeed;

@@ -28,12 +28,10 @@ public class TeleporterScript : MonoBehaviour {
 				Transform parent = gameObject.transform.parent;
 				// Any pad not named PositionA sends to PositionA.
 				if (gameObject.name.Equals ("PositionA")) {
-					Vector3 pos = parent.Find ("PositionB").position;
-					coll.transform.position = pos;
+					coll.transform.position = parent.Find ("PositionB").position;
 					parent.Find ("PositionB").GetComponent<TeleporterScript> ().entro = true;
 				} else {
-					Vector3 pos = parent.Find ("PositionA").position;
-					coll.transform.position = pos;
+					coll.transform.position = parent.Find ("PositionA").position;
 					parent.Find ("PositionA").GetComponent<TeleporterScript> ().entro = true;
 				}
 				if (coll.gameObject.name.Equals ("Enemy")) {

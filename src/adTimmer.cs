@@ -29,20 +29,19 @@ public class adTimmer : MonoBehaviour
 		if (difference < 3600) {
 			gameObject.GetComponent<Button>().interactable = false;
 			gameObject.GetComponent<Image>().color = inactive;
-			// Here seconds holds elapsed minutes and minutes holds elapsed hours, which is 0 here.
-			// At 125 s elapsed the label reads 0:57:54.
-			float temp = Mathf.Floor ((float)difference);
-			float seconds = Mathf.Floor (temp / 60);
-			float minutes = Mathf.Floor (seconds / 60);
+			// elapsedHours is always 0 here. At 125 s elapsed the label reads 0:57:54.
+			float elapsedSeconds = Mathf.Floor ((float)difference);
+			float elapsedMinutes = Mathf.Floor (elapsedSeconds / 60);
+			float elapsedHours = Mathf.Floor (elapsedMinutes / 60);
 
-			float s = 59 - seconds;
-			float sec = 59 - (temp % 60);
-			string sStr = string.Empty;
+			float minutesLeft = 59 - elapsedMinutes;
+			float sec = 59 - (elapsedSeconds % 60);
+			string minutesLeftStr = string.Empty;
 			string secStr = string.Empty;
-			if (s < 10) {
-				sStr = "0" + s.ToString ();
+			if (minutesLeft < 10) {
+				minutesLeftStr = "0" + minutesLeft.ToString ();
 			} else {
-				sStr = s.ToString ();
+				minutesLeftStr = minutesLeft.ToString ();
 
 			}
 			if (sec < 10) {
@@ -50,7 +49,7 @@ public class adTimmer : MonoBehaviour
 			} else {
 				secStr = sec.ToString ();
 			}
-			timmerReward.text = minutes + ":" + sStr + ":" + secStr;
+			timmerReward.text = elapsedHours + ":" + minutesLeftStr + ":" + secStr;
 		} else {
 			gameObject.GetComponent<Button>().interactable = true;
 			gameObject.GetComponent<Image>().color = active;
